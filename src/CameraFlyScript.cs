@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CameraFlyScript : MonoBehaviour
+{
+    public int Speed = 2;
+
+    public void Update()
+    {
+        // Scaling by deltaTime makes Speed units per second, independent of frame rate.
+        this.transform.Translate(Vector3.forward * Time.deltaTime * (float)this.Speed);
+    }
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Snaps chosen axes to the player camera after all Update movement has run.
+/// </summary>
+public class CopyPlayerPos : MonoBehaviour {
+
+	private Transform trans;
+
+	public bool copyX = false;
+	public bool copyY = false;
+	public bool copyZ = false;
+
+	public Vector3 offset = Vector3.zero;
+
+	public void Start () {
+
+		trans = transform;
+	
+	}
+	
+	
+	public void LateUpdate () {
+	
+		if(copyX){
+			Vector3 posX = trans.position;
+			posX.x = GameSetup.currentPlayerCam.position.x;
+			trans.position = posX;
+		}
+		if(copyY){
+			Vector3 posY = trans.position;
+			posY.y = GameSetup.currentPlayerCam.position.y; 
+			trans.position = posY;
+		}
+		if(copyZ){
+			Vector3 posZ = trans.position;
+			posZ.z = GameSetup.currentPlayerCam.position.z;
+			trans.position = posZ;
+		}
+		
+	
+		// The offset is added every frame, so a nonzero offset drifts on any axis that is not
+		// overwritten.
+		trans.position += offset;
+	}
+}

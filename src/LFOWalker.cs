@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class LFOWalker : MonoBehaviour
+{
+	public Transform cam;
+	private Rigidbody body;
+	private Transform trans;
+	private Vector3 moveDirection;
+	public float speed;
+	private Quaternion oldrot;
+	private bool isJumping;
+	private bool canWalk;
+	private PlayerInfos playerInfos;
+
+	public LFOWalker()
+	{
+		moveDirection = Vector3.zero;
+		speed = 20f;
+		isJumping = false;
+		canWalk = true;
+	}
+
+	public virtual void Awake()
+	{
+		body = rigidbody;
+		trans = transform;
+		playerInfos = PlayerInfos.thisScript;
+	}
+
+	public virtual void FixedUpdate()
+	{
+		// Zero drag is forced every step because the manual halving below does the damping.
+		body.drag = 0f;
+		this.WalkMove();
+	}
+
+	public virtual void WalkMove()
+	{
+		moveDirection = Vector3.zero;
+		moveDirection = new Vector3(PlayerInfos.steer, 0f, PlayerInfos.pitch);
+		moveDirection.Normalize();
+		moveDirection *= speed;
+		// Horizontal speed is halved every physics step, so the walker stops almost at once when
+		// input ends.
+		float x = body.velocity.x / 2f;
+		Vector3 velocity = body.velocity;
+		velocity.x = x;
+		body.velocity = velocity;
+		float z = body.velocity.z / 2f;
+		Vector3 velocity2 = body.velocity;
+		velocity2.z = z;
+		body.velocity = velocity2;
+		if (!Mathf.Approximately(moveDirection.sqrMagnitude, 0f) && canWalk && playerInfos.ScreenLock())
+		{
+			// The camera is unparented while the body turns, so the rotation change does not move
+			// the camera. It is then re-parented.
+			Transform parent = cam.parent;
+			cam.parent = null;
+			// The body faces the camera's yaw only, and the input is turned into that frame. It
+			// then looks along the resulting direction.
+			trans.rotation = Quaternion.identity;
+			float y = cam.eulerAngles.y;
+			Vector3 eulerAngles = trans.eulerAngles;
+			eulerAngles.y = y;
+			trans.eulerAngles = eulerAngles;
+			Vector3 b = moveDirection;
+			moveDirection = trans.TransformDirection(moveDirection);
+			b = trans.TransformPoint(b);
+			Vector3 from = b - trans.position;
+			Quaternion rotation = Quaternion.LookRotation(from);
+			trans.rotation = rotation;
+			cam.parent = parent;
+			body.AddForce(moveDirection, ForceMode.VelocityChange);
+			oldrot = trans.rotation;
+		}
+		else
+			trans.rotation = oldrot;
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PlayerState
+{
+	public Vector3 statePos;
+	public Quaternion stateRot;
+	public Vector3 stateVeloc;
+	public Vector3 firePos;
+	
+	public float timeStamp;
+
+	/// <summary>
+	/// Gives the time gap in seconds between two states. It is positive when foo is the later one.
+	/// </summary>
+	public static float operator -(PlayerState foo, PlayerState bar)
+	{
+		return foo.timeStamp - bar.timeStamp;
+	}
+}

@@ -1,0 +1,101 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class SpearheadCam : LFOCam
+{
+
+    public SpearheadCam()
+    {
+    }
+
+    /// <summary>
+    /// Orbits around the target while the cursor is locked. Mouse deltas are capped at ±8 per frame
+    /// so that a hitch cannot spin the camera.
+    /// </summary>
+    public override void LateUpdate()
+    {
+        if (target && !dead)
+        {
+            float num;
+            float num2;
+            float num3;
+            if (Screen.lockCursor)
+            {
+                num = Time.timeScale;
+                // With ignoreTime, dividing by the time scale keeps orbit speed steady during slow
+                // motion. Otherwise the delta and its cap scale with the time scale (the cap by
+                // its square).
+                if (PlayerInfos.ignoreTime)
+                {
+                    num2 = Input.GetAxis("Mouse X") * xSpeed * Time.deltaTime * (1 / num);
+                    num3 = Input.GetAxis("Mouse Y") * ySpeed * Time.deltaTime * (1 / num);
+                    num2 = Mathf.Clamp(num2, 8f * -1, 8f);
+                    num3 = Mathf.Clamp(num3, 8f * -1, 8f);
+                }
+                else
+                {
+                    num2 = Input.GetAxis("Mouse X") * xSpeed * Time.deltaTime * num;
+                    num3 = Input.GetAxis("Mouse Y") * ySpeed * Time.deltaTime * num;
+                    num2 = Mathf.Clamp(num2, 8f * -1 * num * num, 8f * num * num);
+                    num3 = Mathf.Clamp(num3, 8f * -1 * num * num, 8f * num * num);
+                }
+
+                x += num2;
+                y -= num3;
+            }
+
+            primaryTarget = target.position;
+            // The cast to int truncates, so the distance only approaches prevDist in whole units.
+            distance = (int)Mathf.Lerp(distance, prevDist, 0.1f);
+            Quaternion quaternion = Quaternion.Euler(y, x, 0f);
+            Vector3 vector = quaternion * new Vector3(horizontal, vertical, distance * -1 - speedDist) + primaryTarget;
+            transform.rotation = quaternion;
+            transform.position = vector;
+            transform.Translate(Vector3.right * slideView.x);
+            transform.Translate(Vector3.up * slideView.y);
+        }
+
+        // Scroll zoom works only strictly inside minMaxDist. At or past a bound, the value is
+        // pushed 0.25 back inside and then truncated.
+        if (!(prevDist <= minMaxDist.x) && !(prevDist >= minMaxDist.y))
+            prevDist = (int)(prevDist - Input.GetAxis("Mouse ScrollWheel") * 10);
+        else if (!(prevDist > minMaxDist.x))
+            prevDist = (int)(minMaxDist.x + 0.25f);
+        else if (!(prevDist < minMaxDist.y))
+            prevDist = (int)(minMaxDist.y - 0.25f);
+    }
+
+    public override void Strafe(float yaw, float pitch, bool center)
+    {
+        horizontal = Mathf.Lerp(horizontal, yaw * (prevDist / 2), 0.1f * Time.deltaTime);
+        vertical = Mathf.Lerp(vertical, pitch / 1.3f * (prevDist / 2), 0.1f * Time.deltaTime);
+        // When center is set, the same lerp runs a second time, which gives a faster ease toward
+        // the target offset.
+        if (center)
+        {
+            horizontal = Mathf.Lerp(horizontal, yaw * (prevDist / 2), 0.1f * Time.deltaTime);
+            vertical = Mathf.Lerp(vertical, pitch / 1.3f * (prevDist / 2), 0.1f * Time.deltaTime);
+        }
+    }
+
+    /// <summary>
+    /// Syncs the orbit angles to a given rotation and places the camera at once, so it doesn't
+    /// swing when the board lands.
+    /// </summary>
+    public void ResetRot(Quaternion newRot)
+    {
+        y = newRot.eulerAngles.x;
+        x = newRot.eulerAngles.y;
+        Quaternion quaternion = Quaternion.Euler(y, x, 0f);
+        Vector3 vector = quaternion * new Vector3(horizontal, vertical, distance * -1 - speedDist) + primaryTarget;
+        transform.rotation = quaternion;
+        transform.position = vector;
+    }
+
+    public override void Main()
+    {
+    }
+}

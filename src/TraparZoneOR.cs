@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TraparZoneOR : TraparZone {
+
+	public TraparZone zone1;
+	public TraparZone zone2;
+	
+	public override bool CheckArea()
+	{
+		// Both zones are always evaluated before their results are combined.
+		var bool1 = zone1.CheckArea();
+		var bool2 = zone2.CheckArea();
+		if(bool1 || bool2) return true;
+		return false;
+	}
+}
