@@ -110,7 +110,7 @@ public class LFOActivator : MonoBehaviour {
 		
 		((Weapons)leftShoulderWeapon.GetComponent(typeof(Weapons))).enabled = false;
 		
-		leftWeight = ((Weapons)leftShoulderWeapon.GetComponent(typeof(Weapons))).weight;
+		leftWeight = (int)((Weapons)leftShoulderWeapon.GetComponent(typeof(Weapons))).weight;
 		
 	}
 
@@ -134,7 +134,7 @@ public class LFOActivator : MonoBehaviour {
 		
 		((Weapons)rightShoulderWeapon.GetComponent(typeof(Weapons))).enabled = false;
 		
-		rightWeight = ((Weapons)rightShoulderWeapon.GetComponent(typeof(Weapons))).weight;
+		rightWeight = (int)((Weapons)rightShoulderWeapon.GetComponent(typeof(Weapons))).weight;
 		
 	}
 	
@@ -159,7 +159,7 @@ public class LFOActivator : MonoBehaviour {
 		
 		((Weapons)handheldWeapon.GetComponent(typeof(Weapons))).enabled = false;
 		
-		handWeight = ((Weapons)handheldWeapon.GetComponent(typeof(Weapons))).weight;
+		handWeight = (int)((Weapons)handheldWeapon.GetComponent(typeof(Weapons))).weight;
 		
 	}
 

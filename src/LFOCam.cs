@@ -73,7 +73,7 @@ public class LFOCam : MonoBehaviour
         distance = 10;
     }
 
-    public void LateUpdate()
+    public virtual void LateUpdate()
     {
         if (target && !dead)
         {
@@ -195,7 +195,7 @@ public class LFOCam : MonoBehaviour
         gameObject.SetActiveRecursively(active);
     }
 
-    public void Main()
+    public virtual void Main()
     {
     }
 }

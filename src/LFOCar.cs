@@ -65,7 +65,7 @@ public class LFOCar : MonoBehaviour
         canPropel = true;
     }
 
-    public void Main()
+    public virtual void Main()
     {
     }
 }

@@ -113,7 +113,7 @@ public class LFOController : UnityEngine.MonoBehaviour
 		 this.UseLFO();
 	}
 
-	public void Update()
+	public virtual void Update()
 	{
 		UnityEngine.Debug.DrawRay(this.transform.TransformPoint(this.rigidbody.centerOfMass), UnityEngine.Vector3.up * 3);
 		// Sprint switches between walk and flight, otherwise between flight and car. Each switch
@@ -645,7 +645,7 @@ public class LFOController : UnityEngine.MonoBehaviour
 		}
 	}
 
-	public void Main()
+	public virtual void Main()
 	{
 	}
 }

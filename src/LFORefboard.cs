@@ -422,4 +422,8 @@ public class LFORefboard : MonoBehaviour
 		{
 		}
 	}
+
+	public virtual void Main()
+	{
+	}
 }

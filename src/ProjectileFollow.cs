@@ -37,4 +37,8 @@ public class ProjectileFollow : MonoBehaviour
 		else
 			NetDestroy ();
 	}
+
+	public virtual void Main()
+	{
+	}
 }

@@ -30,7 +30,7 @@ public class ab : MonoBehaviour
             boid.transform.parent = this.transform;
             boid.transform.localPosition = position;
             boid.transform.localScale = UnityEngine.Random.Range(0.1f, 0.9f) * boid.transform.localScale;
-            UnityRuntimeServices.Invoke(boid.GetComponent("Boid Flocking"), "setController", new object[] { this.gameObject }, typeof(MonoBehaviour));
+            UnityRuntimeServices.Invoke(boid.GetComponent("BoidFlocking"), "setController", new object[] { this.gameObject }, typeof(MonoBehaviour));
             ((Array) this.boids)[i] = boid;
         }
          
@@ -93,7 +93,7 @@ public class ab : MonoBehaviour
         {
             object current;
             current = enumerator.Current;
-            UnityRuntimeServices.Invoke(RuntimeServices.Invoke(current, "GetComponent", new object[] { "Boid Flocking" }), "setController", new object[] { this.gameObject }, typeof(MonoBehaviour));
+            UnityRuntimeServices.Invoke(RuntimeServices.Invoke(current, "GetComponent", new object[] { "BoidFlocking" }), "setController", new object[] { this.gameObject }, typeof(MonoBehaviour));
             UnityRuntimeServices.Update(enumerator, current);
         }
     }

@@ -1,0 +1,32 @@
+// The game's character shadow: a projector, parented to the sun, that casts the target's shadow.
+// Drawing is the engine's; this keeps the settings and whether the shadow is shown.
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CharacterShadow : MonoBehaviour
+{
+	public GameObject target;
+
+	public Texture fadeoutTexture;
+
+	public float castingDistance = 10f;
+
+	public float lightness = 0.3f;
+
+	public int textureSize = 128;
+
+	public bool noRecalc = false;
+
+	public bool shadowsOn = true;
+
+	public virtual void EnableShadows()
+	{
+		shadowsOn = true;
+	}
+
+	public virtual void DisableShadows()
+	{
+		shadowsOn = false;
+	}
+}

@@ -1,0 +1,72 @@
+// Stand-in for UnityEngine.Rect: a screen rectangle (x, y from the top left, width, height).
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Rect
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
+		}
+
+		// Moving one edge keeps the opposite edge where it is.
+		public float xMin
+		{
+			get { return x; }
+			set
+			{
+				float oldMax = xMax;
+				x = value;
+				width = oldMax - x;
+			}
+		}
+
+		public float yMin
+		{
+			get { return y; }
+			set
+			{
+				float oldMax = yMax;
+				y = value;
+				height = oldMax - y;
+			}
+		}
+
+		public float xMax
+		{
+			get { return x + width; }
+			set { width = value - x; }
+		}
+
+		public float yMax
+		{
+			get { return y + height; }
+			set { height = value - y; }
+		}
+
+		// Inside when xMin <= x < xMax and yMin <= y < yMax.
+		public bool Contains(Vector2 point)
+		{
+			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+		}
+
+		public bool Contains(Vector3 point)
+		{
+			return Contains(new Vector2(point.x, point.y));
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+		}
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for UnityScript.Lang.UnityBuiltins: UnityScript's global functions parseInt and friends.
+using System;
+using System.Globalization;
+
+namespace UnityScript.Lang
+{
+	public static class UnityBuiltins
+	{
+		public static int parseInt(string value)
+		{
+			return int.Parse(value, CultureInfo.InvariantCulture);
+		}
+
+		public static int parseInt(float value)
+		{
+			return (int)value;
+		}
+
+		public static int parseInt(double value)
+		{
+			return (int)value;
+		}
+	}
+}
