@@ -46,9 +46,13 @@ public static partial class Level
 		TeamDeathmatch deathmatch = modes.AddComponent<TeamDeathmatch>();
 		deathmatch.gameModeName = "Team Deathmatch";
 		deathmatch.manager = manager;
+		deathmatch.usesTeams = true;
+		deathmatch.scoreLimit = 10;
+		deathmatch.enabled = false;
 		CoralianWaves waves = modes.AddComponent<CoralianWaves>();
 		waves.gameModeName = "Survival";
 		waves.manager = manager;
+		waves.enabled = false;
 		manager.gameModes = new GameMode[] { deathmatch, waves };
 
 		GameObject loader = new GameObject("NetworkLoadLevel");

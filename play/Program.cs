@@ -3,7 +3,9 @@
 // Connect.connectToIP:connectPort), loads the game level and runs frames while it reads device
 // commands from standard input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -17,6 +19,7 @@ public static class Program
 			if (args[i] == "--join") join = true;
 			else if (args[i] == "--name" && i + 1 < args.Length) name = args[++i];
 		}
+		Host.frameDone = PrintConsole;
 		Start(name, join);
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -35,6 +38,18 @@ public static class Program
 		else Network.InitializeServer(32, menu.connectPort, false);
 		Application.LoadLevel(Level.Game);
 		Host.Step();
+	}
+
+	// The game's console keeps its last messages; each new one is printed once.
+	static List<string> consoleSeen = new List<string>();
+
+	static void PrintConsole()
+	{
+		List<string> messages = (List<string>)typeof(DebugConsole).GetField("messages", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		List<string> before = new List<string>(consoleSeen);
+		foreach (string message in messages)
+			if (!before.Remove(message)) Console.WriteLine("console: " + message);
+		consoleSeen = new List<string>(messages);
 	}
 
 	// One device command; false on "quit".

@@ -7,57 +7,57 @@ namespace UnityEngine
 {
 	public class Component : Object
 	{
-		internal GameObject owner;
+		internal GameObject attachedTo;
 
-		public GameObject gameObject { get { return owner; } }
-		public Transform transform { get { return owner.transform; } }
+		public GameObject gameObject { get { return attachedTo; } }
+		public Transform transform { get { return attachedTo.transform; } }
 
 		public override string name
 		{
-			get { return owner.name; }
-			set { owner.name = value; }
+			get { return attachedTo.name; }
+			set { attachedTo.name = value; }
 		}
 
 		public string tag
 		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
+			get { return attachedTo.tag; }
+			set { attachedTo.tag = value; }
 		}
 
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
-		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }
-		public bool CompareTag(string tag) { return owner.CompareTag(tag); }
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName) { owner.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { owner.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { owner.SendMessageUpwards(methodName, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { owner.SendMessageUpwards(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { owner.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { owner.BroadcastMessage(methodName, parameter, options); }
+		public Component GetComponent(Type type) { return attachedTo.GetComponent(type); }
+		public T GetComponent<T>() where T : Component { return attachedTo.GetComponent<T>(); }
+		public Component GetComponent(string type) { return attachedTo.GetComponent(type); }
+		public Component[] GetComponents(Type type) { return attachedTo.GetComponents(type); }
+		public Component GetComponentInChildren(Type type) { return attachedTo.GetComponentInChildren(type); }
+		public T GetComponentInChildren<T>() where T : Component { return attachedTo.GetComponentInChildren<T>(); }
+		public Component[] GetComponentsInChildren(Type type) { return attachedTo.GetComponentsInChildren(type); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return attachedTo.GetComponentsInChildren(type, includeInactive); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return attachedTo.GetComponentsInChildren<T>(); }
+		public bool CompareTag(string tag) { return attachedTo.CompareTag(tag); }
+		public void SendMessage(string methodName) { attachedTo.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { attachedTo.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { attachedTo.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { attachedTo.SendMessage(methodName, value, options); }
+		public void SendMessageUpwards(string methodName) { attachedTo.SendMessageUpwards(methodName); }
+		public void SendMessageUpwards(string methodName, object value) { attachedTo.SendMessageUpwards(methodName, value); }
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { attachedTo.SendMessageUpwards(methodName, options); }
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { attachedTo.SendMessageUpwards(methodName, value, options); }
+		public void BroadcastMessage(string methodName) { attachedTo.BroadcastMessage(methodName); }
+		public void BroadcastMessage(string methodName, object parameter) { attachedTo.BroadcastMessage(methodName, parameter); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { attachedTo.BroadcastMessage(methodName, options); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { attachedTo.BroadcastMessage(methodName, parameter, options); }
 
-		public Rigidbody rigidbody { get { return owner.rigidbody; } }
-		public Collider collider { get { return owner.collider; } }
-		public Renderer renderer { get { return owner.renderer; } }
-		public Light light { get { return owner.light; } }
-		public AudioSource audio { get { return owner.audio; } }
-		public Animation animation { get { return owner.animation; } }
-		public NetworkView networkView { get { return owner.networkView; } }
-		public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
-		public Camera camera { get { return owner.camera; } }
-		public GUIText guiText { get { return owner.guiText; } }
-		public ConstantForce constantForce { get { return owner.constantForce; } }
+		public Rigidbody rigidbody { get { return attachedTo.rigidbody; } }
+		public Collider collider { get { return attachedTo.collider; } }
+		public Renderer renderer { get { return attachedTo.renderer; } }
+		public Light light { get { return attachedTo.light; } }
+		public AudioSource audio { get { return attachedTo.audio; } }
+		public Animation animation { get { return attachedTo.animation; } }
+		public NetworkView networkView { get { return attachedTo.networkView; } }
+		public ParticleEmitter particleEmitter { get { return attachedTo.particleEmitter; } }
+		public Camera camera { get { return attachedTo.camera; } }
+		public GUIText guiText { get { return attachedTo.guiText; } }
+		public ConstantForce constantForce { get { return attachedTo.constantForce; } }
 	}
 
 	public class Behaviour : Component

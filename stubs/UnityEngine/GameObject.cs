@@ -96,7 +96,7 @@ namespace UnityEngine
 		internal Component AttachComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type);
-			c.owner = this;
+			c.attachedTo = this;
 			components.Add(c);
 			return c;
 		}

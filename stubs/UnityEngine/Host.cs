@@ -27,6 +27,8 @@ namespace UnityEngine
 		public static List<string> log = new List<string>();
 		public static bool echo = true;
 		public static string prefsPath = "PlayerPrefs.txt";
+		// Called after every frame (the start prints what the game's console gained).
+		public static Action frameDone;
 		// While true, new GameObjects are prefabs: inactive templates, not in the scene.
 		public static bool buildingPrefabs;
 
@@ -154,6 +156,7 @@ namespace UnityEngine
 			Time.fixedDeltaTime = 0.02f;
 			Application.loadedLevel = -1;
 			Input.Reset();
+			Network.Reset();
 			PlayerPrefs.Reload();
 		}
 
@@ -187,6 +190,7 @@ namespace UnityEngine
 			Each("OnGUI");
 			GUI.HostEndPass();
 			EndOfFrame();
+			if (frameDone != null) frameDone();
 		}
 
 		internal static List<GameObject> SceneObjects()

@@ -22,7 +22,7 @@ namespace UnityEngine
 		public Quaternion localRotation
 		{
 			get { return localRot; }
-			set { localRot = value; }
+			set { localRot = Valid(value); }
 		}
 
 		public Vector3 localScale
@@ -40,7 +40,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentTransform != null ? parentTransform.rotation * localRot : localRot; }
-			set { localRot = parentTransform != null ? Quaternion.Inverse(parentTransform.rotation) * value : value; }
+			set { localRot = parentTransform != null ? Quaternion.Inverse(parentTransform.rotation) * Valid(value) : Valid(value); }
 		}
 
 		public Vector3 eulerAngles
@@ -96,6 +96,13 @@ namespace UnityEngine
 				Vector3 ps = value != null ? value.lossyScale : Vector3.one;
 				localScl = new Vector3(Divide(s.x, ps.x), Divide(s.y, ps.y), Divide(s.z, ps.z));
 			}
+		}
+
+		// A rotation is kept at unit length; an all-zero one (a default Quaternion) stands for none.
+		static Quaternion Valid(Quaternion q)
+		{
+			float m = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return m < 1e-6f ? Quaternion.identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 
 		static float Divide(float a, float b)
