@@ -90,6 +90,12 @@ public static partial class Level
 			spawn.tag = "Lobbyspawn";
 			spawn.transform.position = new Vector3(i * 6 - 6, 1, 0);
 		}
+		MatchMap(setupObject);
+		StoreMap(setupObject);
+		VehicleMap(setupObject);
+		WeaponMap(setupObject);
+		HazardMap(setupObject);
+		EffectMap(setupObject);
 	}
 
 	static ambience Audio()
@@ -108,7 +114,27 @@ public static partial class Level
 	static void BuildPrefabs()
 	{
 		playerPrefab = Host.Prefab("Player", Player).transform;
+		MatchPrefabs();
+		StorePrefabs();
+		VehiclePrefabs();
+		WeaponPrefabs();
+		HazardPrefabs();
+		EffectPrefabs();
 	}
+
+	// Each part of the game adds its prefabs and its objects of the map in a file of its own.
+	static partial void MatchPrefabs();
+	static partial void StorePrefabs();
+	static partial void VehiclePrefabs();
+	static partial void WeaponPrefabs();
+	static partial void HazardPrefabs();
+	static partial void EffectPrefabs();
+	static partial void MatchMap(GameObject setup);
+	static partial void StoreMap(GameObject setup);
+	static partial void VehicleMap(GameObject setup);
+	static partial void WeaponMap(GameObject setup);
+	static partial void HazardMap(GameObject setup);
+	static partial void EffectMap(GameObject setup);
 
 	static void Player(GameObject go)
 	{
@@ -146,7 +172,7 @@ public static partial class Level
 	}
 
 	// Placeholders and small parts shared by the builders.
-	static GameObject Child(string name, Transform parent)
+	internal static GameObject Child(string name, Transform parent)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
@@ -154,7 +180,7 @@ public static partial class Level
 		return go;
 	}
 
-	static GameObject Ground(string name, Vector3 position, Vector3 size)
+	internal static GameObject Ground(string name, Vector3 position, Vector3 size)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.position = position;
@@ -162,7 +188,7 @@ public static partial class Level
 		return go;
 	}
 
-	static GUISkin Skin()
+	internal static GUISkin Skin()
 	{
 		GUISkin s = new GUISkin();
 		string[] names = { "grayback", "graybackbutton", "medium", "white", "xlarge", "yellow", "yellowback" };
@@ -171,17 +197,17 @@ public static partial class Level
 		return s;
 	}
 
-	static Texture2D Texture()
+	internal static Texture2D Texture()
 	{
 		return new Texture2D(4, 4);
 	}
 
-	static Material Blank()
+	internal static Material Blank()
 	{
 		return new Material(Shader.Find("Diffuse"));
 	}
 
-	static AudioClip Clip(string name, float seconds)
+	internal static AudioClip Clip(string name, float seconds)
 	{
 		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
 	}
