@@ -308,14 +308,17 @@ public class AnimationLFO : MonoBehaviour
             
             // Both arrays are written every frame, so whichever weapon set is enabled is already
             // in pose when it is switched on.
-            aaAims[0].normalizedTime = upLeft;
-            aaAims[1].normalizedTime = ul;
-            aaAims[2].normalizedTime = upright;
-            aaAims[3].normalizedTime = lr;
-            aaAims[4].normalizedTime = ll;
-            aaAims[5].normalizedTime = downLeft;
-            aaAims[6].normalizedTime = ur;
-            aaAims[7].normalizedTime = downright;
+            if (useAa)
+            {
+                aaAims[0].normalizedTime = upLeft;
+                aaAims[1].normalizedTime = ul;
+                aaAims[2].normalizedTime = upright;
+                aaAims[3].normalizedTime = lr;
+                aaAims[4].normalizedTime = ll;
+                aaAims[5].normalizedTime = downLeft;
+                aaAims[6].normalizedTime = ur;
+                aaAims[7].normalizedTime = downright;
+            }
         }
     }
     public void DrawDebugAims()
@@ -352,8 +355,9 @@ public class AnimationLFO : MonoBehaviour
                 pb.enabled = false;
                 pf.enabled = false;
 
-                foreach (AnimationState item in aaAims)
-                    item.enabled = false;
+                if (useAa)
+                    foreach (AnimationState item in aaAims)
+                        item.enabled = false;
                 foreach (AnimationState item in ahAims)
                     item.enabled = false;
             }
@@ -365,8 +369,9 @@ public class AnimationLFO : MonoBehaviour
                 pb.enabled = false;
                 pf.enabled = false;
 
-                foreach (AnimationState item in aaAims)
-                    item.enabled = false;
+                if (useAa)
+                    foreach (AnimationState item in aaAims)
+                        item.enabled = false;
                 foreach (AnimationState item in ahAims)
                     item.enabled = false;
             }
@@ -376,22 +381,25 @@ public class AnimationLFO : MonoBehaviour
                 {
                     case 2:
                         anim.Play("fly_akimbo");
-                        foreach (AnimationState item in aaAims)
-                            item.enabled = true;
+                        if (useAa)
+                            foreach (AnimationState item in aaAims)
+                                item.enabled = true;
                         foreach (AnimationState item in ahAims)
                             item.enabled = false;
                         break;
                     case 1:
                         anim.Play("fly_handheld");
-                        foreach (AnimationState item in aaAims)
-                            item.enabled = false;
+                        if (useAa)
+                            foreach (AnimationState item in aaAims)
+                                item.enabled = false;
                         foreach (AnimationState item in ahAims)
                             item.enabled = true;
                         break;
                     default:
                         anim.Play("fly_idle");
-                        foreach (AnimationState item in aaAims)
-                            item.enabled = false;
+                        if (useAa)
+                            foreach (AnimationState item in aaAims)
+                                item.enabled = false;
                         foreach (AnimationState item in ahAims)
                             item.enabled = false;
                         break;
@@ -443,8 +451,9 @@ public class AnimationLFO : MonoBehaviour
 
                 foreach (AnimationState item in ahAims)
                     item.enabled = false;
-                foreach (AnimationState item in aaAims)
-                    item.enabled = false;
+                if (useAa)
+                    foreach (AnimationState item in aaAims)
+                        item.enabled = false;
             }
             else
             {
@@ -604,10 +613,11 @@ public class AnimationLFO : MonoBehaviour
             ahAims[LFOs].enabled = true;
         }
 
-        for (LFOs = 0; LFOs < aaAims.Length; LFOs++)
-        {
-            aaAims[LFOs].enabled = false;
-        }
+        if (useAa)
+            for (LFOs = 0; LFOs < aaAims.Length; LFOs++)
+            {
+                aaAims[LFOs].enabled = false;
+            }
 
         handheld = 1;
         // Aim is paused during the switch animation and resumes only after the new flight pose
@@ -632,10 +642,11 @@ public class AnimationLFO : MonoBehaviour
     {
         int LFOs;
 
-        for (LFOs = 0; LFOs < aaAims.Length; LFOs++)
-        {
-            aaAims[LFOs].enabled = true;
-        }
+        if (useAa)
+            for (LFOs = 0; LFOs < aaAims.Length; LFOs++)
+            {
+                aaAims[LFOs].enabled = true;
+            }
 
         for (LFOs = 0; LFOs < ahAims.Length; LFOs++)
         {

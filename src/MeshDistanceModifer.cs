@@ -18,11 +18,11 @@ public class MeshDistanceModifer : MonoBehaviour
 	
 	public void Start () 
 	{
-		GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+		GameObject[] players = GameObject.FindGameObjectsWithTag("MyPlayer");
 		
 		DebugConsole.Message("Found " + players.Length + " players for collide script");
 		
-		// The local player is the tagged Player whose networkView isMine. If several match, the
+		// The local player is the tagged MyPlayer whose networkView isMine. If several match, the
 		// last one wins; if none match, myPlayer stays null.
 		foreach(GameObject _o in players) {
 			if(_o.networkView && _o.networkView.isMine) 

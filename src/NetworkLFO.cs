@@ -320,10 +320,10 @@ public class NetworkLFO : MonoBehaviour
 		{
 			for (int numCount = playerStateArray.Count-1; numCount > 0; numCount--)
 			{
-				if (numCount == 1) return;
-				if (((PlayerState)playerStateArray[numCount]).timeStamp > newState.timeStamp)
+				if (((PlayerState)playerStateArray[numCount-1]).timeStamp <= newState.timeStamp)
 				{
 					playerStateArray.Insert (numCount , newState);
+					return;
 				}
 			}
 		}

@@ -43,7 +43,6 @@ public class Networkplayer : MonoBehaviour
 		}
 		else
 		{
-			Invoke("CheckUpdate", 0.25f);
 			gameObject.tag = "MyPlayer";
 		}
 	}
@@ -136,7 +135,7 @@ public class Networkplayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Re-enabling restarts the owner's 0.25 s send loop.
+	/// Starts the owner's 0.25 s send loop, or restarts it on re-enabling if it has stopped.
 	/// </summary>
-	public void OnEnable () { if (networkView.isMine) CheckUpdate(); }
+	public void OnEnable () { if (networkView.isMine && !IsInvoking("CheckUpdate")) CheckUpdate(); }
 }

@@ -161,6 +161,8 @@ public class ParticleControl : MonoBehaviour
 
         Quaternion quaternion = Quaternion.LookRotation(vector2);
         bowShockTrans.rotation = Quaternion.Lerp(bowShockTrans.rotation, quaternion, 0.25f);
+        // The swell's state reaches every peer through GameSetup.ActivateSwell.
+        isSwelling = GameSetup.isSwelling;
         if (isSwelling)
             return;
 

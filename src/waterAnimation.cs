@@ -25,9 +25,8 @@ public class waterAnimation : MonoBehaviour
 			temp.anisoLevel = 9;
 		}
 		waterAnimated = PlayerPrefsX.GetBool("animatedWater");
-		// The component disables itself after setup, so Update only runs once something enables it
-		// again.
-		enabled = false;
+		// Update only runs when the "animatedWater" setting is on.
+		enabled = waterAnimated;
 	}
 
 	public virtual void Update()

@@ -1,0 +1,189 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Draws what a tool draws in the OnGUI pass, as its callers do.
+public class ToolGui : MonoBehaviour
+{
+	public System.Action draw;
+	public void OnGUI() { draw(); }
+}
+
+public class EffectTests
+{
+	static T Find<T>(string name) where T : Component
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	[Fact]
+	public void ScenePropsMoveSpinAnimateFollowAndHide()
+	{
+		Play.Start("Ann", false);
+		Transform mill = GameObject.Find("Blade").transform, drift = GameObject.Find("Drifting Lamp").transform;
+		Vector3 driftStart = drift.position;
+		Host.Run(0.5f);
+		Transform tree = GameObject.Find("Billboard Tree").transform;
+		Assert.Equal(4, tree.childCount);
+		Assert.Equal(new Vector3(45, 0, -40), tree.GetChild(1).position);
+		Assert.InRange(tree.GetChild(2).localScale.x, 2f, 4f);
+		Assert.NotEqual(driftStart, drift.position);
+		Assert.InRange(Vector3.Distance(driftStart, drift.position), 0f, 1.8f);
+		Host.Run(1.6f);
+		Assert.False(GameObject.Find("Far Rock"));
+		Assert.False(GameObject.Find("Melee Sheen"));
+		Assert.Equal(new Vector2(0.25f, 0.75f), Find<AnimatedTextureExtendedUV>("Sign").offset);
+		Assert.NotNull(Find<Renderer>("Poster").material.mainTexture);
+		Assert.InRange(mill.position.y, -10.01f, -9.5f);
+		Assert.Equal(GameSetup.currentPlayerCam.position.x, GameObject.Find("Sky Dome").transform.position.x);
+		Assert.InRange(GameObject.Find("Flyby").transform.position.z, -146f, -145.5f);
+		Assert.Contains(Host.log, l => l.StartsWith("RPC UpdateLocation((0.0, 60.0, -14"));
+		Assert.Equal(GameObject.Find("Body Rig").transform.Find("hip/spine"), GameObject.Find("Suit Rig").GetComponent<SkinChild>().bones[1].parent);
+		Assert.InRange(GameObject.Find("Pushed Crate").transform.position.z, 20f, 30f);
+		Assert.True(GameObject.Find("Lift Crate").rigidbody.velocity.x > 1f);
+		Transform buoy = GameObject.Find("Buoy").transform;
+		float tilt = Vector3.Angle(buoy.up, Vector3.up);
+		Host.Press("Upright");
+		Host.Run(1f);
+		Assert.True(Vector3.Angle(buoy.up, Vector3.up) < tilt - 5f);
+	}
+
+	static void Console(string command)
+	{
+		Find<DebugConsole>("GameSetup").HitEnter(command);
+	}
+
+	[Fact]
+	public void MusicFadesInToTheSliderVolumeAndFadesOutOnStop()
+	{
+		Play.Start("Ann", false);
+		AudioSource source = ambience.thisScript.audio;
+		Host.Press("Escape");
+		Host.Step();
+		Host.clicks.Add("Volume");
+		Host.Run(0.1f);
+		Host.sliders[0] = 1f;
+		Console("music");
+		Assert.True(source.isPlaying);
+		Assert.Equal(0f, source.volume);
+		Assert.Contains(Host.log, l => l.StartsWith("RPC NetLotsOfKills("));
+		Host.Run(1f);
+		Assert.InRange(source.volume, 0.2f, 0.3f);
+		Host.Run(1.5f);
+		Assert.Equal(0.5f, source.volume);
+		Assert.StartsWith("music", source.clip.name);
+		Console("stop music");
+		Assert.Contains("RPC NetStopMusic() -> Others", Host.log);
+		Host.Run(1f);
+		Assert.True(source.isPlaying);
+		Host.Run(1.2f);
+		Assert.False(source.isPlaying);
+	}
+
+	[Fact]
+	public void CloudsTintByHeightAndFollowTheConsolesQualityAndVolumeMode()
+	{
+		Play.Start("Ann", false);
+		Host.Step();
+		ParticleEmitter bank = GameObject.Find("Cloud 0").particleEmitter;
+		Assert.InRange(bank.particleCount, 40, 60);
+		Assert.All(bank.particles, p => Assert.Equal(0.72f, p.color.b, 3));
+		Assert.Equal(ParticleRenderMode.SortedBillboard, bank.GetComponent<ParticleRenderer>().particleRenderMode);
+		PlayerPrefs.SetInt("cloudQuality", 0);
+		Console("cloud 0.5");
+		Assert.Equal(20f, bank.minEmission);
+		Assert.Equal(24.615f, bank.minSize, 3);
+		Assert.InRange(bank.particleCount, 20, 30);
+		Assert.Equal(ParticleRenderMode.Billboard, bank.GetComponent<ParticleRenderer>().particleRenderMode);
+		Host.Step();
+		Console("volume clouds false");
+		Assert.Equal(100000f, bank.particles[0].energy);
+	}
+
+	[Fact]
+	public void WaterAnimatesItsNormalMapOnlyWithTheAnimatedWaterSetting()
+	{
+		Play.Start("Ann", false);
+		Host.Step();
+		GameObject still = GameObject.Find("Water Surface 0");
+		Assert.False(still.GetComponent<waterAnimation>().enabled);
+		PlayerPrefs.SetInt("animatedWater", 1);
+		Console("water 1");
+		Assert.False(still.activeSelf);
+		GameObject water = GameObject.Find("Water Surface 1");
+		Texture[] frames = water.GetComponent<waterAnimation>().bumpAnims;
+		Host.Run(1.5f);
+		Assert.True(water.GetComponent<waterAnimation>().enabled);
+		Assert.Same(frames[1], water.renderer.material.GetTexture("_BumpMap"));
+		Host.Run(2f);
+		Assert.Same(frames[2], water.renderer.material.GetTexture("_BumpMap"));
+	}
+
+	[Fact]
+	public void ToolsCleaveMeshesRecordFramesSerializeAndDraw()
+	{
+		Play.Start("Ann", false);
+		GameObject crate = new GameObject("Crate");
+		Mesh mesh = crate.AddComponent<MeshFilter>().mesh;
+		mesh.vertices = new Vector3[] { new Vector3(-1, -2, 0), new Vector3(1, -2, 0), new Vector3(-1, -1, 0), new Vector3(1, -1, 0), new Vector3(-1, 1, 0), new Vector3(1, 1, 0), new Vector3(-1, 2, 0), new Vector3(1, 2, 0) };
+		mesh.uv = new Vector2[8];
+		mesh.triangles = new int[] { 0, 2, 1, 1, 2, 3, 2, 4, 3, 3, 4, 5, 4, 6, 5, 5, 6, 7 };
+		CleaveMesh cleaver = crate.AddComponent<CleaveMesh>();
+		cleaver.makeRigidbody = true;
+		cleaver.Split();
+		Assert.Equal(6, cleaver.halfA.GetComponent<MeshFilter>().sharedMesh.triangles.Length);
+		Assert.Equal(7, cleaver.halfB.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+		cleaver.Cleave();
+		Host.Run(0.06f);
+		Assert.False(crate);
+		foreach (GameObject half in new GameObject[] { cleaver.halfA, cleaver.halfB })
+		{
+			Assert.Equal(4, half.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+			Assert.True(half.GetComponent<MeshCollider>().convex);
+			Assert.NotNull(half.rigidbody);
+		}
+		Assert.Equal(8, mesh.vertices.Length);
+
+		screenVideo recorder = new GameObject("Recorder").AddComponent<screenVideo>();
+		recorder.folder = Path.Combine(Path.GetTempPath(), "shots" + System.Guid.NewGuid());
+		recorder.screenShotKey = KeyCode.F9;
+		Host.Step();
+		Host.Press("F9");
+		Host.Run(0.1f);
+		Host.Release("F9");
+		Host.Step();
+		Host.Press("F9");
+		Host.Run(0.1f);
+		Assert.Equal(6, Directory.GetFiles(recorder.folder, "* shot.png").Length);
+		Directory.Delete(recorder.folder, true);
+
+		int[] values = { 65, 70000, 0 };
+		Assert.Equal(new int[] { 65, 65535, 0 }, Bit16Serializer.UnSerialize(Bit16Serializer.Serialize(values)));
+		Assert.Equal(65535, values[1]);
+		Assert.Equal(new Rect(0, 0, 150, 50), RectAnim.CollapseX(new Rect(0, 0, 200, 50), 0.25f));
+		Assert.Equal("the quick\nbrown fox\n", EGUI.Wrap("the quick brown fox", 10));
+		Assert.Equal(620f, EGUI.ScreenToGUI(new Vector3(5, 100, 0)).y);
+
+		AnimWindow window = new GameObject("Window").AddComponent<AnimWindow>();
+		window.size = new Vector2(200, 100);
+		window.BoxText("Shields low");
+		window.Expand();
+		Color color = Color.clear;
+		Matrix4x4 matrix = new Matrix4x4();
+		new GameObject("Gui").AddComponent<ToolGui>().draw = () =>
+		{
+			window.Draw();
+			EGUI.DrawOutline(new Rect(5, 600, 70, 25), "Store in use", GUIStyle.none, Color.black, Color.white);
+			GUI.color = Color.green;
+			DrawLine.kj(new Vector2(10, 10), new Vector2(40, 50), Color.red, 2);
+			color = GUI.color;
+			matrix = GUI.matrix;
+		};
+		Host.Run(1f);
+		Assert.Equal(Color.green, color);
+		Assert.Equal(Matrix4x4.identity, matrix);
+		Assert.Contains("Shields low", Host.lastScreen);
+		Assert.Equal(5, Host.lastScreen.FindAll(t => t == "Store in use").Count);
+		Assert.Equal(1, DrawLine.lineTex.width);
+	}
+}
