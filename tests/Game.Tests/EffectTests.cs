@@ -186,4 +186,28 @@ public class EffectTests
 		Assert.Equal(5, Host.lastScreen.FindAll(t => t == "Store in use").Count);
 		Assert.Equal(1, DrawLine.lineTex.width);
 	}
+
+	[Fact]
+	public void PlayerAnimationFollowsInputAndItsStatesAndPositionAreSentOnce()
+	{
+		Play.Start("Ann", false);
+		Host.Run(0.5f);
+		Animation anim = GameObject.FindWithTag("MyPlayer").transform.Find("model").animation;
+		Assert.True(anim.IsPlaying("idle"));
+		Host.log.Clear();
+		Host.Press("Pitch");
+		Host.Run(1f);
+		Assert.True(anim.IsPlaying("walk"));
+		Assert.Contains("RPC AnimationPlayerStates(2, (0.0, 0.0, 1.0)) -> Others", Host.log);
+		Assert.Equal(4, Host.log.FindAll(l => l.StartsWith("RPC RecieveUpdate(")).Count);
+		Host.Release("Pitch");
+		Host.Run(0.1f);
+		Host.Press("Jump");
+		Host.Run(0.04f);
+		Host.Release("Jump");
+		Assert.True(anim.IsPlaying("jump"));
+		Assert.Contains("RPC Jump(True) -> Others", Host.log);
+		Host.Run(1.5f);
+		Assert.Contains("RPC Jump(False) -> Others", Host.log);
+	}
 }
