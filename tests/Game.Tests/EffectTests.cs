@@ -210,4 +210,67 @@ public class EffectTests
 		Host.Run(1.5f);
 		Assert.Contains("RPC Jump(False) -> Others", Host.log);
 	}
+
+	static GameObject SpawnLFO()
+	{
+		Play.Start("Ann", false);
+		Host.Run(0.5f);
+		foreach (string step in new string[] { "Use", "Terminus typeR808", "Weapons", "Autocannon", "Finished" })
+		{
+			if (step == "Use") Host.Press("Use"); else Host.clicks.Add(step);
+			Host.Run(0.1f);
+			Host.Release("Use");
+		}
+		return GameSetup.myLFO;
+	}
+
+	static void Press(string button)
+	{
+		Host.Press(button);
+		Host.Step();
+		Host.Release(button);
+		Host.Step();
+	}
+
+	[Fact]
+	public void LFOAnimationSwitchesStancesOnAModelWithoutAkimboClips()
+	{
+		GameObject lfo = SpawnLFO();
+		Animation clips = new GameObject("Bare Model").AddComponent<Animation>();
+		foreach (string clip in "carve_right carve_left pitch_forward pitch_backward ah_upLeft ah_up ah_upRight ah_left ah_right ah_downLeft ah_down ah_downRight car_idle on_trapar on_trapar_handheld on_trapar_akimbo melee_attack melee_ready fly_idle fly_handheld".Split(' '))
+			clips.AddClip(new AnimationClip(clip, 1f), clip);
+		AnimationLFO anim = lfo.GetComponent<AnimationLFO>();
+		anim.SetVehicleModel(clips.transform);
+		Assert.True(clips.IsPlaying("car_idle"));
+		Host.Run(6f);
+		Assert.Equal(3, anim.isCar);
+		Assert.True(clips.IsPlaying("fly_idle"));
+		Assert.True(clips["carve_left"].enabled);
+		Press("2");
+		Assert.True(anim.isSwitching);
+		Host.log.Clear();
+		Host.Run(1f);
+		Assert.False(anim.isSwitching);
+		Assert.True(anim.calcAims);
+		Assert.True(clips["ah_up"].enabled);
+		Assert.True(clips.IsPlaying("fly_handheld"));
+		Assert.Contains(Host.log, l => l.StartsWith("RPC AnimationLFOStates(3, (0.0, 0.0, 0.0), 1, True)"));
+		Press("CarMode");
+		Assert.True(clips.IsPlaying("car_idle"));
+		Assert.False(clips["carve_left"].enabled);
+		Assert.DoesNotContain(Host.log, l => l.Contains("AnimationLFO."));
+	}
+
+	[Fact]
+	public void AVehiclesShadowHangsFromTheSunWhichDriftsToTheNearestLight()
+	{
+		GameObject lfo = SpawnLFO();
+		Transform sun = GameObject.Find("Sun").transform;
+		CharacterShadow shadow = sun.Find("shadowProjector").GetComponent<CharacterShadow>();
+		Assert.True(shadow.target.transform.IsChildOf(lfo.transform));
+		Assert.Same(shadow.target.transform, sun.GetComponent<ClosestLightFinder>().shadowObject);
+		Host.Run(4.5f);
+		Transform light = sun.GetComponent<ClosestLightFinder>().currentLight;
+		Assert.True(Vector3.Distance(sun.position, light.position) < Vector3.Distance(new Vector3(0, 150, -100), light.position) - 20f);
+	}
 }
