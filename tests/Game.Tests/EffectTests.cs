@@ -273,4 +273,45 @@ public class EffectTests
 		Transform light = sun.GetComponent<ClosestLightFinder>().currentLight;
 		Assert.True(Vector3.Distance(sun.position, light.position) < Vector3.Distance(new Vector3(0, 150, -100), light.position) - 20f);
 	}
+
+	[Fact]
+	public void RemoteCopiesOfAPlayerAndAnLFOFollowTheStatesTheyReceive()
+	{
+		Play.Start("Bob", true);
+		Host.Run(0.2f);
+		GameObject ann = ((Transform)Object.Instantiate(Level.playerPrefab, new Vector3(5, 1, 5), Quaternion.identity)).gameObject;
+		Host.Step();
+		Assert.False(ann.networkView.isMine);
+		ann.networkView.RPC("RecieveUpdate", Network.player, new Vector3(20, 1, 5), Quaternion.identity, Vector3.zero);
+		ann.networkView.RPC("AnimationPlayerStates", Network.player, 1, new Vector3(-1, 0.5f, 0));
+		Host.Run(1f);
+		Assert.InRange(ann.transform.position.x, 15f, 20f);
+		Animation anim = ann.transform.Find("model").animation;
+		Assert.Equal(0.5f, anim["pitch_up"].normalizedTime, 2);
+		Assert.Equal(1f, anim["carve_left"].normalizedTime, 2);
+
+		GameObject prefab = ((LFOStore)Object.FindObjectOfType(typeof(LFOStore))).lfoList[0].pref.GetComponent<LFOActivator>().lfoPrefab;
+		GameObject lfo = (GameObject)Object.Instantiate(prefab, new Vector3(0, 5, 0), Quaternion.identity);
+		NetworkLFO net = lfo.GetComponent<NetworkLFO>();
+		lfo.networkView.RPC("SetModelString", Network.player, "Terminus typeR808");
+		Host.Step();
+		Assert.Contains(Host.log, l => l.StartsWith("RPC StateQuery() -> player"));
+		for (int i = 0; i < 4; i++)
+		{
+			lfo.networkView.RPC("RecieveUpdate", Network.player, new Vector3(0, 5, i * 10), Quaternion.identity, Vector3.zero, Vector3.zero);
+			Host.Run(0.1f);
+		}
+		Host.Run(0.5f);
+		Assert.InRange(lfo.transform.position.z, 0.5f, 30f);
+		PlayerState late = new PlayerState();
+		late.timeStamp = ((PlayerState)net.playerStateArray[1]).timeStamp - 0.01f;
+		int count = net.playerStateArray.Count;
+		net.SortArray(late);
+		Assert.Same(late, net.playerStateArray[1]);
+		Assert.Equal(count + 1, net.playerStateArray.Count);
+		lfo.networkView.RPC("AnimationLFOStates", Network.player, 3, Vector3.zero, 2, true);
+		Animation lfoAnim = net.playerModel.animation;
+		Assert.True(lfoAnim.IsPlaying("fly_akimbo"));
+		Assert.True(lfoAnim["aa_up"].enabled);
+	}
 }
