@@ -79,6 +79,7 @@ public class CoralianWaves : GameMode {
 
 	public override void WinGame (int teamId)
 	{
+		enabled = false;
 		Network.maxConnections = oldCon;
 		manager.StartCoroutine(manager.GameFinished(10f,"You survived! Good work soldier!"));
 		antibodyGod.DestroyAllBodies();

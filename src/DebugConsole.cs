@@ -106,6 +106,29 @@ public class DebugConsole : MonoBehaviour{
 		}
 	}
 
+	public void OnGUI(){
+		if(drawFPS) DrawFPS();
+		if(drawTime) DrawNetTime();
+		if(!isOpen) return;
+		
+		GUILayout.BeginArea(new Rect(10, 10, Screen.width - 20, Screen.height / 2));
+		scrollPos = GUILayout.BeginScrollView(scrollPos);
+		GUILayout.Label(formattedMessages);
+		GUILayout.EndScrollView();
+		GUI.SetNextControlName("ConsoleField");
+		textField = GUILayout.TextField(textField);
+		GUILayout.EndArea();
+		if(focusText){
+			GUI.FocusControl("ConsoleField");
+			focusText = false;
+		}
+		
+		if(Event.current.type == EventType.KeyDown && (Event.current.keyCode == KeyCode.Return || Event.current.keyCode == KeyCode.KeypadEnter) && textField != ""){
+			HitEnter(textField);
+			textField = "";
+		}
+	}
+
 	public void DrawFPS(){	
 		GUI.Label(new Rect(Screen.width - 50, 2, 50, 20), currentFps);
 	}

@@ -341,6 +341,11 @@ public class GameSetup : MonoBehaviour
 			FPSPlayerNode fPSPlayerNode = (FPSPlayerNode)enumerator.Current;
 			if (info == fPSPlayerNode.networkPlayer)
 			{
+				if (fPSPlayerNode.playerTeam > 0)
+				{
+					teams[RuntimeServices.NormalizeArrayIndex(teams, fPSPlayerNode.playerTeam - 1)].totalPlayers--;
+				}
+				teams[RuntimeServices.NormalizeArrayIndex(teams, newTeam - 1)].totalPlayers++;
 				fPSPlayerNode.playerTeam = newTeam;
 				UnityRuntimeServices.Update(enumerator, fPSPlayerNode);
 				flag = true;
@@ -499,8 +504,6 @@ public class GameSetup : MonoBehaviour
 				num = i;
 			}
 		}
-		FPSTeamNode team = teams[RuntimeServices.NormalizeArrayIndex(teams, num)];
-		team.totalPlayers = team.totalPlayers + 1;
 		return teams[RuntimeServices.NormalizeArrayIndex(teams, num)].teamId;
 	}
 

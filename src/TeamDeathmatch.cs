@@ -16,8 +16,8 @@ public class TeamDeathmatch : GameMode {
 	
 	/// <summary>
 	/// A team kill matches both ids and is skipped, so it gives no point. Every kill by another
-	/// team gives the killer's team one point and is checked against the limit at once. With a
-	/// limit of 0 the first kill wins.
+	/// team gives the killer's team one point; the kill that reaches the limit wins, once. With a
+	/// limit of 0 no kill wins.
 	/// </summary>
 	public override void ScoreChange (int deathTeam, int killTeam) {
 		bool killedSameTeam;
@@ -31,7 +31,7 @@ public class TeamDeathmatch : GameMode {
 					continue;
 				}
 				team.score ++;
-				if(team.score >= scoreLimit)
+				if(team.score == scoreLimit)
 					WinGame(team.teamId);
 			}
 		}

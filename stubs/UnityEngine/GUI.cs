@@ -11,6 +11,10 @@ namespace UnityEngine
 		static List<string> screen = new List<string>();
 		static int sliderCount;
 		static int textFieldCount;
+		static string nextControlName;
+		static string focusedControl = string.Empty;
+		static bool focusedDrawn;
+		static bool focusedDrawnLast;
 		static GUISkin currentSkin;
 		static GUISkin defaultSkin;
 
@@ -114,10 +118,30 @@ namespace UnityEngine
 			return value;
 		}
 
-		// The first text field of the pass has the keyboard focus: it takes the text the host typed.
+		public static void SetNextControlName(string name)
+		{
+			nextControlName = name;
+		}
+
+		public static void FocusControl(string name)
+		{
+			focusedControl = name ?? string.Empty;
+		}
+
+		public static string GetNameOfFocusedControl()
+		{
+			return focusedControl;
+		}
+
+		// The text field with the keyboard focus takes the text the host typed: the focused control
+		// while it was drawn in the last pass, else the first text field of the pass.
 		internal static string TextField(string text)
 		{
-			if (textFieldCount == 0 && Host.typed != null)
+			string name = nextControlName ?? string.Empty;
+			nextControlName = null;
+			bool named = focusedControl != string.Empty && name == focusedControl;
+			if (named) focusedDrawn = true;
+			if ((focusedDrawnLast ? named : textFieldCount == 0) && Host.typed != null)
 			{
 				text = Host.typed;
 				Host.typed = null;
@@ -132,6 +156,9 @@ namespace UnityEngine
 			screen.Clear();
 			sliderCount = 0;
 			textFieldCount = 0;
+			nextControlName = null;
+			focusedDrawnLast = focusedDrawn;
+			focusedDrawn = false;
 			currentSkin = null;
 			matrix = Matrix4x4.identity;
 			color = Color.white;

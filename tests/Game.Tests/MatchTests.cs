@@ -1,0 +1,210 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests
+{
+	static void Tap(string key)
+	{
+		Host.Press(key);
+		Host.Step();
+		Host.Release(key);
+		Host.Step();
+	}
+
+	static void Click(string text)
+	{
+		Host.clicks.Add(text);
+		Host.Step();
+	}
+
+	static void Enter(string line)
+	{
+		Host.typed = line;
+		Host.Step();
+		Tap("Return");
+	}
+
+	static FPSPlayerNode Host0()
+	{
+		Play.Start("Ann", false);
+		Host.Run(0.5f);
+		return (FPSPlayerNode)GameSetup.thisScript.playerList[0];
+	}
+
+	static void Vote(string mode)
+	{
+		Tap("Escape");
+		Click(mode);
+		Tap("Escape");
+		Host.Run(60f);
+	}
+
+	[Fact]
+	public void ChatSendsTypedLinesAndConsoleSayButNotBlankOnes()
+	{
+		Host0();
+		Enter("hello all");
+		Enter("   ");
+		Tap("BackQuote");
+		Enter("say hi");
+		Tap("BackQuote");
+		Assert.Equal(new[] { "Ann: hello all", "Ann: hi" }, Host.log.Where(l => l.StartsWith("Ann:")));
+		Assert.Contains("Ann joined the game", Host.lastScreen);
+		Assert.Contains("Ann: hi", Host.lastScreen);
+	}
+
+	[Fact]
+	public void SwitchTeamsMovesThePlayerAndTheTeamCounts()
+	{
+		FPSPlayerNode node = Host0();
+		Assert.Equal(new[] { 1, 0 }, GameSetup.teams.Select(t => t.totalPlayers));
+		Tap("Escape");
+		Click("Switch Teams");
+		Host.Step();
+		Assert.Equal(2, PlayerInfos.playerTeam);
+		Assert.Equal(2, node.playerTeam);
+		Assert.Equal(new[] { 0, 1 }, GameSetup.teams.Select(t => t.totalPlayers));
+		Assert.Contains("Ann switched to team UFF", Host.lastScreen);
+		Click("Switch Teams");
+		Assert.Equal(1, PlayerInfos.playerTeam);
+		Assert.Equal(new[] { 1, 0 }, GameSetup.teams.Select(t => t.totalPlayers));
+		Assert.Equal(2, GameSetup.thisScript.ChooseTeam());
+	}
+
+	[Fact]
+	public void KillsAndDeathsScoreChargeAndShowOnTheBoardWhileTabIsHeld()
+	{
+		FPSPlayerNode node = Host0();
+		int charge = PlayerInfos.specialCharge;
+		for (int i = 0; i < 4; i++) scoreBoard.SendKill(node.playerId, -4);
+		scoreBoard.SendKill(-3, node.playerId);
+		scoreBoard.SendKill(2f, node.playerId);
+		Host.Step();
+		Assert.Equal(4, node.kills);
+		Assert.Equal(2, node.deaths);
+		Assert.Equal(1, node.stupidity);
+		Assert.Equal(charge + 4 * 7 + 2 * 5, PlayerInfos.specialCharge);
+		Assert.Contains("Ann destroyed Antibody Coralian", Host.log);
+		Assert.Contains("Ann fatally collided with an object", Host.log);
+		Assert.Contains(Host.log, l => l.StartsWith("RPC NetLotsOfKills("));
+		Assert.Contains("RPC NetDramatic() -> Others", Host.log);
+		Assert.DoesNotContain("Scoreboard", Host.lastScreen);
+		Host.Press("Tab");
+		Host.Step();
+		Assert.Contains("Gekko State\nAnn \tKills: 4 \tDeaths: 2 \tSuicides: 1\n", Host.lastScreen);
+		Host.Release("Tab");
+		Host.Step();
+		Assert.DoesNotContain("Scoreboard", Host.lastScreen);
+	}
+
+	[Fact]
+	public void DeathmatchVoteRunsToTheLimitOnceThenTheMapIsDecided()
+	{
+		FPSPlayerNode node = Host0();
+		Tap("Escape");
+		Click("Team Deathmatch");
+		Host.Step();
+		Assert.Contains("Already voted", Host.lastScreen);
+		GameModeManager.SubmitVote("Survival");
+		Tap("Escape");
+		Host.Run(60f);
+		Assert.Equal("Team Deathmatch", GameModeManager.currentModeName);
+		for (int i = 0; i < 12; i++) scoreBoard.SendKill(node.playerId, -4);
+		Host.Step();
+		Assert.Equal(12, GameSetup.teams[0].score);
+		Assert.Single(Host.log, l => l.StartsWith("RPC GameFinished"));
+		Assert.Contains("Team Gekko State has achieved victory!", Host.lastScreen);
+		Host.Run(10f);
+		Assert.Null(GameModeManager.currentGameMode);
+		Assert.Equal("Pit", Application.loadedLevelName);
+		Assert.Equal(2, Host.log.Count(l => l.Contains("Ann joined the game")));
+	}
+
+	[Fact]
+	public void SurvivalSpawnsWavesAndWinsOnceWhenTimeIsUp()
+	{
+		Host0();
+		Vote("Survival");
+		Assert.Equal("Survival", GameModeManager.currentModeName);
+		Host.Run(30f);
+		Assert.NotEmpty(GameSetup.CorTransforms());
+		Host.Run(95f);
+		Assert.Single(Host.log, l => l == "RPC GameFinished(10, \"You survived! Good work soldier!\") -> Others");
+		Assert.Empty(Object.FindObjectsOfType(typeof(AntiBody)));
+		Assert.NotNull(GameModeManager.currentGameMode);
+	}
+
+	[Fact]
+	public void MapVoteLoadsTheChosenLevelOnTheServerAndAClientVotesOnce()
+	{
+		Host0();
+		Tap("Escape");
+		Click("Map Vote");
+		Click("Test Tunnels");
+		Host.Step();
+		Assert.Equal("Test Tunnels", Application.loadedLevelName);
+		Assert.Contains("MasterServer.RegisterHost(\"Lift\", \"Herp Derp game on Test Tunnels\", \"\")", Host.log);
+
+		Play.Start("Bob", true);
+		Host.Run(0.5f);
+		Tap("Escape");
+		Click("Map Vote");
+		Click("Hidden Valley");
+		Host.Step();
+		Assert.Contains("Already voted", Host.lastScreen);
+		Assert.Contains("RPC RecMpVt(6) -> Server", Host.log);
+		Assert.Equal("Pit", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void EscapeMenuUnlocksSetsTheVolumeAndQuitsToTheMainMenu()
+	{
+		Host0();
+		Assert.True(Screen.lockCursor);
+		Tap("Escape");
+		Assert.False(Screen.lockCursor);
+		Click("Volume");
+		Host.sliders[0] = 5f;
+		Host.Run(0.04f);
+		Assert.Equal(0.5f, ambience.GetVolume());
+		Click("Quit");
+		Host.Run(2f);
+		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+		Assert.Equal("Main_Menu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ConsoleRunsCommandsCheatsOnlyAfterThePhraseAndIgnoresUnknownOnes()
+	{
+		Host0();
+		Tap("BackQuote");
+		Enter("help");
+		Enter("hud 0");
+		Assert.True(DebugConsole.noHud);
+		Enter("hud x");
+		Enter("fly me");
+		Enter("infiniboost");
+		Assert.False(DebugConsole.infiniboost);
+		Enter("useyourzappyguntostopthem");
+		Enter("infiniboost");
+		Enter("infiniboost");
+		Enter("fps");
+		Host.Step();
+		Tap("BackQuote");
+		Assert.Contains("50.0", Host.lastScreen);
+		Assert.DoesNotContain(Host.lastScreen, s => s.Contains("Invalid hud option"));
+		Assert.False(DebugConsole.infiniboost);
+		Tap("BackQuote");
+		string shown = Host.lastScreen.First(s => s.Contains("help, fps"));
+		Assert.Contains("help, fps", shown);
+		Assert.Contains("Invalid hud option", shown);
+		Assert.Contains("Infinite boost enabled", shown);
+		Assert.Contains("Infinite boost disabled", shown);
+		Assert.DoesNotContain("fly", shown);
+		Enter("hud 1");
+		Enter("fps");
+		Tap("BackQuote");
+		Assert.False(DebugConsole.noHud);
+	}
+}
