@@ -133,7 +133,11 @@ namespace UnityEngine
 		// Forgets the scene, the assets, the device and the clock (a test starts afresh).
 		public static void Reset()
 		{
-			foreach (GameObject go in objects) go.destroyed = true;
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear();
 			destroys.Clear();
 			invokes.Clear();

@@ -2,8 +2,18 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MatchTests
+public class MatchTests : System.IDisposable
 {
+	// The game keeps these in statics across levels; other tests start from their first values.
+	public void Dispose()
+	{
+		GameModeManager.teamDamage = true;
+		DebugConsole.Display(false);
+		DebugConsole.noHud = false;
+		DebugConsole.infiniboost = false;
+		PlayerInfos.specialCharge = 0;
+	}
+
 	static void Tap(string key)
 	{
 		Host.Press(key);
