@@ -97,6 +97,7 @@ public class MatchTests : System.IDisposable
 		Assert.Equal(charge + 4 * 7 + 2 * 5, PlayerInfos.specialCharge);
 		Assert.Contains("Ann destroyed Antibody Coralian", Host.log);
 		Assert.Contains("Ann fatally collided with an object", Host.log);
+		Assert.Contains("Scoreboard Killer Error: 2 destroyed Ann", Host.log);
 		Assert.Contains(Host.log, l => l.StartsWith("RPC NetLotsOfKills("));
 		Assert.Contains("RPC NetDramatic() -> Others", Host.log);
 		Assert.DoesNotContain("Scoreboard", Host.lastScreen);
@@ -132,17 +133,23 @@ public class MatchTests : System.IDisposable
 	}
 
 	[Fact]
-	public void SurvivalSpawnsWavesAndWinsOnceWhenTimeIsUp()
+	public void SurvivalSpawnsWavesWinsOnceWhenTimeIsUpAndIsLostWhenAllDie()
 	{
 		Host0();
+		GameSetup.gameModeManager.gameModes[1].scoreLimit = 30;
 		Vote("Survival");
 		Assert.Equal("Survival", GameModeManager.currentModeName);
-		Host.Run(30f);
+		Host.Run(25f);
 		Assert.NotEmpty(GameSetup.CorTransforms());
-		Host.Run(95f);
+		Host.Run(10f);
 		Assert.Single(Host.log, l => l == "RPC GameFinished(10, \"You survived! Good work soldier!\") -> Others");
 		Assert.Empty(Object.FindObjectsOfType(typeof(AntiBody)));
 		Assert.NotNull(GameModeManager.currentGameMode);
+
+		Host.Run(10f);
+		GameSetup.gameModeManager.ChooseGameMode("Survival");
+		scoreBoard.SendKill(-3, ((FPSPlayerNode)GameSetup.thisScript.playerList[0]).playerId);
+		Assert.Contains("RPC GameFinished(10, \"Oh dear. Everyone seems to have died...\") -> Others", Host.log);
 	}
 
 	[Fact]
