@@ -187,14 +187,14 @@ public class ProjectileBurstMissile : ProjectileFollow
 		if (!netView.isMine)
 		return;
 			
-		// While homing, collisions are ignored; only proximity sets it off.
-		if (targetTransform)
-			return;
 		string tag = other.gameObject.name;
 		if (tag == "cloud") {
 			targetTransform = null;
 			return;
 		}
+		// While homing, collisions are ignored; only proximity sets it off.
+		if (targetTransform)
+			return;
 			
 		if (X3d.CheckCol (other.gameObject))
 			return;

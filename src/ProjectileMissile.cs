@@ -87,7 +87,7 @@ public class ProjectileMissile : ProjectileFollow
             isKilling = true;
             if (netView.isMine)
             {
-                netView.RPC("InstantiateExplode", UnityEngine.RPCMode.All, transform.position);
+                netView.RPC("InstantiateExplode", UnityEngine.RPCMode.Others, transform.position);
                 UnityEngine.Transform explode = (UnityEngine.Transform)UnityEngine.Object.Instantiate(missileExplode, transform.position, UnityEngine.Quaternion.identity);
                 // Only the owner's explosion is marked as its own and carries the spawner id; the
                 // copies made by the RPC are visual.
@@ -96,9 +96,9 @@ public class ProjectileMissile : ProjectileFollow
                 // Keeps the missile alive briefly so the explosion RPC goes out before the network
                 // destroy.
                 yield return new UnityEngine.WaitForSeconds(0.25f);
+                UnityEngine.Network.Destroy(gameObject);
+                UnityEngine.Network.RemoveRPCs(networkView.owner, NetX.projGroup);
             }
-            UnityEngine.Network.Destroy(gameObject);
-            UnityEngine.Network.RemoveRPCs(networkView.owner, NetX.projGroup);
             yield return null;
         }
         yield return null;

@@ -26,9 +26,7 @@ public class WeaponMelee : Weapons
         {
             this.Attack();
             clip = minClip;
-            // This stores a frame duration rather than a timestamp, unlike the Time.time values
-            // set in the targeted Fire.
-            startCool = Time.deltaTime;
+            startCool = Time.time;
         }
     }
 

@@ -34,12 +34,13 @@ public class WeaponSeventhSwell : Weapons
         PlayerInfos.specialCharge -= maxClip;
         lfoTransform.gameObject.SendMessage("SeventhSwell", true);
         isSwelling = true;
-        ambience.ActivateSeventhSwell();
+        GameSetup.SendSwell(true);
     }
 
     public void FinishFiring()
     {
         PlayerInfos.EnableInput();
+        GameSetup.SendSwell(false);
         this.lfoTransform.gameObject.SendMessage("SeventhSwell", false);
         isRising = false;
         foreach (Renderer t in renderers) t.enabled = false;

@@ -45,8 +45,12 @@ public class WeaponSpearheadLaser : Weapons {
 	/// </summary>
 	public override void UpMouse(Transform ignore)
 	{
-		if(!inAngle)
+		if(!inAngle){
+			// A release out of angle drops the charge.
+			chargeMultiplyer = 0;
+			isChargine = false;
 			return;
+		}
 		// A charge already under way may still be released after the clip ran dry.
 		if(clip <= minClip && !isChargine)
 			return;

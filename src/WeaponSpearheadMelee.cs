@@ -36,7 +36,7 @@ public class WeaponSpearheadMelee : Weapons
 		// A targeted strike always empties the clip, so the next one needs a full refill.
 		Attack ();
 		clip = minClip;
-		startCool = Time.deltaTime;
+		startCool = Time.time;
 	}
 
 	public void Attack ()

@@ -44,9 +44,9 @@ public class WeaponZL96 : Weapons
 
 		audioSrc.PlayOneShot(fireClip);
 		flashClone = (Transform) GameObject.Instantiate(lazerMuzzleFlash, ejectPoint.position, ejectPoint.rotation);
-		// Re-applies the stored rotation every 0.01 s so the flash keeps its starting direction
-		// while parented to the eject point.
-		InvokeRepeating ("HoldFlash", 0.01f, 0.01f);
+		// HoldPos darkens the scene over the 3 s charge and keeps the flash in its starting
+		// direction while parented to the eject point.
+		InvokeRepeating ("HoldPos", 0.01f, 0.01f);
 		flashClone.parent = ejectPoint;
 
 		isCharging = true;

@@ -122,9 +122,7 @@ public class Weapons : MonoBehaviour
 		if (clip >= maxClip) return 1;
 
 		float forOut = clip-minClip;
-		float lis = maxClip;
-		// Divides by maxClip rather than the range, so a nonzero minClip never reaches exactly 1
-		// here.
+		float lis = maxClip-minClip;
 		forOut/=lis;
 		return forOut;
 	}
