@@ -37,6 +37,7 @@ namespace UnityEngine
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static List<Routine> coroutines = new List<Routine>();
 		internal static int pendingLevel = -1;
+		internal static List<GameObject> arriving = new List<GameObject>();
 		internal static double clock;
 
 		internal class Invocation
@@ -130,6 +131,17 @@ namespace UnityEngine
 				if (go.transform.parent == null) Activate(go);
 		}
 
+		// Makes a new object one that another peer instantiated: its network views get IDs that
+		// peer allocated, and it arrives (wakes) at the end of the frame, after a level that is
+		// loading has loaded, as a network instantiation would.
+		public static void Peer(GameObject go, int player)
+		{
+			foreach (Component view in go.GetComponentsInChildren(typeof(NetworkView), true))
+				((NetworkView)view).viewID = Network.PeerViewID(player);
+			go.SetActive(false);
+			arriving.Add(go);
+		}
+
 		// Forgets the scene, the assets, the device and the clock (a test starts afresh).
 		public static void Reset()
 		{
@@ -138,6 +150,7 @@ namespace UnityEngine
 			destroys.Clear();
 			invokes.Clear();
 			coroutines.Clear();
+			arriving.Clear();
 			resources.Clear();
 			levels.Clear();
 			levelBuilders.Clear();
@@ -339,6 +352,10 @@ namespace UnityEngine
 				if (levelBuilders.TryGetValue(levels[level], out build)) Scene(build);
 				SendToAll("OnLevelWasLoaded", level);
 			}
+			GameObject[] arrived = arriving.ToArray();
+			arriving.Clear();
+			foreach (GameObject go in arrived)
+				if (go != null) go.SetActive(true);
 		}
 
 		internal static void DestroyNow(Object obj)

@@ -115,6 +115,12 @@ namespace UnityEngine
 			return new NetworkViewID(++lastViewID, isClient ? peers[0] : me, true);
 		}
 
+		// A view ID that another peer allocated (for an object that peer instantiated).
+		internal static NetworkViewID PeerViewID(int player)
+		{
+			return new NetworkViewID(++lastViewID, new NetworkPlayer(player, "127.0.0.1", 0), false);
+		}
+
 		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
 		{
 			// The clone's views must carry their new IDs already in Awake, so the original's views
