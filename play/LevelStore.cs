@@ -226,27 +226,27 @@ public static partial class Level
 	// The weapon and tech prefabs under the Resources paths the stores and LFOWeaponSetup load.
 	static void StoreWeapons()
 	{
-		StoreWeapon<WeaponLaser>("Weapons/Laser", 8f, (w, go) => { w.baseTrans = go.transform; w.barrelTrans = Child("barrel", go.transform).transform; });
-		StoreWeapon<WeaponFollowLaser>("Weapons/Following Laser", 10f, (w, go) => { w.baseTrans = go.transform; w.barrelTrans = Child("barrel", go.transform).transform; });
-		StoreWeapon<WeaponDoubleLaser>("Weapons/Double Laser", 14f, (w, go) => { w.baseTrans = go.transform; w.ejectPoint2 = Child("ejectPoint2", go.transform).transform; });
-		StoreWeapon<WeaponMissile>("Weapons/Missile", 12f, null);
-		StoreWeapon<WeaponBurstMissile>("Weapons/Burst Missile", 15f, null);
-		StoreWeapon<WeaponMissileDefense>("Weapons/Missile Defense", 6f, null);
-		StoreWeapon<WeaponAutocannon>("Hand Weapons/Autocannon", 10f, (w, go) => w.muzzleFlash = Child("muzzleFlash", go.transform).transform);
+		StoreWeapon<WeaponLaser>("Weapons/Laser", 8f, (w, go) => { w.baseTrans = go.transform; w.barrelTrans = Child("barrel", go.transform).transform; w.projectile = BeamLaser(); w.damage = 0.4f; });
+		StoreWeapon<WeaponFollowLaser>("Weapons/Following Laser", 10f, (w, go) => { w.baseTrans = go.transform; w.barrelTrans = Child("barrel", go.transform).transform; w.projectile = FollowLaser(); w.damage = 5f; });
+		StoreWeapon<WeaponDoubleLaser>("Weapons/Double Laser", 14f, (w, go) => { w.baseTrans = go.transform; w.ejectPoint2 = Child("ejectPoint2", go.transform).transform; w.projectile = BeamLaser(); w.damage = 0.3f; });
+		StoreWeapon<WeaponMissile>("Weapons/Missile", 12f, (w, go) => { w.projectile = Missile(); w.coolTime = 4f; });
+		StoreWeapon<WeaponBurstMissile>("Weapons/Burst Missile", 15f, (w, go) => { w.projectile = BurstMissile(); w.coolTime = 4f; });
+		StoreWeapon<WeaponMissileDefense>("Weapons/Missile Defense", 6f, (w, go) => { w.projectile = FollowLaser(); w.damage = 5f; });
+		StoreWeapon<WeaponAutocannon>("Hand Weapons/Autocannon", 10f, (w, go) => Gun(w, ref w.muzzleFlash, ref w.casingEject, ref w.bulletLayerMask, 5f));
 		StoreWeapon<WeaponAkimbo>("Hand Weapons/Akimbo", 12f, (w, go) =>
 		{
-			w.muzzleFlash = Child("muzzleFlash", go.transform).transform;
+			Gun(w, ref w.muzzleFlash, ref w.casingEject, ref w.bulletLayerMask, 3f);
 			w.ejectPoint2 = Child("ejectPoint2", go.transform).transform;
 			w.model2 = Child("model2", go.transform).transform;
 		});
-		StoreWeapon<WeaponHandLaser>("Hand Weapons/Laser", 8f, null);
-		StoreWeapon<WeaponZL96>("Hand Weapons/ZL-96", 16f, (w, go) => w.lazerMuzzleFlash = Child("lazerMuzzleFlash", go.transform).transform);
-		StoreWeapon<WeaponShotgun>("Hand Weapons/Shotgun", 10f, (w, go) => w.muzzleFlash = Child("muzzleFlash", go.transform).transform);
-		StoreWeapon<WeaponMelee>("Melee Weapons/Blade", 5f, (w, go) => w.wModel = Child("blade", go.transform).transform);
+		StoreWeapon<WeaponHandLaser>("Hand Weapons/Laser", 8f, (w, go) => { w.projectile = BeamLaser(); w.damage = 0.3f; });
+		StoreWeapon<WeaponZL96>("Hand Weapons/ZL-96", 16f, (w, go) => { w.lazerMuzzleFlash = Flash(); w.projectile = BeamLaser(); w.damage = 2f; w.coolTime = 5f; });
+		StoreWeapon<WeaponShotgun>("Hand Weapons/Shotgun", 10f, (w, go) => { Gun(w, ref w.muzzleFlash, ref w.casingEject, ref w.bulletLayerMask, 4f); w.bulletCooldown = 0.5f; });
+		StoreWeapon<WeaponMelee>("Melee Weapons/Blade", 5f, (w, go) => { w.wModel = Child("blade", go.transform).transform; w.damage = 25f; w.meleeDistance = 10f; });
 		StoreWeapon<WeaponCFS>("Special Weapons/CFS", 5f, null);
-		StoreWeapon<WeaponSoundblast>("Special Weapons/Soundblast", 5f, null);
-		StoreWeapon<WeaponSeventhSwell>("Special Weapons/Seventh Swell", 5f, null);
-		storeWeapons["Tech/Chaff"] = Host.Prefab("Chaff", go => go.AddComponent<TechChaff>());
+		StoreWeapon<WeaponSoundblast>("Special Weapons/Soundblast", 5f, (w, go) => w.projectile = Soundblast());
+		StoreWeapon<WeaponSeventhSwell>("Special Weapons/Seventh Swell", 5f, (w, go) => w.projectile = Swell());
+		storeWeapons["Tech/Chaff"] = Host.Prefab("Chaff", go => go.AddComponent<TechChaff>().chaffParticle = Chaff());
 		storeWeapons["Tech/Hud Invisibility"] = Host.Prefab("Hud Invisibility", go => go.AddComponent<TechNoHud>());
 		foreach (KeyValuePair<string, GameObject> entry in storeWeapons) Host.Register(entry.Key, entry.Value);
 	}
@@ -264,6 +264,7 @@ public static partial class Level
 			weapon.weight = weight;
 			weapon.renderers = new Renderer[] { mesh };
 			weapon.ejectPoint = Child("ejectPoint", go.transform).transform;
+			weapon.fireClip = Clip(name, 0.2f);
 			if (parts != null) parts(weapon, go);
 		});
 	}

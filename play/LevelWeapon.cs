@@ -19,12 +19,31 @@ public static partial class Level
 	{
 		// LFOWeapons looks this object up by name in Start.
 		new GameObject("Generalscripts");
+
+		// The target: another player's LFO (peer 2) hovering ahead of the first launch ramp. It
+		// arrives once the level has loaded, as a vehicle another player launched would; hits on it
+		// go to its owner (ApplyNetworkDamage / ApplyNetworkPosDamage).
+		GameObject target = (GameObject)UnityEngine.Object.Instantiate(lfoKinds[0].vehicle, new Vector3(-60f, 40f, 260f), Quaternion.Euler(0, 180f, 0));
+		target.name = "Target LFO";
+		target.rigidbody.isKinematic = true;
+		Host.Peer(target, 2);
 	}
 
 	static GameObject Once(ref GameObject field, string name, Action<GameObject> build)
 	{
 		if (field == null) field = Host.Prefab(name, build);
 		return field;
+	}
+
+	// A hitscan gun's parts: the raycast hits all but the own vehicle's layer (19); the tracer,
+	// the casing and the flash are only seen.
+	internal static void Gun(Weapons gun, ref Transform muzzleFlash, ref GameObject casingEject, ref LayerMask mask, float damage)
+	{
+		gun.projectile = Bullet();
+		gun.damage = damage;
+		muzzleFlash = Flash();
+		casingEject = Casing();
+		mask = ~(1 << 19);
 	}
 
 	// A hitscan gun's tracer: it only flies and vanishes on the first solid thing it touches.
