@@ -184,6 +184,8 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.destroyed) continue;
 				Component n = copy.AttachComponent(c.GetType());
+				// A clone keeps the original's enabled switch (it is not a field CopyFields copies).
+				if (c is Behaviour && !((Behaviour)c).enabled) ((Behaviour)n).enabled = false;
 				map[c] = n;
 				pairs.Add(new KeyValuePair<Component, Component>(c, n));
 			}

@@ -31,6 +31,7 @@ public class WeaponTests
 		lfo = GameSetup.myLFO;
 		weapons = lfo.GetComponent<LFOWeapons>();
 		lfo.rigidbody.isKinematic = true;
+		lfo.rigidbody.velocity = Vector3.zero;
 		Host.Run(0.1f);
 		Transform cam = GameSetup.currentPlayerCam;
 		target.transform.position = cam.position + cam.forward * distance;
@@ -90,5 +91,133 @@ public class WeaponTests
 		Tap("Fire1", 0.3f);
 		Assert.Equal(new float[] { 4, 4, 4, 4, 4, 4, 4, 4 }, Hits(mark));
 		Assert.Equal(80f, weapons.handScript.clip, 0);
+	}
+
+	[Fact]
+	public void ABeamLaserDamagesWhatItsBoxOverlapsEachStepUntilItFades()
+	{
+		Launch(100f, "Terminus typeR808", "Weapons", "Laser");
+		int mark = Host.log.Count;
+		Tap("Fire2", 0.02f);
+		Host.Run(0.5f);
+		List<float> hits = Hits(mark);
+		Assert.True(hits.Count > 10);
+		Assert.All(hits, hit => Assert.Equal(0.4f, hit));
+		Assert.Single(Object.FindObjectsOfType(typeof(ProjectileBeamLaser)));
+		Host.Run(4f);
+		Assert.Empty(Object.FindObjectsOfType(typeof(ProjectileBeamLaser)));
+	}
+
+	[Fact]
+	public void TheZL96ChargesAFullClipDarkeningTheSceneThenFiresOnReleaseAndHoldsTheLFO()
+	{
+		Launch(100f, "Terminus typeR808", "Weapons", "ZL-96");
+		Tap("2", 0.1f);
+		Host.Run(1f);
+		float sun = GameSetup.sunInt;
+		Host.Press("Fire1");
+		Host.Run(1.5f);
+		Assert.Equal(0f, weapons.handScript.clip);
+		Assert.InRange(GameSetup.sunObject.intensity, sun * 0.4f, sun * 0.6f);
+		Host.Run(1.6f);
+		Assert.Equal(0f, GameSetup.sunObject.intensity);
+		int mark = Host.log.Count;
+		Host.Release("Fire1");
+		Host.Run(0.5f);
+		Assert.False(weapons.enabled);
+		Assert.Contains(2f, Hits(mark));
+		Host.Run(3f);
+		Assert.True(weapons.enabled);
+		Assert.Equal(sun, GameSetup.sunObject.intensity, 2);
+	}
+
+	[Fact]
+	public void TheFollowingLaserHomesOnTheLockAndMissileDefenceShootsDownAMissileLockedOnUs()
+	{
+		Launch(200f, "Terminus typeR808", "Weapons", "Following Laser", "Missile Defense");
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		int mark = Host.log.Count;
+		Tap("Fire2", 0.02f);
+		Host.Run(2f);
+		Assert.Contains(2f, Hits(mark));
+		GameObject missile = (GameObject)Network.Instantiate(((GameObject)Resources.Load("Weapons/Missile")).GetComponent<Weapons>().projectile, lfo.transform.position + lfo.transform.forward * 120f, Quaternion.identity, NetX.projGroup);
+		ProjectileMissile script = missile.GetComponent<ProjectileMissile>();
+		script.targetTransform = lfo.transform;
+		script.SetVals();
+		Tap("3", 0.02f);
+		Tap("Fire2", 0.02f);
+		Assert.Same(missile.transform, ((ProjectileFollowLaser)Object.FindObjectsOfType(typeof(ProjectileFollowLaser))[1]).targetTransform);
+		Host.Run(1f);
+		Assert.True(missile == null);
+	}
+
+	[Fact]
+	public void HomingMissilesExplodeOnceNearTheLockAndARemoteCopyLeavesTheOwnersMissileAlone()
+	{
+		Launch(100f, "Terminus typeR808", "Weapons", "Missile");
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		int mark = Host.log.Count;
+		Tap("Fire2", 0.02f);
+		while (!Host.log.GetRange(mark, Host.log.Count - mark).Exists(line => line.StartsWith("RPC InstantiateExplode"))) Host.Step();
+		Assert.Single(Object.FindObjectsOfType(typeof(ExplosionDamage)));
+		Host.Run(3f);
+		Assert.Equal(5, Host.log.GetRange(mark, Host.log.Count - mark).FindAll(line => line.StartsWith("RPC InstantiateExplode")).Count);
+		Assert.NotEmpty(Hits(mark));
+		Assert.All(Hits(mark), hit => Assert.InRange(hit, 0.1f, 40f));
+		Assert.Empty(Object.FindObjectsOfType(typeof(ProjectileMissile)));
+
+		GameObject copy = null;
+		Host.Scene(() =>
+		{
+			copy = (GameObject)Object.Instantiate(weapons.leftScript.projectile, target.transform.position + Vector3.up * 30f, Quaternion.identity);
+			Host.Peer(copy, 2);
+		});
+		copy.GetComponent<ProjectileMissile>().targetTransform = target.transform;
+		Host.Run(1f);
+		Assert.True(copy != null);
+	}
+
+	[Fact]
+	public void TheClusterMissileBurstsNearItsLockAndACloudClearsTheLock()
+	{
+		Launch(150f, "Terminus typeR808", "Weapons", "Burst Missile");
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		int mark = Host.log.Count;
+		Tap("Fire2", 0.02f);
+		Host.Run(4f);
+		Assert.Equal(7, Host.log.GetRange(mark, Host.log.Count - mark).FindAll(line => line.StartsWith("RPC NetSpawn(\"NetworkProjectiles/missile_explode3\"")).Count);
+		Assert.NotEmpty(Hits(mark));
+		Tap("Fire2", 0.02f);
+		ProjectileBurstMissile missile = (ProjectileBurstMissile)Object.FindObjectOfType(typeof(ProjectileBurstMissile));
+		Assert.Same(target.transform, missile.targetTransform);
+		GameObject cloud = new GameObject("cloud");
+		cloud.transform.position = missile.transform.position;
+		cloud.AddComponent<BoxCollider>().isTrigger = true;
+		Host.Step();
+		Assert.Null(missile.targetTransform);
+	}
+
+	[Fact]
+	public void AMeleeStrikeOnTheLockDamagesItEmptiesTheClipAndRefillsAfterTheCoolTime()
+	{
+		Launch(100f, "Terminus typeR808");
+		target.transform.position = lfo.transform.position + (weapons.fireTarget.position - lfo.transform.position).normalized * 16f;
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		Assert.Same(target.transform, weapons.lockTarget);
+		int mark = Host.log.Count;
+		Host.Press("Fire1");
+		Host.Run(0.2f);
+		Host.Release("Fire1");
+		Host.Step();
+		Assert.Contains(25f, Hits(mark));
+		Assert.Equal(0f, weapons.meleeScript.clip);
+		Host.Run(0.4f);
+		Assert.Equal(0f, weapons.meleeScript.clip);
+		Host.Run(0.5f);
+		Assert.InRange(weapons.meleeScript.clip, 1f, 6f);
 	}
 }
