@@ -220,4 +220,52 @@ public class WeaponTests
 		Host.Run(0.5f);
 		Assert.InRange(weapons.meleeScript.clip, 1f, 6f);
 	}
+
+	static void GiveSpecialCharge()
+	{
+		DebugConsole console = (DebugConsole)Object.FindObjectOfType(typeof(DebugConsole));
+		console.HitEnter("useyourzappyguntostopthem");
+		console.HitEnter("giveSpecialCharge");
+	}
+
+	[Fact]
+	public void CFSSpendsAFullSpecialChargeToSlowTimeForFiveSeconds()
+	{
+		Launch(100f, "Terminus typeR808");
+		GiveSpecialCharge();
+		Tap("4", 0.02f);
+		Tap("Fire2", 0.02f);
+		Assert.Equal(0.2f, Time.timeScale);
+		Assert.Equal(400, PlayerInfos.specialCharge);
+		Tap("Fire2", 0.02f);
+		Assert.Equal(400, PlayerInfos.specialCharge);
+		Host.Run(5f);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	// A missile another weapon locked on this LFO, as WeaponMissile spawns it.
+	GameObject IncomingMissile(float distance)
+	{
+		GameObject missile = (GameObject)Network.Instantiate(((GameObject)Resources.Load("Weapons/Missile")).GetComponent<Weapons>().projectile, lfo.transform.position + lfo.transform.forward * distance, Quaternion.identity, NetX.projGroup);
+		ProjectileMissile script = missile.GetComponent<ProjectileMissile>();
+		script.targetTransform = lfo.transform;
+		script.SetVals();
+		return missile;
+	}
+
+	[Fact]
+	public void ChaffTurnsAnIncomingMissileOntoADecoyAndHudInvisibilityRemovesTheNameTag()
+	{
+		Launch(100f, "Terminus typeR808", "Tech", "Chaff");
+		ProjectileMissile missile = IncomingMissile(200f).GetComponent<ProjectileMissile>();
+		Tap("Chaff", 0.02f);
+		Assert.NotSame(lfo.transform, missile.targetTransform);
+		Assert.StartsWith("chaff", missile.targetTransform.name);
+		Host.Run(0.5f);
+		Assert.Equal(5, System.Array.FindAll(Object.FindObjectsOfType(typeof(GameObject)), o => o.name.StartsWith("chaff")).Length);
+
+		Launch(100f, "Terminus typeR808", "Tech", "Invisible to Hud");
+		Assert.Null(lfo.GetComponent<HUDLFOName>());
+		Assert.Null(lfo.GetComponentInChildren<TechNoHud>());
+	}
 }
