@@ -21,12 +21,13 @@ public static partial class Level
 		new GameObject("Generalscripts");
 
 		// The target: another player's LFO (peer 2) hovering on the line of sight of an LFO
-		// launched from either ramp, 300 ahead of it once its weapons are on. It arrives once the
+		// launched from either ramp (just beside its flight path), 300 ahead of it once its weapons
+		// are on. It arrives once the
 		// level has loaded, as a vehicle another player launched would; hits on it go to its owner
 		// (ApplyNetworkDamage / ApplyNetworkPosDamage), whose copy loses the integrity.
-		foreach (float x in new float[] { -57f, 63f })
+		foreach (float x in new float[] { -55.5f, 64.5f })
 		{
-			GameObject target = (GameObject)UnityEngine.Object.Instantiate(lfoKinds[0].vehicle, new Vector3(x, 129f, 531f), Quaternion.Euler(0, 180f, 0));
+			GameObject target = (GameObject)UnityEngine.Object.Instantiate(lfoKinds[0].vehicle, new Vector3(x, 119f, 531f), Quaternion.Euler(0, 180f, 0));
 			target.name = x < 0 ? "Target LFO" : "Target LFO 2";
 			target.rigidbody.isKinematic = true;
 			Host.Peer(target, 2);
