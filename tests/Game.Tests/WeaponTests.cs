@@ -10,6 +10,7 @@ public class WeaponTests
 {
 	GameObject lfo, target;
 	LFOWeapons weapons;
+	string special;
 
 	// Hosts, fits the LFO in the hangar (clicks in one step land in one frame) and launches it;
 	// once it flies it holds still, with the target `distance` ahead on the camera's line of sight
@@ -20,6 +21,7 @@ public class WeaponTests
 		Random.seed = 7;
 		Host.Run(0.5f);
 		target = GameObject.Find("Target LFO");
+		if (special != null) ((LFOStore)Object.FindObjectOfType(typeof(LFOStore))).lfoList[0].special = special;
 		Tap("Use", 0.1f);
 		foreach (string step in steps)
 		{
@@ -267,5 +269,25 @@ public class WeaponTests
 		Launch(100f, "Terminus typeR808", "Tech", "Invisible to Hud");
 		Assert.Null(lfo.GetComponent<HUDLFOName>());
 		Assert.Null(lfo.GetComponentInChildren<TechNoHud>());
+	}
+
+	[Fact]
+	public void TheSeventhSwellMarksTheGameSwellingAndItsBlastHitsOnceASecond()
+	{
+		special = "Seventh Swell";
+		Launch(100f, "Terminus typeR808");
+		GiveSpecialCharge();
+		Tap("4", 0.02f);
+		Tap("Fire2", 0.02f);
+		Assert.True(GameSetup.isSwelling);
+		int mark = Host.log.Count;
+		Host.Run(3f);
+		Assert.NotNull(Object.FindObjectOfType(typeof(SeventhSwell)));
+		Host.Run(4.5f);
+		Assert.Equal(4, Hits(mark).Count);
+		Assert.True(GameSetup.isSwelling);
+		Host.Run(1f);
+		Assert.False(GameSetup.isSwelling);
+		Assert.True(weapons.enabled);
 	}
 }
