@@ -17,8 +17,8 @@ public static partial class Level
 
 	static partial void WeaponMap(GameObject setup)
 	{
-		// LFOWeapons looks this object up by name in Start.
-		new GameObject("Generalscripts");
+		// LFOWeapons looks this object up by name in Start (unless the setup object bears the name).
+		if (setup.name != "Generalscripts") new GameObject("Generalscripts");
 
 		// The target: another player's LFO (peer 2) hovering on the line of sight of an LFO
 		// launched from either ramp (just beside its flight path), 300 ahead of it once its weapons

@@ -64,7 +64,7 @@ public class WeaponZL96 : Weapons
 		isCharged = true;
 		isCharging = false;
 
-		// Cancels every repeating call on this component, including HoldFlash.
+		// Cancels every repeating call on this component, including HoldPos.
 		CancelInvoke ();
 	}
 
