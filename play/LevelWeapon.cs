@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Level
 {
 	// Built once per Level.Build, on first use (the store's weapon prefabs are built before ours).
-	static GameObject bullet, casing, flash, beamLaser, followLaser, missile, burstMissile, explosion, burstExplosion, chaff, swell, soundblast, chargeBall;
+	static GameObject bullet, casing, flash, beamLaser, followLaser, missile, burstMissile, explosion, burstExplosion, chaff, swell, soundblast;
 
 	static partial void WeaponPrefabs()
 	{
@@ -263,11 +263,5 @@ public static partial class Level
 			blast.scaleTime = 5.6f;
 			blast.renderers = new Renderer[] { Part("sphere", go.transform) };
 		});
-	}
-
-	// The spearhead laser's charge glow.
-	internal static Transform ChargeBall()
-	{
-		return Once(ref chargeBall, "charge ball", go => go.AddComponent<ParticleEmitter>().emit = false).transform;
 	}
 }
