@@ -314,4 +314,48 @@ public class EffectTests
 		Assert.True(lfoAnim.IsPlaying("fly_akimbo"));
 		Assert.True(lfoAnim["aa_up"].enabled);
 	}
+
+	[Fact]
+	public void BoardEffectsAndTheirSoundFollowTheTraparBoostSplashesAndTheSwell()
+	{
+		GameObject lfo = SpawnLFO();
+		Host.Run(6f);
+		ParticleControl board = lfo.GetComponentInChildren<ParticleControl>();
+		AudioSource sound = lfo.audio;
+		Assert.True(board.particles2.emit);
+		Assert.True(board.trailCenter.generateNewSection);
+		Assert.True(board.trailCenter.GetComponent<MeshFilter>().sharedMesh.triangles.Length > 12);
+		Assert.Contains(board.trailLeft.renderer.material.mainTexture, TexArrayLoader.traparSide);
+		Assert.Equal("trapar", sound.clip.name);
+		Assert.True(sound.isPlaying);
+		Host.Press("Sprint");
+		Host.Run(0.6f);
+		ParticleEmitter flame = lfo.GetComponent<NetworkLFO>().playerModel.transform.Find("hips/thruster_L").GetComponentInChildren<ParticleEmitter>();
+		Assert.True(flame.emit);
+		Assert.True(flame.light.enabled);
+		Assert.Equal("boosting", sound.clip.name);
+		Assert.Contains("RPC PartBoost(True) -> Others", Host.log);
+		Host.Release("Sprint");
+		Host.axisValues["Yaw"] = 1;
+		Host.Run(0.1f);
+		Assert.Equal(5f, board.particlesLeft.maxSize);
+		Host.axisValues["Yaw"] = 0;
+		Host.Run(0.6f);
+		Assert.Equal(2f, board.particlesLeft.maxSize);
+		Assert.False(flame.emit);
+		GameSetup.SendSwell(true);
+		board.bowShock.material.color = Color.white;
+		Host.Run(0.5f);
+		Assert.True(board.isSwelling);
+		Assert.Equal(Color.white, board.bowShock.material.color);
+		GameSetup.SendSwell(false);
+		Host.Run(0.5f);
+		Assert.NotEqual(Color.white, board.bowShock.material.color);
+		Host.Press("Crouch");
+		Host.Run(0.1f);
+		Assert.False(board.particles2.emit);
+		Assert.False(board.trailCenter.generateNewSection);
+		Assert.False(sound.isPlaying);
+		Assert.Contains("RPC EmitState(2) -> Others", Host.log);
+	}
 }
