@@ -15,7 +15,8 @@ public static partial class Level
 		"on_trapar", "on_trapar_handheld", "on_trapar_akimbo", "melee_attack", "melee_ready",
 		"fly_idle", "fly_handheld", "fly_akimbo", "switchMelee", "switchHandheld", "switchAkimbo" };
 	// The mounts, hands, board and thrusters the scripts find by name (deepSearch.lz, DeepSearch).
-	static readonly string[] lfoBones = { "uMount_L", "uMount_R", "L_Hand", "R_Hand", "board", "thruster_L", "thruster_R", "L_bladef", "R_bladef" };
+	static readonly string[] lfoBones = { "uMount_L", "uMount_R", "L_Hand", "R_Hand", "board", "thruster_L", "thruster_R", "L_bladef", "R_bladef",
+		"tAtch1", "tAtch2", "tAtch3", "tAtch4", "tAtch5", "tAtch6" };
 
 	// The LFOs offered: name, vehicle prefab, preview prefab, and the store's lists for it.
 	class LFOKind
@@ -24,6 +25,7 @@ public static partial class Level
 		public string[] left, right, hand;
 		public float speed, weightMod;
 		public int integ, maxArmor, maxBoost;
+		public bool spearhead;
 		public GameObject vehicle, preview;
 	}
 
@@ -40,6 +42,9 @@ public static partial class Level
 		StoreWeapons();
 		errorLFO = LFOModel("Error LFO", new Color(1f, 0, 1f, 1f), Color.white);
 		errorBoard = BoardModel("Error Board");
+		// The rider's boards the refboard store and CustomRefboard load by model id (2, 3, 4).
+		foreach (string board in new[] { "refboard2", "refboard3", "refboardX" })
+			Host.Register("Player Boards/" + board, Host.Prefab(board, RiderBoard));
 		LFOKind r808 = new LFOKind
 		{
 			name = "Terminus typeR808", melee = "Blade", special = "CFS",
@@ -58,11 +63,21 @@ public static partial class Level
 			hand = new[] { "Autocannon", "Shotgun", "Laser" },
 			speed = 56f, weightMod = 1.2f, integ = 80, maxArmor = 8, maxBoost = 4,
 		};
-		foreach (LFOKind kind in new[] { r808, r606 })
+		// The Spearhead flies without a board, on its own trails (the Spearhead* scripts).
+		LFOKind spearhead = new LFOKind
 		{
-			Color main = kind == r808 ? new Color(0.8f, 0.1f, 0.1f, 1f) : new Color(0.1f, 0.3f, 0.8f, 1f);
-			Host.Register("LFO/" + kind.name, LFOModel(kind.name, main, new Color(0.9f, 0.9f, 0.9f, 1f)));
-			Host.Register("LFO Boards/" + kind.name, BoardModel(kind.name + " Board"));
+			name = "Spearhead", melee = "Spearhead Blades", special = "Seventh Swell", spearhead = true,
+			description = "A KLF: no board, strafes on its own trails.",
+			left = new[] { "Spearhead Laser" },
+			right = new[] { "Spearhead Laser", "Missile" },
+			hand = new string[0],
+			speed = 60f, weightMod = 1f, integ = 90, maxArmor = 8, maxBoost = 5,
+		};
+		Color[] mains = { new Color(0.8f, 0.1f, 0.1f, 1f), new Color(0.1f, 0.3f, 0.8f, 1f), new Color(0.2f, 0.7f, 0.3f, 1f) };
+		foreach (LFOKind kind in new[] { r808, r606, spearhead })
+		{
+			Host.Register("LFO/" + kind.name, LFOModel(kind.name, mains[lfoKinds.Count], new Color(0.9f, 0.9f, 0.9f, 1f)));
+			if (!kind.spearhead) Host.Register("LFO Boards/" + kind.name, BoardModel(kind.name + " Board"));
 			kind.vehicle = Host.Prefab(kind.name + " LFO", go => Vehicle(go, kind));
 			kind.preview = Host.Prefab(kind.name + " Preview", go => go.AddComponent<LFOActivator>().lfoPrefab = kind.vehicle);
 			lfoKinds.Add(kind);
@@ -90,6 +105,20 @@ public static partial class Level
 		return Host.Prefab(name, go => Child("boardMesh", go.transform).AddComponent<MeshRenderer>().sharedMaterial = Paint(Color.white, Color.gray));
 	}
 
+	static void RiderBoard(GameObject go)
+	{
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(0.6f, 0.1f, 1.8f);
+		box.center = new Vector3(0, -1.05f, 0);
+		GameObject model = Child("boardMesh", go.transform);
+		model.transform.localPosition = box.center;
+		MeshRenderer mesh = model.AddComponent<MeshRenderer>();
+		mesh.sharedMaterial = Blank();
+		ColorMesh paint = go.AddComponent<ColorMesh>();
+		paint.mesh = mesh;
+		paint.newColor = Color.white;
+	}
+
 	static Material Paint(Color main, Color tint)
 	{
 		Material m = Blank();
@@ -115,7 +144,7 @@ public static partial class Level
 		GameObject cam = Child("LFOCam", go.transform);
 		cam.transform.localPosition = new Vector3(0, 5f, -12f);
 		cam.AddComponent<Camera>();
-		LFOCam orbit = cam.AddComponent<LFOCam>();
+		LFOCam orbit = kind.spearhead ? cam.AddComponent<SpearheadCam>() : cam.AddComponent<LFOCam>();
 		orbit.target = go.transform;
 		TargetReticle reticle = cam.AddComponent<TargetReticle>();
 		reticle.firetarget = fireTarget.transform;
@@ -155,6 +184,7 @@ public static partial class Level
 		setup.customColors = colors;
 		setup.meleePrefab = storeWeapons["Melee Weapons/" + kind.melee];
 		NetworkLFO net = go.AddComponent<NetworkLFO>();
+		net.usesBoard = !kind.spearhead;
 		net.colorScript = colors;
 		net.vehicleCam = cam;
 		net.errorLFO = errorLFO;
@@ -181,7 +211,58 @@ public static partial class Level
 		jets.boostFlame = flame.transform;
 		jets.trapAud = sound;
 
-		// The board effects ride under the vehicle until NetworkLFO moves them onto the board.
+		go.AddComponent<LFOWalker>().cam = cam.transform;
+		LFORefboard flight;
+		if (kind.spearhead)
+		{
+			go.AddComponent<SpearheadCar>();
+			SpearheadTrapar trapar = go.AddComponent<SpearheadTrapar>();
+			GameObject trails = Child("Trails", go.transform);
+			trails.AddComponent<NetworkView>();
+			TrailVis vis = trails.AddComponent<TrailVis>();
+			vis.parts = new ParticleEmitter[0];
+			TronTrail[] anchors = new TronTrail[6];
+			for (int i = 0; i < 6; i++) anchors[i] = Trail("t" + (i + 1), trails.transform);
+			vis.trails = anchors;
+			trapar.t1 = anchors[0].transform;
+			trapar.t2 = anchors[1].transform;
+			trapar.t3 = anchors[2].transform;
+			trapar.t4 = anchors[3].transform;
+			trapar.t5 = anchors[4].transform;
+			trapar.t6 = anchors[5].transform;
+			trapar.bowShock = Child("bowShock", go.transform).AddComponent<MeshRenderer>();
+			trapar.bowShock.sharedMaterial = Blank();
+			PlayerRefboardTrail trail = trails.AddComponent<PlayerRefboardTrail>();
+			trail.trailVis = vis;
+			trail.trapAudio = sound;
+			SpearheadFlight spear = go.AddComponent<SpearheadFlight>();
+			spear.trailControl = trail;
+			spear.fireTarget = fireTarget.transform;
+			flight = spear;
+		}
+		else
+		{
+			go.AddComponent<LFOCar>();
+			flight = go.AddComponent<LFORefboard>();
+			flight.particleController = BoardEffects(go, sound);
+		}
+		flight.animationController = anim;
+		flight.traparAudio = sound;
+
+		LFOController controller = kind.spearhead ? go.AddComponent<SpearheadController>() : go.AddComponent<LFOController>();
+		controller.orbitCam = cam;
+		controller.levelInd = level;
+		controller.camScript = orbit;
+		controller.lfoHud = hud;
+		controller.dIndicator = indicator;
+		LFOReuser reuser = go.AddComponent<LFOReuser>();
+		reuser.lfoScript = controller;
+		reuser.enabled = false;
+	}
+
+	// The board effects ride under the vehicle until NetworkLFO moves them onto the board.
+	static ParticleControl BoardEffects(GameObject go, traparAudio sound)
+	{
 		GameObject effects = Child("BoardEffects", go.transform);
 		effects.AddComponent<NetworkView>();
 		ParticleControl particles = effects.AddComponent<ParticleControl>();
@@ -197,23 +278,7 @@ public static partial class Level
 		particles.trailCenter = Trail("trailCenter", effects.transform);
 		particles.trailCharacter = Trail("trailCharacter", effects.transform);
 		particles.trapAudio = sound;
-
-		go.AddComponent<LFOCar>();
-		go.AddComponent<LFOWalker>().cam = cam.transform;
-		LFORefboard flight = go.AddComponent<LFORefboard>();
-		flight.animationController = anim;
-		flight.traparAudio = sound;
-		flight.particleController = particles;
-
-		LFOController controller = go.AddComponent<LFOController>();
-		controller.orbitCam = cam;
-		controller.levelInd = level;
-		controller.camScript = orbit;
-		controller.lfoHud = hud;
-		controller.dIndicator = indicator;
-		LFOReuser reuser = go.AddComponent<LFOReuser>();
-		reuser.lfoScript = controller;
-		reuser.enabled = false;
+		return particles;
 	}
 
 	static TronTrail Trail(string name, Transform parent)
@@ -243,6 +308,13 @@ public static partial class Level
 		StoreWeapon<WeaponZL96>("Hand Weapons/ZL-96", 16f, (w, go) => w.lazerMuzzleFlash = Child("lazerMuzzleFlash", go.transform).transform);
 		StoreWeapon<WeaponShotgun>("Hand Weapons/Shotgun", 10f, (w, go) => w.muzzleFlash = Child("muzzleFlash", go.transform).transform);
 		StoreWeapon<WeaponMelee>("Melee Weapons/Blade", 5f, (w, go) => w.wModel = Child("blade", go.transform).transform);
+		StoreWeapon<WeaponSpearheadMelee>("Melee Weapons/Spearhead Blades", 5f, (w, go) =>
+		{
+			w.rModel = Child("rBlade", go.transform).transform;
+			w.lModel = Child("lBlade", go.transform).transform;
+		});
+		GameObject charge = Host.Prefab("Charge Ball", go => go.AddComponent<ParticleEmitter>().emit = false);
+		StoreWeapon<WeaponSpearheadLaser>("Weapons/Spearhead Laser", 8f, (w, go) => w.chargeBall = charge.transform);
 		StoreWeapon<WeaponCFS>("Special Weapons/CFS", 5f, null);
 		StoreWeapon<WeaponSoundblast>("Special Weapons/Soundblast", 5f, null);
 		StoreWeapon<WeaponSeventhSwell>("Special Weapons/Seventh Swell", 5f, null);
@@ -313,6 +385,41 @@ public static partial class Level
 		}
 		hangar.lfoList = loadouts.ToArray();
 		hangar.launchRamps = new LaunchRamp[] { LaunchRamp("Launch Ramp 1", new Vector3(-60f, 1f, 60f)), LaunchRamp("Launch Ramp 2", new Vector3(60f, 1f, 60f)) };
+
+		// The older stores and the refboard store, each in a booth of its own, ahead of the spawns.
+		StoreBooth("Armor Store", new Vector3(0, 1f, 20f)).storeScript = StoreScript<armorStore>(s => s.skin = skin);
+		StoreBooth("Weapons Store", new Vector3(0, 1f, 30f)).storeScript = StoreScript<testStore>(s => s.skin = skin);
+		StoreBooth("Tech Store", new Vector3(0, 1f, 40f)).storeScript = StoreScript<Store_tech>(s => s.skin = skin);
+		StoreActivator boards = StoreBooth("Refboard Store", new Vector3(0, 1f, 50f));
+		boards.storeScript = StoreScript<RefboardStore>(s =>
+		{
+			s.skin = skin;
+			s.rotAngles = new Vector3(0, 30f, 0);
+			GameObject cam = Child("Refboard Preview Camera", s.transform);
+			cam.transform.localPosition = new Vector3(0, 1f, -4f);
+			s.cam = cam.AddComponent<Camera>();
+			s.cam.enabled = false;
+		});
+	}
+
+	static GameObject booth;
+
+	// A store's trigger: "Use" inside it opens the store the StoreActivator enables.
+	static StoreActivator StoreBooth(string name, Vector3 at)
+	{
+		booth = new GameObject(name);
+		booth.transform.position = at;
+		BoxCollider trigger = booth.AddComponent<BoxCollider>();
+		trigger.size = new Vector3(20f, 4f, 6f);
+		trigger.isTrigger = true;
+		return booth.AddComponent<StoreActivator>();
+	}
+
+	static T StoreScript<T>(Action<T> fields) where T : MonoBehaviour
+	{
+		T store = booth.AddComponent<T>();
+		fields(store);
+		return store;
 	}
 
 	// A launch ramp: the gate (a gekko ramp) opens, then the vehicle rides from start to end and flies off forward.

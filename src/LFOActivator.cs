@@ -46,6 +46,14 @@ public class LFOActivator : MonoBehaviour {
 	{
 		playerTransform = storeActivator.user.transform.root;
 	
+		// The previous vehicle and its buffered RPCs in the vehicle group are removed before the new
+		// one is instantiated, so late joiners do not recreate it but still get the new one.
+		if (GameSetup.myLFO)
+		{
+			Network.Destroy(GameSetup.myLFO);	
+			Network.RemoveRPCs(Network.player, NetX.lfoGroup);
+		}
+		
 		GameObject newLFO = (GameObject)Network.Instantiate (lfoPrefab, lfoStore.launchRampSpawn.position, lfoStore.launchRampSpawn.rotation, NetX.lfoGroup);
 	
 	
@@ -60,6 +68,8 @@ public class LFOActivator : MonoBehaviour {
 		
 		
 		((LFOController)newLFO.GetComponent(typeof(LFOController))).userTransform = playerTransform;
+		// LFOController's Awake already copied the empty userTransform to NetworkLFO.
+		((NetworkLFO)newLFO.GetComponent(typeof(NetworkLFO))).userTransform = playerTransform;
 		
 		
 		((CustomColor)newLFO.GetComponent(typeof(CustomColor))).SetNewColors( lfoColor.colorMesh.materials );
@@ -71,14 +81,6 @@ public class LFOActivator : MonoBehaviour {
 		
 
 	
-		// The previous vehicle and its buffered RPCs in the vehicle group are removed, so late
-		// joiners do not recreate it.
-		if (GameSetup.myLFO)
-		{
-			Network.Destroy(GameSetup.myLFO);	
-			Network.RemoveRPCs(Network.player, NetX.lfoGroup);
-		}
-		
 		GameSetup.myLFO = newLFO;
 		
 		// The preview disables itself before destruction so its Update does not run again this

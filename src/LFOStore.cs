@@ -57,7 +57,7 @@ public class LFOStore : MonoBehaviour
 
     private int currentToolMenu = 0;
 
-    private string[] menuString = new string[] { "LFO Model","Armor\\\nBoost Tank","Weapons","Tech","Colors" };
+    private string[] menuString = new string[] { "LFO Model","Armor\nBoost Tank","Weapons","Tech","Colors" };
 
     private GUIStyle grayBack;
 
@@ -641,6 +641,8 @@ public class LFOStore : MonoBehaviour
 				PlayerPrefs.SetString("playerModel", lfoList[i].lfoName);
 				PlayerInfos.modelString = lfoList[i].lfoName;
 
+				// Armor and boost are saved before the switch, so the outgoing model keeps its counts.
+				lfoList[currentLFO].SaveArBoo();
 				currentLFO = i;
 
                 StartCoroutine(SpawnLFO());
@@ -828,9 +830,6 @@ public class LFOStore : MonoBehaviour
     {
         if (previewLFO)
         {
-            // Armor and boost are saved before the old preview goes away, so switching models
-            // keeps the counts picked for the outgoing model.
-            lfoList[currentLFO].SaveArBoo();
             Destroy(previewLFO);
 
             yield return null;

@@ -228,6 +228,11 @@ public class RefboardStore : MonoBehaviour
         }
 
         cam.enabled = false;
+
+        // Leaving the store closes it, as LFOStore.OnDisable does, and locks the cursor again.
+        if (inUse) Screen.lockCursor = true;
+        inUse = false;
+        PlayerInfos.UseStore(false);
     }
 
     public virtual void Main()

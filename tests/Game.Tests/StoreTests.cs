@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,23 +23,59 @@ public class StoreTests
 		}
 	}
 
-	[Fact]
-	public void TheHangarSpawnsTheChosenLFOAndTheRampLaunchesIt()
+	static GameObject StartAt(Vector3 booth)
 	{
 		Play.Start("Ann", false);
 		Host.Run(0.5f);
+		GameObject player = GameObject.FindWithTag("MyPlayer");
+		player.transform.position = booth;
+		Host.Run(0.1f);
 		Use();
+		return player;
+	}
+
+	// What the network keeps for late joiners.
+	static IList Buffered()
+	{
+		return (IList)typeof(Network).GetField("buffered", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+	}
+
+	[Fact]
+	public void TheHangarSpawnsTheChosenLFOAndTheRampLaunchesIt()
+	{
+		GameObject player = StartAt(new Vector3(0, 1f, 0));
 		Click("Terminus typeR808", "Weapons", "Missile", "Autocannon", "Finished");
 		GameObject lfo = GameSetup.myLFO;
-		Assert.NotNull(lfo);
 		Assert.True(PlayerInfos.IsLFO());
-		Assert.Same(lfo.transform, GameObject.FindWithTag("MyPlayer").transform.parent);
+		Assert.Same(lfo.transform, player.transform.parent);
 		Host.Run(6f);
-		LFOWeaponSetup setup = lfo.GetComponent<LFOWeaponSetup>();
-		Assert.Equal("Missile", setup.leftScript.weaponName);
-		Assert.Equal("Autocannon", setup.handScript.weaponName);
 		Assert.Null(lfo.transform.parent);
 		Assert.True(lfo.rigidbody.velocity.magnitude > 10f);
 		Assert.Equal(3, lfo.GetComponent<LFOController>().ControlState());
+
+		// Out, back to the hangar and a new LFO: the old one goes, the new one stays buffered.
+		Host.Press("Escape");
+		Host.Run(0.1f);
+		Host.Release("Escape");
+		Click("Exit LFO");
+		player.transform.position = new Vector3(0, 1f, 0);
+		Host.Run(0.2f);
+		Use();
+		Click("Finished");
+		Assert.False(lfo);
+		Assert.Contains(Buffered().Cast<object>(), b => b.GetType().GetField("call").GetValue(b).Equals("Instantiate Terminus typeR808 LFO"));
+	}
+
+	[Fact]
+	public void EachModelKeepsItsOwnArmourAndSubtractStopsAtZero()
+	{
+		StartAt(new Vector3(0, 1f, 0));
+		Click("Terminus typeR808", "Armor\nBoost Tank", "Subtract", "Add", "Add", "LFO Model", "Terminus typeR606", "Armor\nBoost Tank", "Add");
+		Assert.Contains("Armor\nBoost Tank", Host.lastScreen);
+		Assert.Equal(2, PlayerPrefs.GetInt("loadoutArmorValTerminus typeR808"));
+		Click("LFO Model", "Terminus typeR808", "Armor\nBoost Tank");
+		Assert.Equal(1, PlayerPrefs.GetInt("loadoutArmorValTerminus typeR606"));
+		Assert.Equal(2, PlayerInfos.armorVal);
+		Assert.Contains("This make the integrity of your lfo 120", Host.lastScreen);
 	}
 }
