@@ -78,4 +78,64 @@ public class StoreTests
 		Assert.Equal(2, PlayerInfos.armorVal);
 		Assert.Contains("This make the integrity of your lfo 120", Host.lastScreen);
 	}
+
+	[Fact]
+	public void TheOlderStoresSaveTheirKeys()
+	{
+		GameObject player = StartAt(new Vector3(0, 1f, 20f));
+		Host.clicks.Add("Add");
+		Click("Add");
+		Assert.Equal(1, PlayerPrefs.GetInt("ArmorWeight"));
+		Assert.Equal(1, PlayerPrefs.GetInt("BoostTank"));
+		player.transform.position = new Vector3(0, 1f, 30f);
+		Host.Run(0.1f);
+		Use();
+		Click("Missiles", "Autocannon");
+		Assert.Equal("Missile", PlayerPrefs.GetString("Primary"));
+		Assert.Equal("Autocannon", PlayerPrefs.GetString("Secondary"));
+		player.transform.position = new Vector3(0, 1f, 40f);
+		Host.Run(0.1f);
+		Use();
+		Click("Super Boost");
+		Assert.Equal("Super Boost", PlayerPrefs.GetString("techItem"));
+	}
+
+	[Fact]
+	public void TheRefboardStoreSavesModelAndColourAndClosesWhenLeft()
+	{
+		GameObject player = StartAt(new Vector3(0, 1f, 50f));
+		Host.sliders[0] = 0.5f;
+		Click("X Board", "Save Colors");
+		Assert.Contains("Red: 128", Host.lastScreen);
+		Assert.Equal(4, PlayerPrefs.GetInt("playerRefMod"));
+		Assert.Equal(X3d.ColorToString(new Color(0.5f, 1f, 1f, 1f)), PlayerPrefs.GetString("playerRefCol"));
+		RefboardStore store = (RefboardStore)Object.FindObjectOfType(typeof(RefboardStore));
+		Assert.Equal(0.5f, store.previewBoard.GetComponent<ColorMesh>().mesh.material.color.r);
+		Assert.True(PlayerInfos.IsUsingStore());
+		player.transform.position = new Vector3(0, 1f, 100f);
+		Host.Run(0.1f);
+		Assert.False(PlayerInfos.IsUsingStore());
+		Assert.True(Screen.lockCursor);
+	}
+
+	[Fact]
+	public void TheSpawnedLFOCarriesTheChosenWeaponsAndColours()
+	{
+		GameObject player = StartAt(new Vector3(0, 1f, 0));
+		Click("Terminus typeR606", "Weapons", "Missile", "Autocannon", "Colors");
+		Host.sliders[0] = 0.2f;
+		Click("Finished");
+		Host.Run(1.5f);
+		GameObject lfo = GameSetup.myLFO;
+		LFOWeaponSetup setup = lfo.GetComponent<LFOWeaponSetup>();
+		Assert.Equal("uMount_L", setup.leftScript.transform.parent.name);
+		Assert.Equal("L_Hand", setup.handScript.transform.parent.name);
+		Assert.Equal("Terminus typeR606", lfo.GetComponent<NetworkLFOInfo>().modelString);
+		Assert.Same(player.transform, lfo.GetComponent<NetworkLFO>().userTransform);
+		Color main = lfo.GetComponent<CustomColor>().sendingColors[0];
+		Assert.Equal(0.2f, main.r, 3);
+		Assert.Equal(main, lfo.GetComponent<CustomColor>().colorMesh.material.color);
+		Assert.Equal(main, lfo.GetComponentInChildren<ColorLFOBoard>().rend.material.color);
+		Assert.Equal(main, setup.leftScript.renderers[0].material.color);
+	}
 }
