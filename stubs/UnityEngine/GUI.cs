@@ -95,11 +95,18 @@ namespace UnityEngine
 			}
 		}
 
-		// True once for a control whose text the host clicked (the click is used up).
+		// True once for a control whose text the host clicked (the click is used up). "TEXT#N" clicks
+		// the Nth control of the pass with that text (e.g. the second of two "Add" buttons).
 		internal static bool Clicked(string text)
 		{
-			return Host.clicks != null && Host.clicks.Remove(text ?? string.Empty);
+			text = text ?? string.Empty;
+			int seen;
+			clicksSeen.TryGetValue(text, out seen);
+			clicksSeen[text] = ++seen;
+			return Host.clicks != null && (Host.clicks.Remove(text) || Host.clicks.Remove(text + "#" + seen));
 		}
+
+		static Dictionary<string, int> clicksSeen = new Dictionary<string, int>();
 
 		// The value the host set for the next slider of this pass, kept within the slider's range.
 		internal static float Slider(float value, float start, float end)
@@ -130,6 +137,7 @@ namespace UnityEngine
 		internal static void HostBeginPass()
 		{
 			screen.Clear();
+			clicksSeen.Clear();
 			sliderCount = 0;
 			textFieldCount = 0;
 			currentSkin = null;

@@ -83,8 +83,7 @@ public class StoreTests
 	public void TheOlderStoresSaveTheirKeys()
 	{
 		GameObject player = StartAt(new Vector3(0, 1f, 20f));
-		Host.clicks.Add("Add");
-		Click("Add");
+		Click("Add", "Add#2");
 		Assert.Equal(1, PlayerPrefs.GetInt("ArmorWeight"));
 		Assert.Equal(1, PlayerPrefs.GetInt("BoostTank"));
 		player.transform.position = new Vector3(0, 1f, 30f);
