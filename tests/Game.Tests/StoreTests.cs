@@ -67,7 +67,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void EachModelKeepsItsOwnArmourAndSubtractStopsAtZero()
+	public void EachModelKeepsItsOwnArmourAndColoursAndSubtractStopsAtZero()
 	{
 		StartAt(new Vector3(0, 1f, 0));
 		Click("Terminus typeR808", "Armor\nBoost Tank", "Subtract", "Add", "Add", "LFO Model", "Terminus typeR606", "Armor\nBoost Tank", "Add");
@@ -77,6 +77,16 @@ public class StoreTests
 		Assert.Equal(1, PlayerPrefs.GetInt("loadoutArmorValTerminus typeR606"));
 		Assert.Equal(2, PlayerInfos.armorVal);
 		Assert.Contains("This make the integrity of your lfo 120", Host.lastScreen);
+
+		// Colours too: saved with the model, loaded again when it is picked.
+		Click("Colors");
+		Host.sliders[0] = 0.2f;
+		Click("Save Colors");
+		Host.sliders.Clear();
+		Click("LFO Model", "Terminus typeR606", "Colors");
+		Assert.DoesNotContain("Red: 51", Host.lastScreen);
+		Click("LFO Model", "Terminus typeR808", "Colors");
+		Assert.Contains("Red: 51", Host.lastScreen);
 	}
 
 	[Fact]
