@@ -15,8 +15,7 @@ public static partial class Level
 		"on_trapar", "on_trapar_handheld", "on_trapar_akimbo", "melee_attack", "melee_ready",
 		"fly_idle", "fly_handheld", "fly_akimbo", "switchMelee", "switchHandheld", "switchAkimbo" };
 	// The mounts, hands, board and thrusters the scripts find by name (deepSearch.lz, DeepSearch).
-	static readonly string[] lfoBones = { "uMount_L", "uMount_R", "L_Hand", "R_Hand", "board", "thruster_L", "thruster_R", "L_bladef", "R_bladef",
-		"tAtch1", "tAtch2", "tAtch3", "tAtch4", "tAtch5", "tAtch6" };
+	static readonly string[] lfoBones = { "uMount_L", "uMount_R", "L_Hand", "R_Hand", "board", "thruster_L", "thruster_R", "L_bladef", "R_bladef" };
 
 	// The LFOs offered: name, vehicle prefab, preview prefab, and the store's lists for it.
 	class LFOKind
@@ -25,7 +24,6 @@ public static partial class Level
 		public string[] left, right, hand;
 		public float speed, weightMod;
 		public int integ, maxArmor, maxBoost;
-		public bool spearhead;
 		public GameObject vehicle, preview;
 	}
 
@@ -63,21 +61,11 @@ public static partial class Level
 			hand = new[] { "Autocannon", "Shotgun", "Laser" },
 			speed = 56f, weightMod = 1.2f, integ = 80, maxArmor = 8, maxBoost = 4,
 		};
-		// The Spearhead flies without a board, on its own trails (the Spearhead* scripts).
-		LFOKind spearhead = new LFOKind
+		foreach (LFOKind kind in new[] { r808, r606 })
 		{
-			name = "Spearhead", melee = "Spearhead Blades", special = "Seventh Swell", spearhead = true,
-			description = "A KLF: no board, strafes on its own trails.",
-			left = new[] { "Spearhead Laser" },
-			right = new[] { "Spearhead Laser", "Missile" },
-			hand = new string[0],
-			speed = 60f, weightMod = 1f, integ = 90, maxArmor = 8, maxBoost = 5,
-		};
-		Color[] mains = { new Color(0.8f, 0.1f, 0.1f, 1f), new Color(0.1f, 0.3f, 0.8f, 1f), new Color(0.2f, 0.7f, 0.3f, 1f) };
-		foreach (LFOKind kind in new[] { r808, r606, spearhead })
-		{
-			Host.Register("LFO/" + kind.name, LFOModel(kind.name, mains[lfoKinds.Count], new Color(0.9f, 0.9f, 0.9f, 1f)));
-			if (!kind.spearhead) Host.Register("LFO Boards/" + kind.name, BoardModel(kind.name + " Board"));
+			Color main = kind == r808 ? new Color(0.8f, 0.1f, 0.1f, 1f) : new Color(0.1f, 0.3f, 0.8f, 1f);
+			Host.Register("LFO/" + kind.name, LFOModel(kind.name, main, new Color(0.9f, 0.9f, 0.9f, 1f)));
+			Host.Register("LFO Boards/" + kind.name, BoardModel(kind.name + " Board"));
 			kind.vehicle = Host.Prefab(kind.name + " LFO", go => Vehicle(go, kind));
 			kind.preview = Host.Prefab(kind.name + " Preview", go => go.AddComponent<LFOActivator>().lfoPrefab = kind.vehicle);
 			lfoKinds.Add(kind);
@@ -144,7 +132,7 @@ public static partial class Level
 		GameObject cam = Child("LFOCam", go.transform);
 		cam.transform.localPosition = new Vector3(0, 5f, -12f);
 		cam.AddComponent<Camera>();
-		LFOCam orbit = kind.spearhead ? cam.AddComponent<SpearheadCam>() : cam.AddComponent<LFOCam>();
+		LFOCam orbit = cam.AddComponent<LFOCam>();
 		orbit.target = go.transform;
 		TargetReticle reticle = cam.AddComponent<TargetReticle>();
 		reticle.firetarget = fireTarget.transform;
@@ -184,7 +172,6 @@ public static partial class Level
 		setup.customColors = colors;
 		setup.meleePrefab = storeWeapons["Melee Weapons/" + kind.melee];
 		NetworkLFO net = go.AddComponent<NetworkLFO>();
-		net.usesBoard = !kind.spearhead;
 		net.colorScript = colors;
 		net.vehicleCam = cam;
 		net.errorLFO = errorLFO;
@@ -211,58 +198,7 @@ public static partial class Level
 		jets.boostFlame = flame.transform;
 		jets.trapAud = sound;
 
-		go.AddComponent<LFOWalker>().cam = cam.transform;
-		LFORefboard flight;
-		if (kind.spearhead)
-		{
-			go.AddComponent<SpearheadCar>();
-			SpearheadTrapar trapar = go.AddComponent<SpearheadTrapar>();
-			GameObject trails = Child("Trails", go.transform);
-			trails.AddComponent<NetworkView>();
-			TrailVis vis = trails.AddComponent<TrailVis>();
-			vis.parts = new ParticleEmitter[0];
-			TronTrail[] anchors = new TronTrail[6];
-			for (int i = 0; i < 6; i++) anchors[i] = Trail("t" + (i + 1), trails.transform);
-			vis.trails = anchors;
-			trapar.t1 = anchors[0].transform;
-			trapar.t2 = anchors[1].transform;
-			trapar.t3 = anchors[2].transform;
-			trapar.t4 = anchors[3].transform;
-			trapar.t5 = anchors[4].transform;
-			trapar.t6 = anchors[5].transform;
-			trapar.bowShock = Child("bowShock", go.transform).AddComponent<MeshRenderer>();
-			trapar.bowShock.sharedMaterial = Blank();
-			PlayerRefboardTrail trail = trails.AddComponent<PlayerRefboardTrail>();
-			trail.trailVis = vis;
-			trail.trapAudio = sound;
-			SpearheadFlight spear = go.AddComponent<SpearheadFlight>();
-			spear.trailControl = trail;
-			spear.fireTarget = fireTarget.transform;
-			flight = spear;
-		}
-		else
-		{
-			go.AddComponent<LFOCar>();
-			flight = go.AddComponent<LFORefboard>();
-			flight.particleController = BoardEffects(go, sound);
-		}
-		flight.animationController = anim;
-		flight.traparAudio = sound;
-
-		LFOController controller = kind.spearhead ? go.AddComponent<SpearheadController>() : go.AddComponent<LFOController>();
-		controller.orbitCam = cam;
-		controller.levelInd = level;
-		controller.camScript = orbit;
-		controller.lfoHud = hud;
-		controller.dIndicator = indicator;
-		LFOReuser reuser = go.AddComponent<LFOReuser>();
-		reuser.lfoScript = controller;
-		reuser.enabled = false;
-	}
-
-	// The board effects ride under the vehicle until NetworkLFO moves them onto the board.
-	static ParticleControl BoardEffects(GameObject go, traparAudio sound)
-	{
+		// The board effects ride under the vehicle until NetworkLFO moves them onto the board.
 		GameObject effects = Child("BoardEffects", go.transform);
 		effects.AddComponent<NetworkView>();
 		ParticleControl particles = effects.AddComponent<ParticleControl>();
@@ -278,7 +214,23 @@ public static partial class Level
 		particles.trailCenter = Trail("trailCenter", effects.transform);
 		particles.trailCharacter = Trail("trailCharacter", effects.transform);
 		particles.trapAudio = sound;
-		return particles;
+
+		go.AddComponent<LFOCar>();
+		go.AddComponent<LFOWalker>().cam = cam.transform;
+		LFORefboard flight = go.AddComponent<LFORefboard>();
+		flight.animationController = anim;
+		flight.traparAudio = sound;
+		flight.particleController = particles;
+
+		LFOController controller = go.AddComponent<LFOController>();
+		controller.orbitCam = cam;
+		controller.levelInd = level;
+		controller.camScript = orbit;
+		controller.lfoHud = hud;
+		controller.dIndicator = indicator;
+		LFOReuser reuser = go.AddComponent<LFOReuser>();
+		reuser.lfoScript = controller;
+		reuser.enabled = false;
 	}
 
 	static TronTrail Trail(string name, Transform parent)
