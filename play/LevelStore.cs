@@ -352,6 +352,14 @@ public static partial class Level
 			s.cam = cam.AddComponent<Camera>();
 			s.cam.enabled = false;
 		});
+
+		// The rider's board takes the model and colour picked in the refboard store (CustomRefboard).
+		Transform refboard = playerPrefab.GetComponent<PlayerMovement>().refboardPrefab;
+		if (refboard && !refboard.GetComponent<CustomRefboard>())
+		{
+			refboard.gameObject.AddComponent<DontGoThroughThings>().enabled = false;
+			refboard.gameObject.AddComponent<CustomRefboard>().netRefboard = refboard.GetComponent<NetworkRefboard>();
+		}
 	}
 
 	static GameObject booth;
