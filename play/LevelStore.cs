@@ -37,6 +37,7 @@ public static partial class Level
 		storeWeapons.Clear();
 		// Entering a vehicle hides the player's shadow (PlayerMovement.UseEnclosedVehicle).
 		if (!playerPrefab.GetComponent<CharacterShadowAssigner>()) playerPrefab.gameObject.AddComponent<CharacterShadowAssigner>();
+		SpearheadWeapons();
 		StoreWeapons();
 		errorLFO = LFOModel("Error LFO", new Color(1f, 0, 1f, 1f), Color.white);
 		errorBoard = BoardModel("Error Board");
@@ -260,6 +261,17 @@ public static partial class Level
 		StoreWeapon<WeaponZL96>("Hand Weapons/ZL-96", 16f, (w, go) => w.lazerMuzzleFlash = Child("lazerMuzzleFlash", go.transform).transform);
 		StoreWeapon<WeaponShotgun>("Hand Weapons/Shotgun", 10f, (w, go) => w.muzzleFlash = Child("muzzleFlash", go.transform).transform);
 		StoreWeapon<WeaponMelee>("Melee Weapons/Blade", 5f, (w, go) => w.wModel = Child("blade", go.transform).transform);
+		StoreWeapon<WeaponCFS>("Special Weapons/CFS", 5f, null);
+		StoreWeapon<WeaponSoundblast>("Special Weapons/Soundblast", 5f, null);
+		StoreWeapon<WeaponSeventhSwell>("Special Weapons/Seventh Swell", 5f, null);
+		storeWeapons["Tech/Chaff"] = Host.Prefab("Chaff", go => go.AddComponent<TechChaff>());
+		storeWeapons["Tech/Hud Invisibility"] = Host.Prefab("Hud Invisibility", go => go.AddComponent<TechNoHud>());
+		foreach (KeyValuePair<string, GameObject> entry in storeWeapons) Host.Register(entry.Key, entry.Value);
+	}
+
+	// The Spearhead's own laser and blades, for a loadout that lists them.
+	static void SpearheadWeapons()
+	{
 		StoreWeapon<WeaponSpearheadMelee>("Melee Weapons/Spearhead Blades", 5f, (w, go) =>
 		{
 			w.rModel = Child("rBlade", go.transform).transform;
@@ -267,12 +279,6 @@ public static partial class Level
 		});
 		GameObject charge = Host.Prefab("Charge Ball", go => go.AddComponent<ParticleEmitter>().emit = false);
 		StoreWeapon<WeaponSpearheadLaser>("Weapons/Spearhead Laser", 8f, (w, go) => w.chargeBall = charge.transform);
-		StoreWeapon<WeaponCFS>("Special Weapons/CFS", 5f, null);
-		StoreWeapon<WeaponSoundblast>("Special Weapons/Soundblast", 5f, null);
-		StoreWeapon<WeaponSeventhSwell>("Special Weapons/Seventh Swell", 5f, null);
-		storeWeapons["Tech/Chaff"] = Host.Prefab("Chaff", go => go.AddComponent<TechChaff>());
-		storeWeapons["Tech/Hud Invisibility"] = Host.Prefab("Hud Invisibility", go => go.AddComponent<TechNoHud>());
-		foreach (KeyValuePair<string, GameObject> entry in storeWeapons) Host.Register(entry.Key, entry.Value);
 	}
 
 	// A weapon: its script (named, weighted, aiming from an eject point) and one coloured mesh.
