@@ -1,0 +1,293 @@
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+// Weapons fitted in the hangar and fired at the target, another player's LFO: this peer sends each
+// hit to the target's owner (ApplyNetworkDamage / ApplyNetworkPosDamage), which takes it off the
+// target's integrity there.
+public class WeaponTests
+{
+	GameObject lfo, target;
+	LFOWeapons weapons;
+	string special;
+
+	// Hosts, fits the LFO in the hangar (clicks in one step land in one frame) and launches it;
+	// once it flies it holds still, with the target `distance` ahead on the camera's line of sight
+	// (the aim ray starts 60 ahead of the camera).
+	void Launch(float distance, params string[] steps)
+	{
+		Play.Start("Ann", false);
+		Random.seed = 7;
+		Host.Run(0.5f);
+		target = GameObject.Find("Target LFO");
+		if (special != null) ((LFOStore)Object.FindObjectOfType(typeof(LFOStore))).lfoList[0].special = special;
+		Tap("Use", 0.1f);
+		foreach (string step in steps)
+		{
+			Host.clicks.AddRange(step.Split('|'));
+			Host.Run(0.1f);
+		}
+		Host.clicks.Add("Finished");
+		Host.Run(6f);
+		lfo = GameSetup.myLFO;
+		weapons = lfo.GetComponent<LFOWeapons>();
+		lfo.rigidbody.isKinematic = true;
+		lfo.rigidbody.velocity = Vector3.zero;
+		Host.Run(0.1f);
+		Transform cam = GameSetup.currentPlayerCam;
+		target.transform.position = cam.position + cam.forward * distance;
+		Host.Run(0.1f);
+	}
+
+	static void Tap(string button, float hold)
+	{
+		Host.Press(button);
+		Host.Run(hold);
+		Host.Release(button);
+		Host.Run(0.1f);
+	}
+
+	// The amounts of the hits this peer sent to the target's owner from log line `from` on.
+	static List<float> Hits(int from)
+	{
+		List<float> hits = new List<float>();
+		for (int i = from; i < Host.log.Count; i++)
+			if (Host.log[i].StartsWith("RPC ApplyNetwork") && Host.log[i].EndsWith("-> player 2"))
+			{
+				string rest = Host.log[i].Substring(Host.log[i].IndexOf("((") + 2);
+				hits.Add(float.Parse(rest.Substring(0, rest.IndexOf(',')), CultureInfo.InvariantCulture));
+			}
+		return hits;
+	}
+
+	[Fact]
+	public void Fire2FiresTheCurrentShoulderKey3SwitchesItAndAnEmptyClipDoesNotFire()
+	{
+		Launch(100f, "Terminus typeR808", "Weapons", "Laser|Laser", "Following Laser");
+		Weapons left = weapons.leftScript, right = weapons.rightScript;
+		left.minClip = 20;
+		Tap("Fire2", 0.15f);
+		Assert.Equal(80f, left.clip, 0);
+		Assert.Equal(0.75f, left.NormClip(), 2);
+		Assert.Equal(100f, right.clip, 0);
+		for (int i = 0; i < 4; i++) Tap("Fire2", 0.15f);
+		Assert.Equal(20f, left.clip, 0);
+		Assert.Equal(4, Object.FindObjectsOfType(typeof(ProjectileFollowLaser)).Length);
+		Assert.Equal(0f, left.NormClip());
+		Tap("3", 0.02f);
+		Tap("Fire2", 0.15f);
+		Assert.Equal(80f, right.clip, 0);
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		Assert.Same(target.transform, weapons.lockTarget);
+	}
+
+	[Fact]
+	public void HitscanGunsRaycastTheirDamageAndTheShotgunFiresOneVolleyAPress()
+	{
+		Launch(70f, "Terminus typeR808", "Weapons", "Shotgun");
+		Tap("2", 0.1f);
+		Host.Run(1f);
+		int mark = Host.log.Count;
+		Tap("Fire1", 0.3f);
+		Assert.Equal(new float[] { 4, 4, 4, 4, 4, 4, 4, 4 }, Hits(mark));
+		Assert.Equal(80f, weapons.handScript.clip, 0);
+	}
+
+	[Fact]
+	public void ABeamLaserDamagesWhatItsBoxOverlapsEachStepUntilItFades()
+	{
+		Launch(100f, "Terminus typeR808", "Weapons", "Laser");
+		int mark = Host.log.Count;
+		Tap("Fire2", 0.02f);
+		Host.Run(0.5f);
+		List<float> hits = Hits(mark);
+		Assert.True(hits.Count > 10);
+		Assert.All(hits, hit => Assert.Equal(0.4f, hit));
+		Assert.Single(Object.FindObjectsOfType(typeof(ProjectileBeamLaser)));
+		Host.Run(4f);
+		Assert.Empty(Object.FindObjectsOfType(typeof(ProjectileBeamLaser)));
+	}
+
+	[Fact]
+	public void TheZL96ChargesAFullClipDarkeningTheSceneThenFiresOnReleaseAndHoldsTheLFO()
+	{
+		Launch(100f, "Terminus typeR808", "Weapons", "ZL-96");
+		Tap("2", 0.1f);
+		Host.Run(1f);
+		float sun = GameSetup.sunInt;
+		Host.Press("Fire1");
+		Host.Run(1.5f);
+		Assert.Equal(0f, weapons.handScript.clip);
+		Assert.InRange(GameSetup.sunObject.intensity, sun * 0.4f, sun * 0.6f);
+		Host.Run(1.6f);
+		Assert.Equal(0f, GameSetup.sunObject.intensity);
+		int mark = Host.log.Count;
+		Host.Release("Fire1");
+		Host.Run(0.5f);
+		Assert.False(weapons.enabled);
+		Assert.Contains(2f, Hits(mark));
+		Host.Run(3f);
+		Assert.True(weapons.enabled);
+		Assert.Equal(sun, GameSetup.sunObject.intensity, 2);
+	}
+
+	[Fact]
+	public void TheFollowingLaserHomesOnTheLockAndMissileDefenceShootsDownAMissileLockedOnUs()
+	{
+		Launch(200f, "Terminus typeR808", "Weapons", "Following Laser", "Missile Defense");
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		int mark = Host.log.Count;
+		Tap("Fire2", 0.02f);
+		Host.Run(2f);
+		Assert.Contains(2f, Hits(mark));
+		GameObject missile = (GameObject)Network.Instantiate(((GameObject)Resources.Load("Weapons/Missile")).GetComponent<Weapons>().projectile, lfo.transform.position + lfo.transform.forward * 120f, Quaternion.identity, NetX.projGroup);
+		ProjectileMissile script = missile.GetComponent<ProjectileMissile>();
+		script.targetTransform = lfo.transform;
+		script.SetVals();
+		Tap("3", 0.02f);
+		Tap("Fire2", 0.02f);
+		Assert.Same(missile.transform, ((ProjectileFollowLaser)Object.FindObjectsOfType(typeof(ProjectileFollowLaser))[1]).targetTransform);
+		Host.Run(1f);
+		Assert.True(missile == null);
+	}
+
+	[Fact]
+	public void HomingMissilesExplodeOnceNearTheLockAndARemoteCopyLeavesTheOwnersMissileAlone()
+	{
+		Launch(100f, "Terminus typeR808", "Weapons", "Missile");
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		int mark = Host.log.Count;
+		Tap("Fire2", 0.02f);
+		while (!Host.log.GetRange(mark, Host.log.Count - mark).Exists(line => line.StartsWith("RPC InstantiateExplode"))) Host.Step();
+		Assert.Single(Object.FindObjectsOfType(typeof(ExplosionDamage)));
+		Host.Run(3f);
+		Assert.Equal(5, Host.log.GetRange(mark, Host.log.Count - mark).FindAll(line => line.StartsWith("RPC InstantiateExplode")).Count);
+		Assert.NotEmpty(Hits(mark));
+		Assert.All(Hits(mark), hit => Assert.InRange(hit, 0.1f, 40f));
+		Assert.Empty(Object.FindObjectsOfType(typeof(ProjectileMissile)));
+
+		GameObject copy = null;
+		Host.Scene(() =>
+		{
+			copy = (GameObject)Object.Instantiate(weapons.leftScript.projectile, target.transform.position + Vector3.up * 30f, Quaternion.identity);
+			Host.Peer(copy, 2);
+		});
+		copy.GetComponent<ProjectileMissile>().targetTransform = target.transform;
+		Host.Run(1f);
+		Assert.True(copy != null);
+	}
+
+	[Fact]
+	public void TheClusterMissileBurstsNearItsLockAndACloudClearsTheLock()
+	{
+		Launch(150f, "Terminus typeR808", "Weapons", "Burst Missile");
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		int mark = Host.log.Count;
+		Tap("Fire2", 0.02f);
+		Host.Run(4f);
+		Assert.Equal(7, Host.log.GetRange(mark, Host.log.Count - mark).FindAll(line => line.StartsWith("RPC NetSpawn(\"NetworkProjectiles/missile_explode3\"")).Count);
+		Assert.NotEmpty(Hits(mark));
+		Tap("Fire2", 0.02f);
+		ProjectileBurstMissile missile = (ProjectileBurstMissile)Object.FindObjectOfType(typeof(ProjectileBurstMissile));
+		Assert.Same(target.transform, missile.targetTransform);
+		GameObject cloud = new GameObject("cloud");
+		cloud.transform.position = missile.transform.position;
+		cloud.AddComponent<BoxCollider>().isTrigger = true;
+		Host.Step();
+		Assert.Null(missile.targetTransform);
+	}
+
+	[Fact]
+	public void AMeleeStrikeOnTheLockDamagesItEmptiesTheClipAndRefillsAfterTheCoolTime()
+	{
+		Launch(100f, "Terminus typeR808");
+		target.transform.position = lfo.transform.position + (weapons.fireTarget.position - lfo.transform.position).normalized * 16f;
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		Assert.Same(target.transform, weapons.lockTarget);
+		int mark = Host.log.Count;
+		Host.Press("Fire1");
+		Host.Run(0.2f);
+		Host.Release("Fire1");
+		Host.Step();
+		Assert.Contains(25f, Hits(mark));
+		Assert.Equal(0f, weapons.meleeScript.clip);
+		Host.Run(0.4f);
+		Assert.Equal(0f, weapons.meleeScript.clip);
+		Host.Run(0.5f);
+		Assert.InRange(weapons.meleeScript.clip, 1f, 6f);
+	}
+
+	static void GiveSpecialCharge()
+	{
+		DebugConsole console = (DebugConsole)Object.FindObjectOfType(typeof(DebugConsole));
+		console.HitEnter("useyourzappyguntostopthem");
+		console.HitEnter("giveSpecialCharge");
+	}
+
+	[Fact]
+	public void CFSSpendsAFullSpecialChargeToSlowTimeForFiveSeconds()
+	{
+		Launch(100f, "Terminus typeR808");
+		GiveSpecialCharge();
+		Tap("4", 0.02f);
+		Tap("Fire2", 0.02f);
+		Assert.Equal(0.2f, Time.timeScale);
+		Assert.Equal(400, PlayerInfos.specialCharge);
+		Tap("Fire2", 0.02f);
+		Assert.Equal(400, PlayerInfos.specialCharge);
+		Host.Run(5f);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	// A missile another weapon locked on this LFO, as WeaponMissile spawns it.
+	GameObject IncomingMissile(float distance)
+	{
+		GameObject missile = (GameObject)Network.Instantiate(((GameObject)Resources.Load("Weapons/Missile")).GetComponent<Weapons>().projectile, lfo.transform.position + lfo.transform.forward * distance, Quaternion.identity, NetX.projGroup);
+		ProjectileMissile script = missile.GetComponent<ProjectileMissile>();
+		script.targetTransform = lfo.transform;
+		script.SetVals();
+		return missile;
+	}
+
+	[Fact]
+	public void ChaffTurnsAnIncomingMissileOntoADecoyAndHudInvisibilityRemovesTheNameTag()
+	{
+		Launch(100f, "Terminus typeR808", "Tech", "Chaff");
+		ProjectileMissile missile = IncomingMissile(200f).GetComponent<ProjectileMissile>();
+		Tap("Chaff", 0.02f);
+		Assert.NotSame(lfo.transform, missile.targetTransform);
+		Assert.StartsWith("chaff", missile.targetTransform.name);
+		Host.Run(0.5f);
+		Assert.Equal(5, System.Array.FindAll(Object.FindObjectsOfType(typeof(GameObject)), o => o.name.StartsWith("chaff")).Length);
+
+		Launch(100f, "Terminus typeR808", "Tech", "Invisible to Hud");
+		Assert.Null(lfo.GetComponent<HUDLFOName>());
+		Assert.Null(lfo.GetComponentInChildren<TechNoHud>());
+	}
+
+	[Fact]
+	public void TheSeventhSwellMarksTheGameSwellingAndItsBlastHitsOnceASecond()
+	{
+		special = "Seventh Swell";
+		Launch(100f, "Terminus typeR808");
+		GiveSpecialCharge();
+		Tap("4", 0.02f);
+		Tap("Fire2", 0.02f);
+		Assert.True(GameSetup.isSwelling);
+		int mark = Host.log.Count;
+		Host.Run(3f);
+		Assert.NotNull(Object.FindObjectOfType(typeof(SeventhSwell)));
+		Host.Run(4.5f);
+		Assert.Equal(4, Hits(mark).Count);
+		Assert.True(GameSetup.isSwelling);
+		Host.Run(1f);
+		Assert.False(GameSetup.isSwelling);
+		Assert.True(weapons.enabled);
+	}
+}
