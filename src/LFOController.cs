@@ -283,7 +283,7 @@ public class LFOController : UnityEngine.MonoBehaviour
 		{
 			UnityEngine.Network.Destroy(this.networkView.viewID);
 		}
-		UnityEngine.Object.Destroy(veh);
+		UnityEngine.Object.Destroy(veh.gameObject);
 	}
 
     [UnityEngine.RPC]
@@ -577,7 +577,7 @@ public class LFOController : UnityEngine.MonoBehaviour
 
 	public void ApplyDamage(int amount)
 	{
-		print("recieved damage for " + typeof(int));
+		print("recieved damage for " + amount);
 	}
 
 	public void CanDamage(bool state)

@@ -49,7 +49,7 @@ public class PlayerRefboard:MonoBehaviour
 	{
 		if(PlayerInfos.OutOfBounds())
 		{
-			DeactivateBoard();
+			if(isAttached)DeactivateBoard();
 			DestroyThis();
 		}
 		

@@ -35,6 +35,12 @@ public class gekko_move : MonoBehaviour
 		transform.rotation = Quaternion.Lerp (transform.rotation, stateRot, .1f);
 	}
 
+	// Senders pass a Damage; it goes on in the packed form the RPC carries.
+	public void ApplyDamage(Damage msg)
+	{
+		ApplyDamage(msg.ToVector3());
+	}
+
 	[RPC]
 	public void ApplyDamage(Vector3 message)
 	{

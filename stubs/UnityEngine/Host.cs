@@ -348,6 +348,16 @@ namespace UnityEngine
 			if (go != null)
 			{
 				foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+				// Every script is disabled while its siblings are still there, then they go.
+				foreach (Component c in go.components.ToArray())
+				{
+					Behaviour b = c as Behaviour;
+					if (b != null && b.onEnableRan)
+					{
+						b.onEnableRan = false;
+						Call(b, "OnDisable");
+					}
+				}
 				foreach (Component c in go.components.ToArray())
 					if (!(c is Transform)) DestroyNow(c);
 				go.destroyed = true;

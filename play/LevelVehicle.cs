@@ -1,0 +1,104 @@
+// Vehicles and movement: what the player on foot, the refboard, the spectator, the gekko and the
+// gekko ramp need (jobs 15-23).
+using UnityEngine;
+
+public static partial class Level
+{
+	static partial void VehiclePrefabs()
+	{
+		// The player: the board it rides, the spectator it becomes, its shadow and the "board" bone.
+		PlayerMovement move = playerPrefab.GetComponent<PlayerMovement>();
+		move.refboardPrefab = Host.Prefab("Refboard", Refboard).transform;
+		move.spectatePrefab = Host.Prefab("Spectator", Spectator);
+		playerPrefab.gameObject.AddComponent<CharacterShadowAssigner>();
+		playerPrefab.GetComponent<DontGoThroughThings>().layerMask = ~(1 << 19);
+		Child("board", playerPrefab.Find("model"));
+		gekkoExplosion = Host.Prefab("Gekko Explosion", go => go.AddComponent<AudioSource>());
+	}
+
+	static GameObject gekkoExplosion;
+
+	static void Refboard(GameObject go)
+	{
+		Rigidbody body = go.AddComponent<Rigidbody>();
+		body.mass = 10f;
+		// The board rides under the rider's feet; its pivot is where the rider is placed.
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(0.6f, 0.1f, 1.8f);
+		box.center = new Vector3(0, -1.05f, 0);
+		go.AddComponent<NetworkView>();
+		go.AddComponent<AudioSource>();
+		traparAudio sound = go.AddComponent<traparAudio>();
+		sound.startTrapar = Clip("startTrapar", 1f);
+		sound.stopTrapar = Clip("stopTrapar", 1f);
+		sound.trapar1 = Clip("trapar1", 2f);
+		PlayerRefboardTrail trail = go.AddComponent<PlayerRefboardTrail>();
+		trail.trailVis = go.AddComponent<TrailVis>();
+		trail.trapAudio = sound;
+		go.AddComponent<RefboardActivator>();
+
+		GameObject model = Child("boardModel", go.transform);
+		model.transform.localPosition = box.center;
+		model.AddComponent<MeshRenderer>().sharedMaterial = Blank();
+		GameObject cam = Child("RefboardCam", go.transform);
+		cam.transform.localPosition = new Vector3(0, 1f, -2.5f);
+		cam.AddComponent<Camera>();
+		RefboardCam orbit = cam.AddComponent<RefboardCam>();
+		orbit.target = go.transform;
+
+		NetworkRefboard net = go.AddComponent<NetworkRefboard>();
+		net.boardModel = model.transform;
+		net.vehicleCam = cam;
+		PlayerRefboard board = go.AddComponent<PlayerRefboard>();
+		board.trail = trail;
+		board.orbitCam = orbit;
+	}
+
+	static void Spectator(GameObject go)
+	{
+		GameObject cam = Child("SpectatorCam", go.transform);
+		cam.transform.localPosition = new Vector3(0, 1.5f, -3f);
+		cam.AddComponent<Camera>();
+		PlayerCam orbit = cam.AddComponent<PlayerCam>();
+		orbit.target = go.transform;
+		go.AddComponent<SpectatorControl>().cam = orbit;
+	}
+
+	static partial void VehicleMap(GameObject setup)
+	{
+		// The refboard and the LFO weapons find the player's input under this name.
+		setup.name = "Generalscripts";
+
+		// The gekko: circles the map and takes damage.
+		GameObject gekko = new GameObject("gekko");
+		gekko.transform.position = new Vector3(0, 120f, 200f);
+		gekko.AddComponent<NetworkView>();
+		gekko.AddComponent<BoxCollider>().size = new Vector3(20f, 8f, 40f);
+		gekko.AddComponent<gekko_move>().explode = gekkoExplosion;
+		GameObject gekkoGo = new GameObject("Gekko Go");
+		Rigidbody carrier = gekkoGo.AddComponent<Rigidbody>();
+		carrier.isKinematic = true;
+		carrier.useGravity = false;
+		RotateGekkoGo rotate = gekkoGo.AddComponent<RotateGekkoGo>();
+		rotate.gekkoObject = gekkoGo.transform;
+		rotate.rotateObject = gekkoGo.transform;
+
+		// A gekko ramp with its switch: "Use" in the switch's trigger opens or closes it.
+		GameObject rampRoot = new GameObject("Gekko Ramp");
+		rampRoot.transform.position = new Vector3(0, 0, -40f);
+		rampRoot.AddComponent<NetworkView>();
+		GekkoRamp ramp = rampRoot.AddComponent<GekkoRamp>();
+		ramp.mainBody = Child("mainBody", rampRoot.transform).transform;
+		ramp.openPos = Child("openPos", rampRoot.transform).transform;
+		ramp.openPos.localPosition = new Vector3(0, 3f, 4f);
+		ramp.openPos.localRotation = Quaternion.Euler(-60f, 0, 0);
+		ramp.ramp = Ground("ramp", rampRoot.transform.position, new Vector3(6f, 0.5f, 8f)).transform;
+		GameObject rampSwitch = new GameObject("Ramp Switch");
+		rampSwitch.transform.position = new Vector3(0, 1f, -20f);
+		rampSwitch.AddComponent<BoxCollider>().size = new Vector3(30f, 2f, 4f);
+		rampSwitch.collider.isTrigger = true;
+		RampController controller = rampSwitch.AddComponent<RampController>();
+		controller.ramp = ramp;
+		rampSwitch.AddComponent<StoreActivator>().storeScript = controller;
+	}
+}

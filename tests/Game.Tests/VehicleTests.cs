@@ -1,0 +1,156 @@
+using UnityEngine;
+using Xunit;
+
+public class VehicleTests
+{
+	static void Tap(string name)
+	{
+		Host.Press(name);
+		Host.Step();
+		Host.Release(name);
+		Host.Step();
+	}
+
+	static void Click(string text)
+	{
+		Host.clicks.Add(text);
+		Host.Run(0.1f);
+	}
+
+	static GameObject StartOnFoot()
+	{
+		Play.Start("Ann", false);
+		Host.Run(0.3f);
+		return GameObject.FindWithTag("MyPlayer");
+	}
+
+	[Fact]
+	public void OnFootThePlayerWalksJumpsLandsHardIgnoresItsOwnHitsAndRespawns()
+	{
+		GameObject player = StartOnFoot();
+		Vector3 start = player.transform.position;
+		Host.axisValues["Pitch"] = 1f;
+		Host.Run(0.5f);
+		Host.axisValues["Pitch"] = 0f;
+		Assert.True(player.transform.position.z > start.z + 4f);
+		Tap("Jump");
+		Host.Run(0.2f);
+		Assert.True(player.transform.position.y > start.y + 0.3f);
+		Host.Run(1f);
+		Assert.Equal(start.y, player.transform.position.y, 1);
+		Assert.DoesNotContain("hit the ground", Host.log);
+
+		Host.Run(3f);
+		player.transform.position += Vector3.up * 8f;
+		Host.Step();
+		Tap("Jump");
+		Host.Run(2f);
+		Assert.Contains("hit the ground", Host.log);
+
+		Vector3 here = player.transform.position;
+		player.SendMessage("ApplyDamage", new Damage(150f, PlayerInfos.playerIdentity, 2));
+		Assert.Equal(here, player.transform.position);
+		player.SendMessage("ApplyDamage", new Damage(150f, 0.5f, 2));
+		Assert.Contains(GameObject.FindGameObjectsWithTag("Lobbyspawn"), s => s.transform.position == player.transform.position);
+	}
+
+	[Fact]
+	public void ARefboardCarriesItsRiderUpAndLetsGoOnLockAndUse()
+	{
+		GameObject player = StartOnFoot();
+		Tap("Escape");
+		Click("Spawn\nrefboard");
+		Tap("Escape");
+		Host.Run(0.4f);
+		PlayerRefboard board = (PlayerRefboard)Object.FindObjectOfType(typeof(PlayerRefboard));
+		Tap("Use");
+		Assert.True(board.IsAttached());
+		Assert.Equal(board.transform, player.transform.parent);
+		Host.Press("Jump");
+		Host.Run(2f);
+		Host.Release("Jump");
+		Assert.True(board.transform.position.y > 5f);
+		Host.Press("Lock");
+		Tap("Use");
+		Host.Release("Lock");
+		Assert.False(board.IsAttached());
+		Assert.Null(player.transform.parent);
+		Assert.NotNull(player.rigidbody);
+	}
+
+	[Fact]
+	public void AnUnriddenRefboardTouchingAStillPlayerIsDestroyedOutOfBounds()
+	{
+		StartOnFoot();
+		Tap("Escape");
+		Click("Spawn\nrefboard");
+		Host.Run(0.4f);
+		PlayerRefboard board = (PlayerRefboard)Object.FindObjectOfType(typeof(PlayerRefboard));
+		Click("Spectate");
+		Assert.True(board.enabled);
+		PlayerInfos.OutOfBounds(true);
+		Host.Run(0.1f);
+		Assert.True(board == null);
+		Assert.DoesNotContain(Host.log, l => l.StartsWith("NullReferenceException"));
+	}
+
+	[Fact]
+	public void SpectatingMovesFreelyFollowsAnLFOAndStops()
+	{
+		GameObject player = StartOnFoot();
+		Tap("Escape");
+		Click("Spectate");
+		SpectatorControl spectator = PlayerInfos.mySpectate;
+		Assert.Contains("Stop spectating", Host.lastScreen);
+		Tap("Escape");
+		Vector3 start = spectator.transform.position;
+		Host.axisValues["Pitch"] = 1f;
+		Host.Run(0.5f);
+		Host.axisValues["Pitch"] = 0f;
+		Assert.True(spectator.transform.position.z > start.z + 20f);
+
+		GameObject lfo = new GameObject("LFO");
+		GameSetup.AddLFO(lfo.transform);
+		Tap("Fire2");
+		Assert.Equal(lfo.transform, spectator.transform.parent);
+		Tap("Escape");
+		Click("Stop spectating");
+		Assert.True(spectator == null);
+		Assert.True(player.GetComponent<PlayerMovement>().enabled);
+	}
+
+	[Fact]
+	public void TheGekkoTakesDamageFromADamageMessageAndDies()
+	{
+		StartOnFoot();
+		GameObject gekko = GameObject.Find("gekko");
+		Vector3 start = gekko.transform.position;
+		Host.Run(0.5f);
+		Assert.True(Vector3.Distance(start, gekko.transform.position) > 40f);
+		gekko.SendMessageUpwards("ApplyDamage", new Damage(500f, 0.5f, 2), SendMessageOptions.DontRequireReceiver);
+		Assert.Contains("Gekko health: 1500", Host.log);
+		gekko.SendMessageUpwards("ApplyDamage", new Damage(1500f, 0.5f, 2), SendMessageOptions.DontRequireReceiver);
+		Host.Step();
+		Assert.True(gekko == null);
+	}
+
+	[Fact]
+	public void UseInTheRampSwitchClosesAndOpensTheGekkoRampButNotWhileItMoves()
+	{
+		StartOnFoot();
+		GekkoRamp ramp = (GekkoRamp)Object.FindObjectOfType(typeof(GekkoRamp));
+		Host.axisValues["Pitch"] = -1f;
+		Host.Run(1.6f);
+		Host.axisValues["Pitch"] = 0f;
+		Tap("Use");
+		Assert.False(ramp.isOpening);
+		Tap("Use");
+		Assert.False(ramp.isOpening);
+		Host.Run(1f);
+		Assert.Equal(ramp.mainBody.position, ramp.ramp.position);
+		Tap("Use");
+		Host.Run(1f);
+		Assert.True(ramp.isOpening);
+		Assert.Equal(ramp.openPos.position, ramp.ramp.position);
+	}
+}
