@@ -10,13 +10,83 @@ public static partial class Level
 		PlayerMovement move = playerPrefab.GetComponent<PlayerMovement>();
 		move.refboardPrefab = Host.Prefab("Refboard", Refboard).transform;
 		move.spectatePrefab = Host.Prefab("Spectator", Spectator);
-		playerPrefab.gameObject.AddComponent<CharacterShadowAssigner>();
 		playerPrefab.GetComponent<DontGoThroughThings>().layerMask = ~(1 << 19);
 		Child("board", playerPrefab.Find("model"));
 		gekkoExplosion = Host.Prefab("Gekko Explosion", go => go.AddComponent<AudioSource>());
+
+		// The LFOs: a weight the trapar lift (50000) holds up, crash damage, the speed-driven zoom,
+		// and what their death leaves: the death camera, the explosion and the burn hole.
+		GameObject deathCam = Host.Prefab("DeathCam", go =>
+		{
+			go.AddComponent<Camera>();
+			go.AddComponent<DeathCam>();
+		});
+		GameObject explosion = Host.Prefab("LFO Explosion", go => go.AddComponent<AudioSource>());
+		GameObject burnHole = Host.Prefab("Burn Hole", go =>
+		{
+			BurnHole hole = go.AddComponent<BurnHole>();
+			hole.insideMesh = Child("inside", go.transform).AddComponent<MeshRenderer>();
+			hole.outsideMesh = Child("outside", go.transform).AddComponent<MeshRenderer>();
+			hole.insideMesh.sharedMaterial = hole.outsideMesh.sharedMaterial = Blank();
+			hole.shockwave = explosion;
+		});
+		LFOKind spearhead = new LFOKind
+		{
+			name = "Spearhead", melee = "Blade", special = "CFS",
+			description = "A strafing LFO: it drives and flies, but does not walk.",
+			left = new[] { "Laser" }, right = new[] { "Missile" }, hand = new[] { "Laser" },
+			speed = 50f, weightMod = 1f, integ = 90, maxArmor = 8, maxBoost = 5,
+		};
+		Host.Register("LFO/Spearhead", LFOModel("Spearhead", new Color(0.2f, 0.7f, 0.3f, 1f), Color.white));
+		spearhead.vehicle = Host.Prefab("Spearhead LFO", go => Spearhead(go, spearhead));
+		spearhead.preview = Host.Prefab("Spearhead Preview", go => go.AddComponent<LFOActivator>().lfoPrefab = spearhead.vehicle);
+		lfoKinds.Add(spearhead);
+		foreach (LFOKind kind in lfoKinds)
+		{
+			GameObject lfo = kind.vehicle;
+			lfo.rigidbody.mass = 5000f;
+			lfo.AddComponent<CollisionDamage>().canCollide = true;
+			VelocMag veloc = lfo.AddComponent<VelocMag>();
+			veloc.camScript = lfo.GetComponentInChildren<LFOCam>();
+			veloc.particleController = lfo.GetComponentInChildren<ParticleControl>();
+			LFOController controller = lfo.GetComponent<LFOController>();
+			controller.deathCam = deathCam;
+			controller.explosion = explosion;
+			controller.burnHole = burnHole;
+		}
 	}
 
 	static GameObject gekkoExplosion;
+
+	// The Spearhead: an LFO with the Spearhead controller, car, strafing flight and camera.
+	static void Spearhead(GameObject go, LFOKind kind)
+	{
+		Vehicle(go, kind);
+		Object.DestroyImmediate(go.GetComponent<LFOCar>());
+		Object.DestroyImmediate(go.GetComponent<LFORefboard>());
+		LFOController old = go.GetComponent<LFOController>();
+		Object.DestroyImmediate(old);
+		GameObject cam = old.orbitCam;
+		Object.DestroyImmediate(cam.GetComponent<LFOCam>());
+		cam.AddComponent<SpearheadCam>().target = go.transform;
+		go.GetComponent<NetworkLFO>().usesBoard = false;
+		PlayerRefboardTrail trail = go.AddComponent<PlayerRefboardTrail>();
+		trail.trailVis = go.AddComponent<TrailVis>();
+		trail.trapAudio = go.GetComponent<traparAudio>();
+		go.AddComponent<SpearheadCar>();
+		SpearheadFlight flight = go.AddComponent<SpearheadFlight>();
+		flight.animationController = go.GetComponent<AnimationLFO>();
+		flight.traparAudio = trail.trapAudio;
+		flight.particleController = go.GetComponentInChildren<ParticleControl>();
+		flight.trailControl = trail;
+		flight.fireTarget = go.GetComponent<LFOWeapons>().fireTarget;
+		SpearheadController controller = go.AddComponent<SpearheadController>();
+		controller.orbitCam = cam;
+		controller.levelInd = old.levelInd;
+		controller.lfoHud = old.lfoHud;
+		controller.dIndicator = old.dIndicator;
+		go.GetComponent<LFOReuser>().lfoScript = controller;
+	}
 
 	static void Refboard(GameObject go)
 	{

@@ -58,6 +58,9 @@ public class VehicleTests
 	public void ARefboardCarriesItsRiderUpAndLetsGoOnLockAndUse()
 	{
 		GameObject player = StartOnFoot();
+		Host.axisValues["Pitch"] = -1f;
+		Host.Run(0.6f);
+		Host.axisValues["Pitch"] = 0f;
 		Tap("Escape");
 		Click("Spawn\nrefboard");
 		Tap("Escape");
@@ -138,7 +141,7 @@ public class VehicleTests
 	public void UseInTheRampSwitchClosesAndOpensTheGekkoRampButNotWhileItMoves()
 	{
 		StartOnFoot();
-		GekkoRamp ramp = (GekkoRamp)Object.FindObjectOfType(typeof(GekkoRamp));
+		GekkoRamp ramp = GameObject.Find("Gekko Ramp").GetComponent<GekkoRamp>();
 		Host.axisValues["Pitch"] = -1f;
 		Host.Run(1.6f);
 		Host.axisValues["Pitch"] = 0f;
@@ -152,5 +155,58 @@ public class VehicleTests
 		Host.Run(1f);
 		Assert.True(ramp.isOpening);
 		Assert.Equal(ramp.openPos.position, ramp.ramp.position);
+	}
+
+	// Hosts, picks the model in the hangar and lets the ramp launch it.
+	static LFOController Launch(string model)
+	{
+		Play.Start("Ann", false);
+		Host.Run(0.5f);
+		Tap("Use");
+		Click(model);
+		Click("Finished");
+		return GameSetup.myLFO.GetComponent<LFOController>();
+	}
+
+	static void Hold(string button, float seconds)
+	{
+		Host.Press(button);
+		Host.Run(seconds);
+		Host.Release(button);
+	}
+
+	static float Moved(Transform t, float seconds)
+	{
+		Vector3 start = t.position;
+		Host.Run(seconds);
+		return Vector3.Distance(start, t.position);
+	}
+
+	[Fact]
+	public void CarModeAndSprintSwitchTheLaunchedLFOBetweenFlightCarAndWalkAndEachMovesIt()
+	{
+		LFOController lfo = Launch("Terminus typeR808");
+		Tap("CarMode");
+		Assert.Equal(2, lfo.ControlState());
+		Host.Run(6f);
+		Assert.Equal(3, lfo.ControlState());
+		Assert.True(Moved(lfo.transform, 0.5f) > 10f);
+		Hold("Yaw", 2.6f);
+		Tap("CarMode");
+		Assert.Equal(2, lfo.ControlState());
+		Host.Run(4f);
+		Host.axisValues["Pitch"] = 1f;
+		Assert.True(Moved(lfo.transform, 1f) > 10f);
+		Host.Press("Sprint");
+		Tap("CarMode");
+		Host.Release("Sprint");
+		Assert.Equal(1, lfo.ControlState());
+		Assert.True(Moved(lfo.transform, 1f) > 10f);
+		Host.axisValues["Pitch"] = 0f;
+		Host.Press("Sprint");
+		Tap("CarMode");
+		Host.Release("Sprint");
+		Assert.Equal(3, lfo.ControlState());
+		Assert.True(Moved(lfo.transform, 1f) > 10f);
 	}
 }
