@@ -175,6 +175,16 @@ public class VehicleTests
 		Host.Release(button);
 	}
 
+	// Once input is back after the launch: fly, turn back over the ground, drop into car mode.
+	static void FlyBackAndLand()
+	{
+		Tap("CarMode");
+		Hold("Yaw", 1.95f);
+		Host.Run(2.5f);
+		Tap("CarMode");
+		Host.Run(4f);
+	}
+
 	static float Moved(Transform t, float seconds)
 	{
 		Vector3 start = t.position;
@@ -188,15 +198,17 @@ public class VehicleTests
 		LFOController lfo = Launch("Terminus typeR808");
 		Tap("CarMode");
 		Assert.Equal(2, lfo.ControlState());
-		Host.Run(6f);
+		Host.Run(4f);
+		Tap("CarMode");
 		Assert.Equal(3, lfo.ControlState());
-		Assert.True(Moved(lfo.transform, 0.5f) > 10f);
-		Hold("Yaw", 2.6f);
+		Hold("Yaw", 1.95f);
+		Assert.True(Moved(lfo.transform, 2.5f) > 50f);
 		Tap("CarMode");
 		Assert.Equal(2, lfo.ControlState());
 		Host.Run(4f);
 		Host.axisValues["Pitch"] = 1f;
 		Assert.True(Moved(lfo.transform, 1f) > 10f);
+		Assert.InRange(lfo.transform.position.y, 0f, 1f);
 		Host.Press("Sprint");
 		Tap("CarMode");
 		Host.Release("Sprint");
@@ -208,5 +220,83 @@ public class VehicleTests
 		Host.Release("Sprint");
 		Assert.Equal(3, lfo.ControlState());
 		Assert.True(Moved(lfo.transform, 1f) > 10f);
+	}
+
+	[Fact]
+	public void TheLFOCameraOrbitsWithTheMouseZoomsWithTheWheelAndPullsBackWithSpeed()
+	{
+		LFOController lfo = Launch("Terminus typeR808");
+		Host.Run(6f);
+		LFOCam cam = lfo.camScript;
+		float x = cam.x;
+		Hold("Mouse X", 0.5f);
+		Assert.True(cam.x > x + 90f);
+		int distance = cam.distance;
+		Hold("Mouse ScrollWheel", 0.1f);
+		Host.Run(0.5f);
+		Assert.True(cam.distance < distance - 5);
+		float pulled = cam.speedDist;
+		Hold("Sprint", 0.5f);
+		Assert.True(cam.speedDist > pulled + 1f);
+	}
+
+	[Fact]
+	public void TheLFOIgnoresHitsWhileLaunchingFromItselfAndFromTeamMatesAndBurnsAtZero()
+	{
+		LFOController lfo = Launch("Terminus typeR808");
+		Damage enemy = new Damage(30f, 0.5f, 2, 0, lfo.transform.position + Vector3.forward);
+		lfo.SendMessage("ApplyDamage", enemy);
+		Host.Run(6f);
+		lfo.SendMessage("ApplyDamage", new Damage(30f, PlayerInfos.playerIdentity, 2));
+		GameModeManager.teamDamage = false;
+		lfo.SendMessage("ApplyDamage", new Damage(30f, 0.5f, PlayerInfos.playerTeam));
+		GameModeManager.teamDamage = true;
+		Assert.Equal(100f, lfo.integrity);
+		lfo.SendMessage("ApplyDamage", enemy);
+		Assert.Equal(70f, lfo.integrity);
+		Assert.Equal(70, PlayerInfos.currentHealth);
+		lfo.SendMessage("ApplyDamage", 5);
+		Assert.Contains("recieved damage for 5", Host.log);
+
+		Transform model = lfo.veh;
+		lfo.SendMessage("ApplyDamage", new Damage(80f, 0.5f, 2, -7, lfo.transform.position));
+		Assert.NotNull(Object.FindObjectOfType(typeof(DeathCam)));
+		Host.Run(1.6f);
+		Assert.True(model == null && lfo == null);
+		Host.Run(4f);
+		Assert.Null(Object.FindObjectOfType(typeof(DeathCam)));
+		Assert.True(GameObject.FindWithTag("MyPlayer").GetComponent<PlayerMovement>().enabled);
+	}
+
+	[Fact]
+	public void TheSpearheadStaysInFlightOnCarModeAndStrafesOnAPress()
+	{
+		LFOController lfo = Launch("Spearhead");
+		Host.Run(6f);
+		Tap("CarMode");
+		Assert.Equal(3, lfo.ControlState());
+		Tap("Yaw");
+		Assert.Equal(50f, Vector3.Dot(lfo.rigidbody.velocity, lfo.transform.right), 0);
+		Assert.True(Moved(lfo.transform, 1f) > 30f);
+	}
+
+	[Fact]
+	public void ThePilotExitsTheLFOAndReentersItWithUse()
+	{
+		LFOController lfo = Launch("Terminus typeR808");
+		Host.Run(4f);
+		FlyBackAndLand();
+		Host.Run(2f);
+		Transform player = GameObject.FindWithTag("MyPlayer").transform;
+		Tap("Use");
+		Assert.Equal(lfo.transform, player.parent);
+		Tap("Escape");
+		Click("Exit LFO");
+		Assert.Null(player.parent);
+		Assert.False(lfo.enabled);
+		Tap("Use");
+		Assert.Equal(lfo.transform, player.parent);
+		Assert.True(lfo.enabled);
+		Assert.Equal(2, lfo.ControlState());
 	}
 }
