@@ -139,12 +139,15 @@ public static partial class Level
 		// The refboard and the LFO weapons find the player's input under this name.
 		setup.name = "Generalscripts";
 
-		// The gekko: circles the map and takes damage.
+		// The gekko: circles the middle of the map, 115 out and 60 up, and takes damage.
 		GameObject gekko = new GameObject("gekko");
-		gekko.transform.position = new Vector3(0, 120f, 200f);
+		gekko.transform.position = new Vector3(115f, 60f, 0);
 		gekko.AddComponent<NetworkView>();
 		gekko.AddComponent<BoxCollider>().size = new Vector3(20f, 8f, 40f);
-		gekko.AddComponent<gekko_move>().explode = gekkoExplosion;
+		gekko_move mover = gekko.AddComponent<gekko_move>();
+		mover.forwardSpeed = 20f;
+		mover.turnSpeed = 10f;
+		mover.explode = gekkoExplosion;
 		GameObject gekkoGo = new GameObject("Gekko Go");
 		Rigidbody carrier = gekkoGo.AddComponent<Rigidbody>();
 		carrier.isKinematic = true;

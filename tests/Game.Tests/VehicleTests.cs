@@ -127,9 +127,9 @@ public class VehicleTests
 	{
 		StartOnFoot();
 		GameObject gekko = GameObject.Find("gekko");
-		Vector3 start = gekko.transform.position;
-		Host.Run(0.5f);
-		Assert.True(Vector3.Distance(start, gekko.transform.position) > 40f);
+		Host.Run(9f);
+		Assert.Equal(115f, new Vector3(gekko.transform.position.x, 0, gekko.transform.position.z).magnitude, 0);
+		Assert.True(gekko.transform.position.z < -100f);
 		gekko.SendMessageUpwards("ApplyDamage", new Damage(500f, 0.5f, 2), SendMessageOptions.DontRequireReceiver);
 		Assert.Contains("Gekko health: 1500", Host.log);
 		gekko.SendMessageUpwards("ApplyDamage", new Damage(1500f, 0.5f, 2), SendMessageOptions.DontRequireReceiver);
