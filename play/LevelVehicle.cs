@@ -10,7 +10,10 @@ public static partial class Level
 		PlayerMovement move = playerPrefab.GetComponent<PlayerMovement>();
 		move.refboardPrefab = Host.Prefab("Refboard", Refboard).transform;
 		move.spectatePrefab = Host.Prefab("Spectator", Spectator);
-		playerPrefab.GetComponent<DontGoThroughThings>().layerMask = ~(1 << 19);
+		DontGoThroughThings dontGo = playerPrefab.GetComponent<DontGoThroughThings>();
+		dontGo.layerMask = ~(1 << 19);
+		dontGo.ignoreTriggers = true;
+		dontGo.checkCollision = true;
 		Child("board", playerPrefab.Find("model"));
 		gekkoExplosion = Host.Prefab("Gekko Explosion", go => go.AddComponent<AudioSource>());
 
