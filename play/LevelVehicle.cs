@@ -142,14 +142,16 @@ public static partial class Level
 		// The refboard and the LFO weapons find the player's input under this name.
 		setup.name = "Generalscripts";
 
-		// The gekko: circles the middle of the map, 115 out and 60 up, and takes damage.
+		// The gekko: circles 60 round in the plane of the lines of sight of LFOs launched from either
+		// ramp (climbing 15 degrees), along each line once every 6 s, 460 ahead at the start of flight.
 		GameObject gekko = new GameObject("gekko");
-		gekko.transform.position = new Vector3(115f, 60f, 0);
+		gekko.transform.position = new Vector3(64.5f, 144.9f, 627.6f);
+		gekko.transform.rotation = Quaternion.Euler(-15f, 0, 0);
 		gekko.AddComponent<NetworkView>();
 		gekko.AddComponent<BoxCollider>().size = new Vector3(20f, 8f, 40f);
 		gekko_move mover = gekko.AddComponent<gekko_move>();
-		mover.forwardSpeed = 20f;
-		mover.turnSpeed = 10f;
+		mover.forwardSpeed = 62.8f;
+		mover.turnSpeed = 60f;
 		mover.explode = gekkoExplosion;
 		GameObject gekkoGo = new GameObject("Gekko Go");
 		Rigidbody carrier = gekkoGo.AddComponent<Rigidbody>();

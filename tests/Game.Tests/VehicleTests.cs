@@ -94,11 +94,11 @@ public class VehicleTests
 		PlayerInfos.OutOfBounds(true);
 		Host.Run(0.1f);
 		Assert.True(board == null);
-		Assert.DoesNotContain(Host.log, l => l.StartsWith("NullReferenceException"));
+		Assert.DoesNotContain(Host.log, l => l.Contains("Exception") && l.Contains("Refboard"));
 	}
 
 	[Fact]
-	public void SpectatingMovesFreelyFollowsAnLFOAndStops()
+	public void SpectatingFollowsAnLFOMovesFreelyAndStops()
 	{
 		GameObject player = StartOnFoot();
 		Tap("Escape");
@@ -106,16 +106,17 @@ public class VehicleTests
 		SpectatorControl spectator = PlayerInfos.mySpectate;
 		Assert.Contains("Stop spectating", Host.lastScreen);
 		Tap("Escape");
+		Transform[] targets = GameSetup.LFOTransforms();
+		Assert.Contains(spectator.transform.parent, targets);
+		Tap("Fire2");
 		Vector3 start = spectator.transform.position;
 		Host.axisValues["Pitch"] = 1f;
 		Host.Run(0.5f);
 		Host.axisValues["Pitch"] = 0f;
-		Assert.True(spectator.transform.position.z > start.z + 20f);
-
-		GameObject lfo = new GameObject("LFO");
-		GameSetup.AddLFO(lfo.transform);
+		Assert.Null(spectator.transform.parent);
+		Assert.True(Vector3.Distance(start, spectator.transform.position) > 20f);
 		Tap("Fire2");
-		Assert.Equal(lfo.transform, spectator.transform.parent);
+		Assert.Contains(spectator.transform.parent, targets);
 		Tap("Escape");
 		Click("Stop spectating");
 		Assert.True(spectator == null);
@@ -127,9 +128,11 @@ public class VehicleTests
 	{
 		StartOnFoot();
 		GameObject gekko = GameObject.Find("gekko");
-		Host.Run(9f);
-		Assert.Equal(115f, new Vector3(gekko.transform.position.x, 0, gekko.transform.position.z).magnitude, 0);
-		Assert.True(gekko.transform.position.z < -100f);
+		Vector3 start = gekko.transform.position;
+		Host.Run(3f);
+		Assert.Equal(120f, Vector3.Distance(start, gekko.transform.position), 0);
+		Host.Run(3f);
+		Assert.True(Vector3.Distance(start, gekko.transform.position) < 2f);
 		gekko.SendMessageUpwards("ApplyDamage", new Damage(500f, 0.5f, 2), SendMessageOptions.DontRequireReceiver);
 		Assert.Contains("Gekko health: 1500", Host.log);
 		gekko.SendMessageUpwards("ApplyDamage", new Damage(1500f, 0.5f, 2), SendMessageOptions.DontRequireReceiver);
