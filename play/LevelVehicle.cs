@@ -6,7 +6,7 @@ public static partial class Level
 {
 	static partial void VehiclePrefabs()
 	{
-		// The player: the board it rides, the spectator it becomes, its shadow and the "board" bone.
+		// The player: the board it rides, the spectator it becomes, its tunnelling check, the "board" bone.
 		PlayerMovement move = playerPrefab.GetComponent<PlayerMovement>();
 		move.refboardPrefab = Host.Prefab("Refboard", Refboard).transform;
 		move.spectatePrefab = Host.Prefab("Spectator", Spectator);

@@ -133,6 +133,7 @@ public class VehicleTests
 		Assert.Equal(120f, Vector3.Distance(start, gekko.transform.position), 0);
 		Host.Run(3f);
 		Assert.True(Vector3.Distance(start, gekko.transform.position) < 2f);
+		Assert.Equal(6000f, GameObject.Find("Gekko Go").transform.position.magnitude, 0);
 		gekko.SendMessageUpwards("ApplyDamage", new Damage(500f, 0.5f, 2), SendMessageOptions.DontRequireReceiver);
 		Assert.Contains("Gekko health: 1500", Host.log);
 		gekko.SendMessageUpwards("ApplyDamage", new Damage(1500f, 0.5f, 2), SendMessageOptions.DontRequireReceiver);
