@@ -76,8 +76,8 @@ public static class Program
 				Host.Release(rest);
 				break;
 			case "axis":
-				string[] axis = rest.Split(' ');
-				Host.axisValues[axis[0]] = float.Parse(axis[1], CultureInfo.InvariantCulture);
+				int cut = rest.LastIndexOf(' ');
+				Host.axisValues[rest.Substring(0, cut)] = float.Parse(rest.Substring(cut + 1), CultureInfo.InvariantCulture);
 				break;
 			case "click":
 				Host.clicks.Add(rest.Replace("\\n", "\n"));

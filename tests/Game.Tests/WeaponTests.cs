@@ -225,9 +225,7 @@ public class WeaponTests
 
 	static void GiveSpecialCharge()
 	{
-		DebugConsole console = (DebugConsole)Object.FindObjectOfType(typeof(DebugConsole));
-		console.HitEnter("useyourzappyguntostopthem");
-		console.HitEnter("giveSpecialCharge");
+		PlayerInfos.specialCharge = 500;
 	}
 
 	[Fact]
