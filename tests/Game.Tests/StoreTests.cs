@@ -125,6 +125,16 @@ public class StoreTests
 		Host.Run(0.1f);
 		Assert.False(PlayerInfos.IsUsingStore());
 		Assert.True(Screen.lockCursor);
+
+		// The rider's board is built from that model, in that colour.
+		Host.Press("Escape");
+		Host.Run(0.1f);
+		Host.Release("Escape");
+		Click("Spawn\nrefboard");
+		Host.Run(0.2f);
+		Transform board = ((NetworkRefboard)Object.FindObjectOfType(typeof(NetworkRefboard))).boardModel;
+		Assert.Equal("refboardX(Clone)", board.name);
+		Assert.Equal(0.5f, board.GetComponent<ColorMesh>().mesh.material.color.r);
 	}
 
 	[Fact]
