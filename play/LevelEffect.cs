@@ -4,6 +4,13 @@ using UnityEngine;
 
 public static partial class Level
 {
+	static partial void EffectPrefabs()
+	{
+		// Networkplayer turns the tunnelling check on for the owner's player only: a remote copy,
+		// moved by the states it receives, would catch its own capsule.
+		playerPrefab.GetComponent<DontGoThroughThings>().enabled = false;
+	}
+
 	static partial void EffectMap(GameObject setup)
 	{
 		// The music's fades and stingers reach the other players by RPC.

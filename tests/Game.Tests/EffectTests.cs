@@ -49,7 +49,7 @@ public class EffectTests
 
 	static void Console(string command)
 	{
-		Find<DebugConsole>("GameSetup").HitEnter(command);
+		((DebugConsole)Object.FindObjectOfType(typeof(DebugConsole))).HitEnter(command);
 	}
 
 	[Fact]
