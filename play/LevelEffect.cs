@@ -9,6 +9,37 @@ public static partial class Level
 		// Networkplayer turns the tunnelling check on for the owner's player only: a remote copy,
 		// moved by the states it receives, would catch its own capsule.
 		playerPrefab.GetComponent<DontGoThroughThings>().enabled = false;
+
+		// The refboard's trapar trail: TrailVis switches it and its spray with the trapar. (Parts
+		// added to prefabs are prefab parts too.)
+		Host.buildingPrefabs = true;
+		GameObject trail = Child("trail", playerPrefab.GetComponent<PlayerMovement>().refboardPrefab);
+		trail.AddComponent<MeshRenderer>().sharedMaterial = Blank();
+		trail.AddComponent<TronTrail>().height = 0.5f;
+		trail.AddComponent<TronTrailAnimator>().texAnim = TexArray.traparSide;
+		Child("spray", trail.transform).AddComponent<ParticleEmitter>().emit = false;
+
+		// The Spearhead's six trail anchors ride on its model's tAtch1..6; its bow shock follows
+		// the speed VelocMag reports.
+		Transform hips = ((GameObject)Resources.Load("LFO/Spearhead")).transform.Find("hips");
+		GameObject spearhead = lfoKinds.Find(k => k.name == "Spearhead").vehicle;
+		SpearheadTrapar trapar = spearhead.AddComponent<SpearheadTrapar>();
+		Transform[] anchors = new Transform[6];
+		for (int i = 0; i < 6; i++)
+		{
+			Child("tAtch" + (i + 1), hips);
+			anchors[i] = Trail("trail" + (i + 1), spearhead.transform).transform;
+		}
+		trapar.t1 = anchors[0];
+		trapar.t2 = anchors[1];
+		trapar.t3 = anchors[2];
+		trapar.t4 = anchors[3];
+		trapar.t5 = anchors[4];
+		trapar.t6 = anchors[5];
+		trapar.bowShock = Child("bowShock", spearhead.transform).AddComponent<MeshRenderer>();
+		trapar.bowShock.sharedMaterial = Blank();
+		spearhead.GetComponent<VelocMag>().spearheadTrap = trapar;
+		Host.buildingPrefabs = false;
 	}
 
 	static partial void EffectMap(GameObject setup)

@@ -208,11 +208,11 @@ public class EffectTests
 		Assert.Contains("RPC Jump(False) -> Others", Host.log);
 	}
 
-	static GameObject SpawnLFO()
+	static GameObject SpawnLFO(string model = "Terminus typeR808")
 	{
 		Play.Start("Ann", false);
 		Host.Run(0.5f);
-		foreach (string step in new string[] { "Use", "Terminus typeR808", "Weapons", "Autocannon", "Finished" })
+		foreach (string step in new string[] { "Use", model, "Weapons", "Autocannon", "Finished" })
 		{
 			if (step == "Use") Host.Press("Use"); else Host.clicks.Add(step);
 			Host.Run(0.1f);
@@ -285,6 +285,16 @@ public class EffectTests
 		Animation anim = ann.transform.Find("model").animation;
 		Assert.Equal(0.5f, anim["pitch_up"].normalizedTime, 2);
 		Assert.Equal(1f, anim["carve_left"].normalizedTime, 2);
+		Transform board = (Transform)Object.Instantiate(Level.playerPrefab.GetComponent<PlayerMovement>().refboardPrefab, Vector3.zero, Quaternion.identity);
+		board.networkView.RPC("NetworkOnBoard", Network.player, ann.networkView.viewID);
+		Assert.Same(board, ann.transform.parent);
+		Assert.False(ann.GetComponent<Networkplayer>().enabled);
+		board.networkView.RPC("RecieveUpdate", Network.player, new Vector3(0, 10, 0), Quaternion.identity, Vector3.zero);
+		Host.Run(1f);
+		Assert.InRange(board.position.y, 5f, 10f);
+		board.networkView.RPC("NetworkOffBoard", Network.player);
+		Assert.Null(ann.transform.parent);
+		Assert.True(ann.GetComponent<Networkplayer>().enabled);
 
 		GameObject prefab = ((LFOStore)Object.FindObjectOfType(typeof(LFOStore))).lfoList[0].pref.GetComponent<LFOActivator>().lfoPrefab;
 		GameObject lfo = (GameObject)Object.Instantiate(prefab, new Vector3(0, 5, 0), Quaternion.identity);
@@ -352,5 +362,43 @@ public class EffectTests
 		Assert.False(board.trailCenter.generateNewSection);
 		Assert.False(sound.isPlaying);
 		Assert.Contains("RPC EmitState(2) -> Others", Host.log);
+	}
+
+	[Fact]
+	public void ARiddenRefboardShowsItsTrailAndSendsItsState()
+	{
+		Play.Start("Ann", false);
+		Host.Run(0.3f);
+		Press("Escape");
+		Host.clicks.Add("Spawn\nrefboard");
+		Host.Run(0.1f);
+		Press("Escape");
+		Host.Run(0.4f);
+		Host.log.Clear();
+		Press("Use");
+		GameObject board = ((PlayerRefboard)Object.FindObjectOfType(typeof(PlayerRefboard))).gameObject;
+		TronTrail trail = board.GetComponentInChildren<TronTrail>();
+		Assert.True(trail.generateNewSection);
+		Assert.True(trail.GetComponentInChildren<ParticleEmitter>().emit);
+		Assert.Contains(Host.log, l => l.StartsWith("RPC NetworkOnBoard("));
+		Assert.Contains("RPC EmitState(3) -> Others", Host.log);
+		Host.Run(0.5f);
+		Assert.Contains(trail.renderer.material.mainTexture, TexArrayLoader.traparSide);
+		Assert.Equal(2, Host.log.FindAll(l => l.StartsWith("RPC RecieveUpdate(")).Count);
+	}
+
+	[Fact]
+	public void TheSpearheadsTrailsRideItsModelAndItsBowShockFollowsItsFlight()
+	{
+		GameObject lfo = SpawnLFO("Spearhead");
+		SpearheadTrapar trapar = lfo.GetComponent<SpearheadTrapar>();
+		Assert.Equal("tAtch6", trapar.t6.parent.name);
+		Assert.True(trapar.t6.IsChildOf(lfo.GetComponent<NetworkLFO>().playerModel.transform));
+		Host.Run(6f);
+		Assert.True(trapar.t1.GetComponent<TronTrail>().generateNewSection);
+		trapar.bowShock.material.color = Color.white;
+		Host.Run(0.5f);
+		Assert.True(Vector3.Angle(trapar.bowShock.transform.forward, -lfo.rigidbody.velocity) < 10f);
+		Assert.True(trapar.bowShock.material.color.a < 0.5f);
 	}
 }
