@@ -71,6 +71,8 @@ public class EffectTests
 		Assert.Equal(0.5f, source.volume);
 		Console("stop music");
 		Assert.Contains("RPC NetStopMusic() -> Others", Host.log);
+		ambience.thisScript.PlayDramatic();
+		Assert.Contains("RPC NetDramatic() -> Others", Host.log);
 		Host.Run(1f);
 		Assert.True(source.isPlaying);
 		Host.Run(1.2f);
@@ -280,8 +282,10 @@ public class EffectTests
 		Assert.False(ann.networkView.isMine);
 		ann.networkView.RPC("RecieveUpdate", Network.player, new Vector3(20, 1, 5), Quaternion.identity, Vector3.zero);
 		ann.networkView.RPC("AnimationPlayerStates", Network.player, 1, new Vector3(-1, 0.5f, 0));
+		GameObject.Find("Flyby").networkView.RPC("UpdateLocation", Network.player, new Vector3(0, 10, 0));
 		Host.Run(1f);
 		Assert.InRange(ann.transform.position.x, 15f, 20f);
+		Assert.InRange(GameObject.Find("Flyby").transform.position.y, 10f, 10.1f);
 		Animation anim = ann.transform.Find("model").animation;
 		Assert.Equal(0.5f, anim["pitch_up"].normalizedTime, 2);
 		Assert.Equal(1f, anim["carve_left"].normalizedTime, 2);
