@@ -306,8 +306,8 @@ public class AnimationLFO : MonoBehaviour
             ahAims[6].normalizedTime = ur;
             ahAims[7].normalizedTime = downright;
             
-            // Both arrays are written every frame, so whichever weapon set is enabled is already
-            // in pose when it is switched on.
+            // Both arrays are written every frame (the aa set when the model has its clips), so
+            // whichever weapon set is enabled is already in pose when it is switched on.
             if (useAa)
             {
                 aaAims[0].normalizedTime = upLeft;
