@@ -130,7 +130,7 @@ public class AntiBody : MonoBehaviour
     public void Update()
     {
         AntiBody _this = this;
-        if ((this.oldTarget != this.targetId) && Network.isServer && this.target != null)
+        if ((this.oldTarget != this.targetId) && Network.isServer)
         {
             this.target = NetworkView.Find(this.targetId).transform;
             if (this.netView.isMine)

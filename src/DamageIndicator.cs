@@ -8,6 +8,7 @@ public class DamageIndicator : MonoBehaviour
     private Material myMat;
     private Color startColor;
     float hitTime;
+    private Quaternion hitRot;
 
     public DamageIndicator()
     {
@@ -18,21 +19,22 @@ public class DamageIndicator : MonoBehaviour
         myMat = myMesh.material;
         startColor = myMat.color;
         myMat.color = Color.clear;
+        hitRot = trans.rotation;
     }
     /// <summary>
-    /// Turns only a tenth of the way per frame at 60 fps (deltaTime*10 ≈ 0.17), so the indicator
-    /// swings toward the hit instead of snapping.
+    /// Update swings the indicator toward the hit (deltaTime*10 of the way each frame) instead of
+    /// snapping.
     /// </summary>
     public void DamagePos(Vector3 newPos)
     {
         var relativePos = newPos - trans.position;
-        var rotation = Quaternion.LookRotation(relativePos);
+        hitRot = Quaternion.LookRotation(relativePos);
         // Resetting hitTime on every hit restarts the fade.
-        trans.rotation = Quaternion.Lerp(trans.rotation, rotation, Time.deltaTime * 10);
         hitTime = Time.time;
     }
     public void Update()
     {
+        trans.rotation = Quaternion.Lerp(trans.rotation, hitRot, Time.deltaTime * 10);
         // Fades from full to clear over one second after the last hit. Lerp clamps, so it stays
         // clear afterwards.
         myMat.color = Color.Lerp(startColor, Color.clear, Time.time - hitTime);

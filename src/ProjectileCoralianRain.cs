@@ -9,6 +9,7 @@ public class ProjectileCoralianRain : MonoBehaviour
 	public float fireTime = 0.5f;
 	public GameObject projectile;
 	private Transform trans;
+	private float born;
 	public void Awake ()
 	{
 		trans = transform;
@@ -16,9 +17,9 @@ public class ProjectileCoralianRain : MonoBehaviour
 	public void Start ()
 	{
 		Invoke ("Fire", fireTime);
-		// Lives for twice fireTime; with the default 0.5 it is gone at 1.0 s, when the last volley
-		// has fired at 1.3 s.
-		Destroy (gameObject, fireTime * 2);
+		born = Time.time;
+		// Lives until just after the last volley (fireTime + 0.8 s).
+		Destroy (gameObject, fireTime + 1);
 	}
 	
 	public void Fire ()
@@ -38,8 +39,7 @@ public class ProjectileCoralianRain : MonoBehaviour
 	}
 	public void Update ()
 	{
-		// The fraction depends only on frame time, not age, so the scale stays near startSize
-		// instead of growing steadily.
-		trans.localScale = Vector3.Lerp (Vector3.one * startSize, Vector3.one * maxSize, Time.deltaTime * fireTime);
+		// Grows from startSize to maxSize by the first volley.
+		trans.localScale = Vector3.Lerp (Vector3.one * startSize, Vector3.one * maxSize, (Time.time - born) / fireTime);
 	}
 }

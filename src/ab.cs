@@ -86,6 +86,8 @@ public class ab : MonoBehaviour
     public void SetChasee()
     {
         GameObject[] objArray = GameObject.FindGameObjectsWithTag("Player");
+        // Other players only (ours is "MyPlayer"): alone, the flock has no chasee.
+        if (objArray.Length == 0) return;
         Transform transform = objArray[UnityEngine.Random.Range(0, objArray.Length)].transform;
         this.chasee = transform;
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.boids);

@@ -1,0 +1,138 @@
+// Hazards, HUD art, the flock and the explosion effects: the water, the kill zones and trapar
+// warning zones of the map, the coralian attack prefabs, the HUD's texture sequences, the boid
+// flock and the explosion, shockwave and burn-hole prefabs.
+using System;
+using UnityEngine;
+
+public static partial class Level
+{
+	public static GameObject splashPrefab, voidPrefab, rainBeamPrefab, coralianRainPrefab;
+	public static GameObject explosionPrefab, shockwavePrefab, burnHolePrefab, boidPrefab;
+
+	static partial void HazardPrefabs()
+	{
+		splashPrefab = Host.Prefab("Splash", go =>
+		{
+			ParticleEmitter emitter = go.AddComponent<ParticleEmitter>();
+			emitter.minEmission = emitter.maxEmission = 5f;
+		});
+		voidPrefab = Host.Prefab("Void", go =>
+		{
+			go.AddComponent<MeshRenderer>().sharedMaterial = Blank();
+			go.AddComponent<ProjectileVoid>();
+		});
+		rainBeamPrefab = Host.Prefab("Rain Beam", go =>
+		{
+			go.AddComponent<BoxCollider>().isTrigger = true;
+			go.AddComponent<LineRenderer>().sharedMaterial = Blank();
+			ProjectileRainBeam beam = go.AddComponent<ProjectileRainBeam>();
+			beam.damage = 100f;
+			beam.startCol = Color.white;
+		});
+		coralianRainPrefab = Host.Prefab("Coralian Rain", go => go.AddComponent<ProjectileCoralianRain>().projectile = rainBeamPrefab);
+		Host.Register("Hazards/Void", voidPrefab);
+		Host.Register("Hazards/Coralian Rain", coralianRainPrefab);
+
+		shockwavePrefab = Host.Prefab("Shockwave", Shockwave);
+		explosionPrefab = Host.Prefab("Explosion", go =>
+		{
+			ParticleEmitter emitter = go.AddComponent<ParticleEmitter>();
+			emitter.emit = false;
+			emitter.minEnergy = emitter.maxEnergy = 1f;
+			go.AddComponent<ExplosionManager>();
+			Shockwave(Child("Flash", go.transform));
+		});
+		burnHolePrefab = Host.Prefab("Burn Hole", go =>
+		{
+			BurnHole burn = go.AddComponent<BurnHole>();
+			burn.insideMesh = Child("Inside", go.transform).AddComponent<MeshRenderer>();
+			burn.outsideMesh = Child("Outside", go.transform).AddComponent<MeshRenderer>();
+			burn.insideMesh.sharedMaterial = Blank();
+			burn.outsideMesh.sharedMaterial = Blank();
+			burn.shockwave = shockwavePrefab;
+		});
+		Host.Register("Explosions/Explosion", explosionPrefab);
+		Host.Register("Explosions/Burn Hole", burnHolePrefab);
+
+		boidPrefab = Host.Prefab("Boid", go =>
+		{
+			go.AddComponent<Rigidbody>().useGravity = false;
+			go.AddComponent<BoidFlocking>();
+		});
+
+		// The sequences TexArrayLoader loads (HUD gauges, trail frames) and the HUD's bars.
+		string[] sequences = { "HUD/quarterCircleValue_", "HUD/centerCircleValue_", "HUD/boostCircleValue_", "trapar/SideSplash_0", "trapar/Trail_00000_0", "Water Spray/FinalSkirt_0" };
+		int[] lengths = { 180, 180, 180, 124, 21, 27 };
+		for (int s = 0; s < sequences.Length; s++)
+			for (int i = 1; i <= lengths[s]; i++) Host.Register(sequences[s] + i.ToString("0000"), Texture());
+		Host.Register("GUI/bar", Texture());
+		Host.Register("GUI/upTex", Texture());
+	}
+
+	// A flash that swells and fades (dc), alone or on an explosion.
+	static void Shockwave(GameObject go)
+	{
+		Material glow = Blank();
+		glow.SetColor("_TintColor", new Color(1f, 0.6f, 0.2f, 0.5f));
+		go.AddComponent<MeshRenderer>().sharedMaterial = glow;
+		dc flash = go.AddComponent<dc>();
+		flash.lig = go.AddComponent<Light>();
+		flash.midScale = Vector3.one * 10f;
+		flash.fadeOnTime = 0.2f;
+		flash.fadeOffTime = 0.8f;
+	}
+
+	static partial void HazardMap(GameObject setup)
+	{
+		new GameObject("TexArrayLoader").AddComponent<TexArrayLoader>();
+
+		// A pool by the field: whatever falls in drowns.
+		GameObject water = Ground("Water", new Vector3(120f, 0f, 120f), new Vector3(60f, 2f, 60f));
+		water.AddComponent<water_splash>().splash = splashPrefab.GetComponent<ParticleEmitter>();
+
+		// Out of bounds: no part of us (layer 19) within 300 of the centre, or below the floor.
+		KillZoneArea map = Zone<KillZoneArea>("Kill Zone Map", Vector3.zero);
+		map.radius = 300f;
+		map.defaultState = true;
+		KillZoneArea under = Zone<KillZoneArea>("Kill Zone Under", new Vector3(0f, -1000f, 0f));
+		under.radius = 980f;
+		under.insideState = true;
+		KillZoneOR either = Zone<KillZoneOR>("Kill Zones", Vector3.zero);
+		either.zone1 = map;
+		either.zone2 = under;
+		new GameObject("KillZoneGod").AddComponent<KillZoneGod>().killZones = new KillZone[] { either };
+
+		// Trapar warning: nearing the edge (past 250) or the depths (below -10).
+		TraparLevel edge = Zone<TraparLevel>("Trapar Edge", Vector3.zero);
+		edge.radius = 250f;
+		edge.defaultState = true;
+		TraparLevel deep = Zone<TraparLevel>("Trapar Deep", new Vector3(0f, -1000f, 0f));
+		deep.radius = 990f;
+		deep.insideState = true;
+		TraparZoneOR warn = Zone<TraparZoneOR>("Trapar Zones", Vector3.zero);
+		warn.zone1 = edge;
+		warn.zone2 = deep;
+		new GameObject("TraparWarningGod").AddComponent<TraparWarningGod>().traparZones = new TraparZone[] { warn };
+
+		// The boid flock above the field and a watcher that keeps facing its centre.
+		GameObject flock = new GameObject("Flock");
+		flock.transform.position = new Vector3(0f, 40f, 80f);
+		BoxCollider box = flock.AddComponent<BoxCollider>();
+		box.size = new Vector3(30f, 10f, 30f);
+		box.isTrigger = true;
+		flock.AddComponent<ab>().prefab = boidPrefab;
+		GameObject watcher = new GameObject("Flock Watcher");
+		watcher.transform.position = new Vector3(0f, 30f, 20f);
+		watcher.AddComponent<FlockCenterLookAt>().boidController = flock.transform;
+
+		// Click to set off an explosion in front of the camera.
+		new GameObject("Explosion Tester").AddComponent<InitExp>().expPrefab = explosionPrefab.transform;
+	}
+
+	static T Zone<T>(string name, Vector3 position) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		return go.AddComponent<T>();
+	}
+}
