@@ -54,6 +54,15 @@ public static partial class Level
 		Host.Register("Explosions/Explosion", explosionPrefab);
 		Host.Register("Explosions/Burn Hole", burnHolePrefab);
 
+		// The player's name tag, and the marker LFO pilots see over a player who lost his LFO.
+		GameObject tag = Host.Prefab("Name", go => go.AddComponent<MeshRenderer>());
+		tag.transform.parent = playerPrefab;
+		tag.transform.localPosition = new Vector3(0f, 2.2f, 0f);
+		playerPrefab.gameObject.AddComponent<PlayerName>().text = tag.AddComponent<TextMesh>();
+		HUDLost lost = playerPrefab.gameObject.AddComponent<HUDLost>();
+		lost.skin = skin;
+		lost.playerDeadTex = Texture();
+
 		boidPrefab = Host.Prefab("Boid", go =>
 		{
 			go.AddComponent<Rigidbody>().useGravity = false;

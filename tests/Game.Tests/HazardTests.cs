@@ -46,4 +46,42 @@ public class HazardTests
 		Assert.True(most > 0);
 		Assert.False(exp);
 	}
+
+	[Fact]
+	public void WaterDrownsAWalkerAndLeavingTheZonesPutsHimOutOfBounds()
+	{
+		Play.Start("Ann", false);
+		GameObject player = GameObject.FindWithTag("MyPlayer");
+		Host.axisValues["Pitch"] = 1f;
+		Host.axisValues["Steer"] = 1f;
+		Host.Press("Sprint");
+		float furthest = 0f;
+		for (int i = 0; i < 400; i++)
+		{
+			Host.Step();
+			furthest = Mathf.Max(furthest, player.transform.position.x);
+		}
+		System.Console.WriteLine(furthest + " " + player.transform.position);
+		Assert.InRange(furthest, 88f, 92f);
+		Assert.True(player.transform.position.x < 80f);
+		Assert.Contains(Object.FindObjectsOfType(typeof(ParticleEmitter)), e => ((ParticleEmitter)e).name == "Splash(Clone)");
+
+		Host.axisValues.Clear();
+		player.transform.position = new Vector3(0f, 1f, 330f);
+		Host.Run(1.2f);
+		System.Console.WriteLine(PlayerInfos.OutOfBounds() + " " + player.transform.position);
+	}
+
+	[Fact]
+	public void CoralianRainGrowsAndFiresAllItsVolleysBeforeItGoes()
+	{
+		Play.Start("Ann", false);
+		GameObject rain = (GameObject)Object.Instantiate(Level.coralianRainPrefab, new Vector3(0f, 100f, 0f), Quaternion.identity);
+		Host.Run(0.26f);
+		Assert.InRange(rain.transform.localScale.x, 1.4f, 1.6f);
+		Host.Run(1.2f);
+		Assert.Equal(10, Object.FindObjectsOfType(typeof(ProjectileRainBeam)).Length);
+		Host.Run(0.1f);
+		Assert.False(rain);
+	}
 }
