@@ -61,7 +61,10 @@ public static partial class Level
 		playerPrefab.gameObject.AddComponent<PlayerName>().text = tag.AddComponent<TextMesh>();
 		HUDLost lost = playerPrefab.gameObject.AddComponent<HUDLost>();
 		lost.skin = skin;
-		lost.playerDeadTex = Texture();
+		lost.playerDeadTex = Named("lost pilot");
+		lost.notificationLayerMask = 1;
+
+		foreach (LFOKind kind in lfoKinds) HudParts(kind.vehicle);
 
 		boidPrefab = Host.Prefab("Boid", go =>
 		{
@@ -75,7 +78,44 @@ public static partial class Level
 		for (int s = 0; s < sequences.Length; s++)
 			for (int i = 1; i <= lengths[s]; i++) Host.Register(sequences[s] + i.ToString("0000"), Texture());
 		Host.Register("GUI/bar", Texture());
-		Host.Register("GUI/upTex", Texture());
+		Host.Register("GUI/upTex", Named("uprighting"));
+	}
+
+	// What the pilot's HUD shows besides the gauges: markers (named, so the screen record shows
+	// them), the radar, and name tags over other pilots' LFOs.
+	static void HudParts(GameObject vehicle)
+	{
+		LFOHud hud = vehicle.GetComponent<LFOController>().lfoHud;
+		hud.lockTex = Named("lock");
+		hud.noFire = Named("shoulder reticle");
+		hud.noHandFire = Named("hand reticle");
+		HUDLFOName tag = vehicle.AddComponent<HUDLFOName>();
+		tag.skin = skin;
+		tag.netInfo = vehicle.GetComponent<NetworkLFOInfo>();
+		tag.playerNotifier = Named("pilot");
+		tag.notificationLayerMask = 1;
+		RadarManager radar = hud.gameObject.AddComponent<RadarManager>();
+		radar.radar = Radar(hud.gameObject, vehicle.transform, hud.cam);
+		radar.radarRight = Radar(hud.gameObject, vehicle.transform, hud.cam);
+		radar.playerBlip = Named("radar: LFO");
+		radar.missileBlip = Named("radar: missile");
+		radar.neutralBlip = Named("radar: coralian");
+	}
+
+	static Radar Radar(GameObject go, Transform centre, Camera cam)
+	{
+		Radar radar = go.AddComponent<Radar>();
+		radar.centerObject = centre;
+		radar.cam = cam;
+		radar.mapScale = 0.05f;
+		return radar;
+	}
+
+	static Texture2D Named(string name)
+	{
+		Texture2D tex = Texture();
+		tex.name = name;
+		return tex;
 	}
 
 	// A flash that swells and fades (dc), alone or on an explosion.
@@ -99,9 +139,9 @@ public static partial class Level
 		GameObject water = Ground("Water", new Vector3(120f, 0f, 120f), new Vector3(60f, 2f, 60f));
 		water.AddComponent<water_splash>().splash = splashPrefab.GetComponent<ParticleEmitter>();
 
-		// Out of bounds: no part of us (layer 19) within 300 of the centre, or below the floor.
+		// Out of bounds: no part of us (layer 19) within 500 of the centre, or below the floor.
 		KillZoneArea map = Zone<KillZoneArea>("Kill Zone Map", Vector3.zero);
-		map.radius = 300f;
+		map.radius = 500f;
 		map.defaultState = true;
 		KillZoneArea under = Zone<KillZoneArea>("Kill Zone Under", new Vector3(0f, -1000f, 0f));
 		under.radius = 980f;
@@ -111,9 +151,9 @@ public static partial class Level
 		either.zone2 = under;
 		new GameObject("KillZoneGod").AddComponent<KillZoneGod>().killZones = new KillZone[] { either };
 
-		// Trapar warning: nearing the edge (past 250) or the depths (below -10).
+		// Trapar warning: nearing the edge (past 300) or the depths (below -10).
 		TraparLevel edge = Zone<TraparLevel>("Trapar Edge", Vector3.zero);
-		edge.radius = 250f;
+		edge.radius = 300f;
 		edge.defaultState = true;
 		TraparLevel deep = Zone<TraparLevel>("Trapar Deep", new Vector3(0f, -1000f, 0f));
 		deep.radius = 990f;

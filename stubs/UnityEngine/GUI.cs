@@ -47,11 +47,12 @@ namespace UnityEngine
 
 		public static void Label(Rect position, Texture image)
 		{
+			Show(Named(image));
 		}
 
 		public static void Label(Rect position, GUIContent content)
 		{
-			Show(content != null ? content.text : null);
+			Show(content != null ? content.text + Named(content.image) : null);
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style)
@@ -66,7 +67,7 @@ namespace UnityEngine
 
 		public static void Box(Rect position, GUIContent content)
 		{
-			Show(content != null ? content.text : null);
+			Show(content != null ? content.text + Named(content.image) : null);
 		}
 
 		public static void Box(Rect position, string text, GUIStyle style)
@@ -76,6 +77,7 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect position, Texture image)
 		{
+			Show(Named(image));
 		}
 
 		public static void BeginGroup(Rect position)
@@ -93,6 +95,12 @@ namespace UnityEngine
 			{
 				screen.Add(text);
 			}
+		}
+
+		// An image shows on the screen record by its name (a placeholder with no name shows nothing).
+		static string Named(Texture image)
+		{
+			return image != null ? image.name : null;
 		}
 
 		// True once for a control whose text the host clicked (the click is used up).

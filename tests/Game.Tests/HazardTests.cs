@@ -67,7 +67,7 @@ public class HazardTests
 		Assert.Contains(Object.FindObjectsOfType(typeof(ParticleEmitter)), e => ((ParticleEmitter)e).name == "Splash(Clone)");
 
 		Host.axisValues.Clear();
-		player.transform.position = new Vector3(0f, 1f, 330f);
+		player.transform.position = new Vector3(0f, 1f, 530f);
 		Host.Run(1.2f);
 		System.Console.WriteLine(PlayerInfos.OutOfBounds() + " " + player.transform.position);
 	}
