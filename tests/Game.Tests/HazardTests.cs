@@ -84,4 +84,38 @@ public class HazardTests
 		Host.Run(0.1f);
 		Assert.False(rain);
 	}
+
+	// Opens the hangar, fits a missile and an autocannon and launches the LFO.
+	static GameObject Launch()
+	{
+		Play.Start("Ann", false);
+		Host.Run(0.5f);
+		Host.Press("Use");
+		Host.Run(0.1f);
+		Host.Release("Use");
+		foreach (string text in new[] { "Terminus typeR808", "Weapons", "Missile", "Autocannon", "Finished" })
+		{
+			Host.clicks.Add(text);
+			Host.Run(0.1f);
+		}
+		Host.Run(6f);
+		return GameSetup.myLFO;
+	}
+
+	[Fact]
+	public void TheHudOfALaunchedLFOShowsItsGaugesAndWarnings()
+	{
+		GameObject lfo = Launch();
+		foreach (string text in new[] { "Integrity", "100", "Missile", "Blade" })
+			Assert.Contains(text, Host.lastScreen);
+		Assert.Contains(Host.lastScreen, t => t.StartsWith("Altitude: ") && t.EndsWith(" m"));
+		Assert.Contains(Host.lastScreen, t => t.EndsWith(" m/s"));
+		Assert.DoesNotContain("Missiles Incoming", Host.lastScreen);
+		lfo.SendMessage("BeenLocked");
+		Host.Step();
+		Assert.Contains("Missiles Incoming", Host.lastScreen);
+		lfo.transform.position = new Vector3(0f, 50f, 400f);
+		Host.Run(1.2f);
+		Assert.Contains("Dangerous Trapar Levels", Host.lastScreen);
+	}
 }
