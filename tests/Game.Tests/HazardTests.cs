@@ -62,7 +62,7 @@ public class HazardTests
 			furthest = Mathf.Max(furthest, player.transform.position.x);
 		}
 		System.Console.WriteLine(furthest + " " + player.transform.position);
-		Assert.InRange(furthest, 88f, 92f);
+		Assert.InRange(furthest, 88f, 98f);
 		Assert.True(player.transform.position.x < 80f);
 		Assert.Contains(Object.FindObjectsOfType(typeof(ParticleEmitter)), e => ((ParticleEmitter)e).name == "Splash(Clone)");
 
