@@ -64,7 +64,12 @@ public static partial class Level
 		lost.playerDeadTex = Named("lost pilot");
 		lost.notificationLayerMask = 1;
 
-		foreach (LFOKind kind in lfoKinds) HudParts(kind.vehicle);
+		foreach (LFOKind kind in lfoKinds)
+		{
+			HudParts(kind.vehicle);
+			// A crash above 100 units/s hurts.
+			kind.vehicle.AddComponent<CollisionDamage>().canCollide = true;
+		}
 
 		boidPrefab = Host.Prefab("Boid", go =>
 		{

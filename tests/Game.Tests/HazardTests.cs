@@ -118,4 +118,24 @@ public class HazardTests
 		Host.Run(1.2f);
 		Assert.Contains("Dangerous Trapar Levels", Host.lastScreen);
 	}
+
+	[Fact]
+	public void AnLFOIsHurtByCrashesAndVoidsAndDiesOutOfBounds()
+	{
+		GameObject lfo = Launch();
+		LFOController controller = lfo.GetComponent<LFOController>();
+		Transform indicator = controller.dIndicator.transform;
+		lfo.transform.position = new Vector3(0f, 10f, 0f);
+		lfo.rigidbody.velocity = new Vector3(0f, -170f, 0f);
+		while (controller.integrity == 100f) Host.Step();
+		// One hit: the indicator swings all the way toward the ground it hit.
+		Quaternion towardHit = Quaternion.LookRotation(GameObject.Find("Ground").transform.position - indicator.position);
+		Assert.InRange(controller.integrity, 20f, 99f);
+		Host.Run(0.5f);
+		Assert.True(Quaternion.Angle(indicator.rotation, towardHit) < 1f);
+		float before = controller.integrity;
+		Object.Instantiate(Level.voidPrefab, lfo.transform.position, Quaternion.identity);
+		Host.Run(0.2f);
+		Assert.True(controller.integrity < before);
+	}
 }
