@@ -25,26 +25,32 @@ public class HazardTests
 	}
 
 	[Fact]
-	public void AClickSetsOffAnExplosionWhoseTurtlesBurstAndClearAway()
+	public void AClickSetsOffAnExplosionWhoseTurtlesBurstAndClearAwayAndABurnHoleGrows()
 	{
 		Play.Start("Ann", false);
 		Host.Press("Mouse0");
-		Host.Step();
-		Host.Step();
+		Host.Run(0.1f);
 		ExplosionManager exp = (ExplosionManager)Object.FindObjectOfType(typeof(ExplosionManager));
 		Assert.NotNull(exp);
-		int most = 0, turtles = 0;
-		for (int i = 0; i < 400; i++)
+		int turtles = 0;
+		for (int i = 0; i < 150; i++)
 		{
 			Host.Step();
-			int n = Object.FindObjectsOfType(typeof(TurtleManager)).Length;
-			System.Console.WriteLine(i + " " + n + " " + (exp ? exp.particleEmitter.particleCount : -1));
-			turtles = System.Math.Max(turtles, n);
-			if (exp) most = System.Math.Max(most, exp.particleEmitter.particleCount);
+			turtles = System.Math.Max(turtles, Object.FindObjectsOfType(typeof(TurtleManager)).Length);
 		}
-		Assert.True(turtles > 5);
-		Assert.True(most > 0);
+		Assert.Equal(10, turtles);
+		Assert.True(exp.particleEmitter.particleCount > 500);
+		Assert.False(exp.GetComponentInChildren<dc>());
+		Host.Run(4f);
 		Assert.False(exp);
+		Assert.Empty(Object.FindObjectsOfType(typeof(TurtleManager)));
+
+		BurnHole burn = ((GameObject)Object.Instantiate(Level.burnHolePrefab)).GetComponent<BurnHole>();
+		Host.Run(0.1f);
+		Assert.NotNull(Object.FindObjectOfType(typeof(dc)));
+		Host.Run(1.5f);
+		Assert.Equal(new Vector3(0.75f, 0.75f, 1f), burn.transform.localScale);
+		Assert.Null(Object.FindObjectOfType(typeof(dc)));
 	}
 
 	[Fact]
