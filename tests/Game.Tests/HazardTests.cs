@@ -144,4 +144,40 @@ public class HazardTests
 		Host.Run(0.2f);
 		Assert.True(controller.integrity < before);
 	}
+
+	[Fact]
+	public void AnAntibodyChasesTheLFOVoidsItAndDiesToItsGunWithTheKillInTheChat()
+	{
+		Random.seed = 7;
+		GameObject lfo = Launch();
+		lfo.rigidbody.isKinematic = true;
+		lfo.rigidbody.velocity = Vector3.zero;
+		LFOController controller = lfo.GetComponent<LFOController>();
+		AntiBodyGod god = (AntiBodyGod)Object.FindObjectOfType(typeof(AntiBodyGod));
+		god.SpawnRandom();
+		AntiBody body = (AntiBody)Object.FindObjectOfType(typeof(AntiBody));
+		Assert.Equal(1, god.bodies.length);
+		Assert.Contains(body.transform, GameSetup.CorTransforms());
+		Host.Step();
+		Assert.Same(lfo.transform, body.target);
+		while (controller.integrity == 100f) Host.Step();
+		Assert.True(Vector3.Distance(body.transform.position, lfo.transform.position) < 30f);
+		Assert.NotNull(Object.FindObjectOfType(typeof(ProjectileVoid)));
+
+		// Its next run at the LFO comes straight down the line of fire of the autocannon.
+		Host.Press("2");
+		Host.Step();
+		Host.Release("2");
+		Host.Run(1f);
+		Transform cam = GameSetup.currentPlayerCam;
+		Vector3 aim = (cam.position + cam.forward * 3000f - lfo.transform.position).normalized;
+		body.transform.position = lfo.transform.position + aim * 300f;
+		body.transform.LookAt(lfo.transform);
+		Host.Press("Fire1");
+		Host.Run(3.5f);
+		Assert.Contains("Ann destroyed Antibody Coralian", Host.lastScreen);
+		Assert.Equal(0, god.bodies.length);
+		Assert.Empty(GameSetup.CorTransforms());
+		Assert.False(body);
+	}
 }
