@@ -26,7 +26,7 @@ public static partial class Level
 			go.AddComponent<BoxCollider>().isTrigger = true;
 			go.AddComponent<LineRenderer>().sharedMaterial = Blank();
 			ProjectileRainBeam beam = go.AddComponent<ProjectileRainBeam>();
-			beam.damage = 100f;
+			beam.damage = 1f;
 			beam.startCol = Color.white;
 		});
 		coralianRainPrefab = Host.Prefab("Coralian Rain", go => go.AddComponent<ProjectileCoralianRain>().projectile = rainBeamPrefab);
@@ -69,6 +69,17 @@ public static partial class Level
 			HudParts(kind.vehicle);
 			// A crash above 100 units/s hurts.
 			kind.vehicle.AddComponent<CollisionDamage>().canCollide = true;
+		}
+
+		// Survival's antibodies burst into an explosion; the tentacled ones attack from afar with
+		// coralian rain aimed at their target.
+		foreach (string name in antibodies)
+		{
+			AntiBody body = ((GameObject)Resources.Load("AntiBodies/" + name)).GetComponent<AntiBody>();
+			body.explode = explosionPrefab;
+			if (name != "tentacles") continue;
+			body.doWeirdAttack = true;
+			body.voidObj = coralianRainPrefab;
 		}
 
 		boidPrefab = Host.Prefab("Boid", go =>
