@@ -155,9 +155,9 @@ public static partial class Level
 		GameObject water = Ground("Water", new Vector3(120f, 0f, 120f), new Vector3(60f, 2f, 60f));
 		water.AddComponent<water_splash>().splash = splashPrefab.GetComponent<ParticleEmitter>();
 
-		// Out of bounds: no part of us (layer 19) within 500 of the centre, or below the floor.
+		// Out of bounds: no part of us (layer 19) within 1500 of the centre, or below the floor.
 		KillZoneArea map = Zone<KillZoneArea>("Kill Zone Map", Vector3.zero);
-		map.radius = 500f;
+		map.radius = 1500f;
 		map.defaultState = true;
 		KillZoneArea under = Zone<KillZoneArea>("Kill Zone Under", new Vector3(0f, -1000f, 0f));
 		under.radius = 980f;
@@ -167,9 +167,9 @@ public static partial class Level
 		either.zone2 = under;
 		new GameObject("KillZoneGod").AddComponent<KillZoneGod>().killZones = new KillZone[] { either };
 
-		// Trapar warning: nearing the edge (past 300) or the depths (below -10).
+		// Trapar warning: nearing the edge (past 1000) or the depths (below -10).
 		TraparLevel edge = Zone<TraparLevel>("Trapar Edge", Vector3.zero);
-		edge.radius = 300f;
+		edge.radius = 1000f;
 		edge.defaultState = true;
 		TraparLevel deep = Zone<TraparLevel>("Trapar Deep", new Vector3(0f, -1000f, 0f));
 		deep.radius = 990f;

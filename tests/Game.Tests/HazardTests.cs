@@ -73,7 +73,7 @@ public class HazardTests
 		Assert.Contains(Object.FindObjectsOfType(typeof(ParticleEmitter)), e => ((ParticleEmitter)e).name == "Splash(Clone)");
 
 		Host.axisValues.Clear();
-		player.transform.position = new Vector3(0f, 1f, 530f);
+		player.transform.position = new Vector3(0f, 1f, 1530f);
 		Host.Run(1.2f);
 		System.Console.WriteLine(PlayerInfos.OutOfBounds() + " " + player.transform.position);
 	}
@@ -120,7 +120,7 @@ public class HazardTests
 		lfo.SendMessage("BeenLocked");
 		Host.Step();
 		Assert.Contains("Missiles Incoming", Host.lastScreen);
-		lfo.transform.position = new Vector3(0f, 50f, 400f);
+		lfo.transform.position = new Vector3(0f, 50f, 1100f);
 		Host.Run(1.2f);
 		Assert.Contains("Dangerous Trapar Levels", Host.lastScreen);
 	}
