@@ -14,12 +14,14 @@ public class HazardTests
 		BoidFlocking[] boids = flock.GetComponentsInChildren<BoidFlocking>();
 		Assert.Equal(controller.flockSize, boids.Length);
 		Vector3 centre = flock.transform.TransformPoint(controller.flockCenter);
+		Assert.True(Vector3.Distance(centre, flock.transform.position) < 5f);
 		foreach (BoidFlocking boid in boids)
 		{
 			Assert.InRange(boid.rigidbody.velocity.magnitude, controller.minVelocity - 0.01f, controller.maxVelocity + 0.01f);
-			System.Console.WriteLine(Vector3.Distance(boid.transform.position, centre) + " " + boid.rigidbody.velocity);
+			Assert.True(Vector3.Distance(boid.transform.position, centre) < 10f);
 		}
-		System.Console.WriteLine(centre + " " + controller.flockCenter + " " + controller.flockVelocity);
+		// Alone, with no other player to chase, the flock keeps flocking.
+		Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
 		Transform watcher = GameObject.Find("Flock Watcher").transform;
 		Assert.True(Vector3.Angle(watcher.forward, controller.flockCenter + flock.transform.position - watcher.position) < 1f);
 	}
@@ -67,7 +69,6 @@ public class HazardTests
 			Host.Step();
 			furthest = Mathf.Max(furthest, player.transform.position.x);
 		}
-		System.Console.WriteLine(furthest + " " + player.transform.position);
 		Assert.InRange(furthest, 88f, 98f);
 		Assert.True(player.transform.position.x < 80f);
 		Assert.Contains(Object.FindObjectsOfType(typeof(ParticleEmitter)), e => ((ParticleEmitter)e).name == "Splash(Clone)");
@@ -75,7 +76,8 @@ public class HazardTests
 		Host.axisValues.Clear();
 		player.transform.position = new Vector3(0f, 1f, 1530f);
 		Host.Run(1.2f);
-		System.Console.WriteLine(PlayerInfos.OutOfBounds() + " " + player.transform.position);
+		Assert.True(PlayerInfos.OutOfBounds());
+		Assert.Contains(GameObject.FindGameObjectsWithTag("Lobbyspawn"), s => Vector3.Distance(s.transform.position, player.transform.position) < 1f);
 	}
 
 	[Fact]
