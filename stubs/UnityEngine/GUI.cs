@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GUI and GUIUtility: the screen of the immediate-mode GUI. Each control drawn in the OnGUI pass adds its text to the frame's screen record; clicks, typed text and slider values come from the host.
+// Stand-in for UnityEngine.GUI and GUIUtility: the screen of the immediate-mode GUI. Each control drawn in the OnGUI pass adds its text (an image its name) to the frame's screen record; clicks, typed text and slider values come from the host.
 using System;
 using System.Collections.Generic;
 
