@@ -114,7 +114,8 @@ public class HazardTests
 	public void TheHudOfALaunchedLFOShowsItsGaugesAndWarnings()
 	{
 		GameObject lfo = Launch();
-		foreach (string text in new[] { "Integrity", "100", "Missile", "Blade" })
+		// Gauges, weapon names, and the target LFOs' name tags and radar blips.
+		foreach (string text in new[] { "Integrity", "100", "Missile", "Blade", "pilot", "radar: LFO" })
 			Assert.Contains(text, Host.lastScreen);
 		Assert.Contains(Host.lastScreen, t => t.StartsWith("Altitude: ") && t.EndsWith(" m"));
 		Assert.Contains(Host.lastScreen, t => t.EndsWith(" m/s"));
