@@ -167,17 +167,18 @@ public class HazardTests
 		Assert.True(Vector3.Distance(body.transform.position, lfo.transform.position) < 30f);
 		Assert.NotNull(Object.FindObjectOfType(typeof(ProjectileVoid)));
 
-		// Its next run at the LFO comes straight down the line of fire of the autocannon.
-		Host.Press("2");
-		Host.Step();
-		Host.Release("2");
-		Host.Run(1f);
+		// Turned right, away from what else is on the line of sight, the pilot locks on its next run
+		// at the LFO and fires missile salvos.
+		Host.axisValues["Mouse X"] = 1f;
+		Host.Run(0.36f);
+		Host.axisValues["Mouse X"] = 0.0001f;
 		Transform cam = GameSetup.currentPlayerCam;
-		Vector3 aim = (cam.position + cam.forward * 3000f - lfo.transform.position).normalized;
-		body.transform.position = lfo.transform.position + aim * 300f;
+		body.transform.position = cam.position + cam.forward * 400f;
 		body.transform.LookAt(lfo.transform);
-		Host.Press("Fire1");
-		Host.Run(3.5f);
+		Host.Press("Lock");
+		Host.Step();
+		Host.Press("Fire2");
+		Host.Run(5f);
 		Assert.Contains("Ann destroyed Antibody Coralian", Host.lastScreen);
 		Assert.Equal(0, god.bodies.length);
 		Assert.Empty(GameSetup.CorTransforms());
