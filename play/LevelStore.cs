@@ -37,9 +37,13 @@ public static partial class Level
 		storeWeapons.Clear();
 		// Entering a vehicle hides the player's shadow (PlayerMovement.UseEnclosedVehicle).
 		if (!playerPrefab.GetComponent<CharacterShadowAssigner>()) playerPrefab.gameObject.AddComponent<CharacterShadowAssigner>();
+		SpearheadWeapons();
 		StoreWeapons();
 		errorLFO = LFOModel("Error LFO", new Color(1f, 0, 1f, 1f), Color.white);
 		errorBoard = BoardModel("Error Board");
+		// The rider's boards the refboard store and CustomRefboard load by model id (2, 3, 4).
+		foreach (string board in new[] { "refboard2", "refboard3", "refboardX" })
+			Host.Register("Player Boards/" + board, Host.Prefab(board, RiderBoard));
 		LFOKind r808 = new LFOKind
 		{
 			name = "Terminus typeR808", melee = "Blade", special = "CFS",
@@ -88,6 +92,20 @@ public static partial class Level
 	static GameObject BoardModel(string name)
 	{
 		return Host.Prefab(name, go => Child("boardMesh", go.transform).AddComponent<MeshRenderer>().sharedMaterial = Paint(Color.white, Color.gray));
+	}
+
+	static void RiderBoard(GameObject go)
+	{
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(0.6f, 0.1f, 1.8f);
+		box.center = new Vector3(0, -1.05f, 0);
+		GameObject model = Child("boardMesh", go.transform);
+		model.transform.localPosition = box.center;
+		MeshRenderer mesh = model.AddComponent<MeshRenderer>();
+		mesh.sharedMaterial = Blank();
+		ColorMesh paint = go.AddComponent<ColorMesh>();
+		paint.mesh = mesh;
+		paint.newColor = Color.white;
 	}
 
 	static Material Paint(Color main, Color tint)
@@ -251,6 +269,18 @@ public static partial class Level
 		foreach (KeyValuePair<string, GameObject> entry in storeWeapons) Host.Register(entry.Key, entry.Value);
 	}
 
+	// The Spearhead's own laser and blades, for a loadout that lists them.
+	static void SpearheadWeapons()
+	{
+		StoreWeapon<WeaponSpearheadMelee>("Melee Weapons/Spearhead Blades", 5f, (w, go) =>
+		{
+			w.rModel = Child("rBlade", go.transform).transform;
+			w.lModel = Child("lBlade", go.transform).transform;
+		});
+		GameObject charge = Host.Prefab("Charge Ball", go => go.AddComponent<ParticleEmitter>().emit = false);
+		StoreWeapon<WeaponSpearheadLaser>("Weapons/Spearhead Laser", 8f, (w, go) => w.chargeBall = charge.transform);
+	}
+
 	// A weapon: its script (named, weighted, aiming from an eject point) and one coloured mesh.
 	static void StoreWeapon<T>(string path, float weight, Action<T, GameObject> parts) where T : Weapons
 	{
@@ -314,6 +344,49 @@ public static partial class Level
 		}
 		hangar.lfoList = loadouts.ToArray();
 		hangar.launchRamps = new LaunchRamp[] { LaunchRamp("Launch Ramp 1", new Vector3(-60f, 1f, 60f)), LaunchRamp("Launch Ramp 2", new Vector3(60f, 1f, 60f)) };
+
+		// The older stores and the refboard store, each in a booth of its own, ahead of the spawns.
+		StoreBooth("Armor Store", new Vector3(0, 1f, 20f)).storeScript = StoreScript<armorStore>(s => s.skin = skin);
+		StoreBooth("Weapons Store", new Vector3(0, 1f, 30f)).storeScript = StoreScript<testStore>(s => s.skin = skin);
+		StoreBooth("Tech Store", new Vector3(0, 1f, 40f)).storeScript = StoreScript<Store_tech>(s => s.skin = skin);
+		StoreActivator boards = StoreBooth("Refboard Store", new Vector3(0, 1f, 50f));
+		boards.storeScript = StoreScript<RefboardStore>(s =>
+		{
+			s.skin = skin;
+			s.rotAngles = new Vector3(0, 30f, 0);
+			GameObject cam = Child("Refboard Preview Camera", s.transform);
+			cam.transform.localPosition = new Vector3(0, 1f, -4f);
+			s.cam = cam.AddComponent<Camera>();
+			s.cam.enabled = false;
+		});
+
+		// The rider's board takes the model and colour picked in the refboard store (CustomRefboard).
+		Transform refboard = playerPrefab.GetComponent<PlayerMovement>().refboardPrefab;
+		if (refboard && !refboard.GetComponent<CustomRefboard>())
+		{
+			refboard.gameObject.AddComponent<DontGoThroughThings>().enabled = false;
+			refboard.gameObject.AddComponent<CustomRefboard>().netRefboard = refboard.GetComponent<NetworkRefboard>();
+		}
+	}
+
+	static GameObject booth;
+
+	// A store's trigger: "Use" inside it opens the store the StoreActivator enables.
+	static StoreActivator StoreBooth(string name, Vector3 at)
+	{
+		booth = new GameObject(name);
+		booth.transform.position = at;
+		BoxCollider trigger = booth.AddComponent<BoxCollider>();
+		trigger.size = new Vector3(20f, 4f, 6f);
+		trigger.isTrigger = true;
+		return booth.AddComponent<StoreActivator>();
+	}
+
+	static T StoreScript<T>(Action<T> fields) where T : MonoBehaviour
+	{
+		T store = booth.AddComponent<T>();
+		fields(store);
+		return store;
 	}
 
 	// A launch ramp: the gate (a gekko ramp) opens, then the vehicle rides from start to end and flies off forward.
