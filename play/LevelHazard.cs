@@ -64,12 +64,7 @@ public static partial class Level
 		lost.playerDeadTex = Named("lost pilot");
 		lost.notificationLayerMask = 1;
 
-		foreach (LFOKind kind in lfoKinds)
-		{
-			HudParts(kind.vehicle);
-			// A crash above 100 units/s hurts.
-			kind.vehicle.AddComponent<CollisionDamage>().canCollide = true;
-		}
+		foreach (LFOKind kind in lfoKinds) HudParts(kind.vehicle);
 
 		// Survival's antibodies burst into an explosion; the tentacled ones attack from afar with
 		// coralian rain aimed at their target.
@@ -151,8 +146,8 @@ public static partial class Level
 	{
 		new GameObject("TexArrayLoader").AddComponent<TexArrayLoader>();
 
-		// A pool by the field: whatever falls in drowns.
-		GameObject water = Ground("Water", new Vector3(120f, 0f, 120f), new Vector3(60f, 2f, 60f));
+		// A pool in the field's back corner, off the launch paths: whatever falls in drowns.
+		GameObject water = Ground("Water", new Vector3(-130f, 0f, -130f), new Vector3(60f, 2f, 60f));
 		water.AddComponent<water_splash>().splash = splashPrefab.GetComponent<ParticleEmitter>();
 
 		// Out of bounds: no part of us (layer 19) within 1500 of the centre, or below the floor.

@@ -60,17 +60,17 @@ public class HazardTests
 	{
 		Play.Start("Ann", false);
 		GameObject player = GameObject.FindWithTag("MyPlayer");
-		Host.axisValues["Pitch"] = 1f;
-		Host.axisValues["Steer"] = 1f;
+		Host.axisValues["Pitch"] = -1f;
+		Host.axisValues["Steer"] = -1f;
 		Host.Press("Sprint");
 		float furthest = 0f;
-		for (int i = 0; i < 400; i++)
+		for (int i = 0; i < 500; i++)
 		{
 			Host.Step();
-			furthest = Mathf.Max(furthest, player.transform.position.x);
+			furthest = Mathf.Min(furthest, player.transform.position.x);
 		}
-		Assert.InRange(furthest, 88f, 98f);
-		Assert.True(player.transform.position.x < 80f);
+		Assert.InRange(furthest, -108f, -98f);
+		Assert.True(player.transform.position.x > -90f);
 		Assert.Contains(Object.FindObjectsOfType(typeof(ParticleEmitter)), e => ((ParticleEmitter)e).name == "Splash(Clone)");
 
 		Host.axisValues.Clear();
