@@ -1,7 +1,6 @@
 // Hazards, HUD art, the flock and the explosion effects: the water, the kill zones and trapar
 // warning zones of the map, the coralian attack prefabs, the HUD's texture sequences, the boid
 // flock and the explosion, shockwave and burn-hole prefabs.
-using System;
 using UnityEngine;
 
 public static partial class Level
@@ -30,8 +29,6 @@ public static partial class Level
 			beam.startCol = Color.white;
 		});
 		coralianRainPrefab = Host.Prefab("Coralian Rain", go => go.AddComponent<ProjectileCoralianRain>().projectile = rainBeamPrefab);
-		Host.Register("Hazards/Void", voidPrefab);
-		Host.Register("Hazards/Coralian Rain", coralianRainPrefab);
 
 		shockwavePrefab = Host.Prefab("Shockwave", Shockwave);
 		explosionPrefab = Host.Prefab("Explosion", go =>
@@ -51,8 +48,6 @@ public static partial class Level
 			burn.outsideMesh.sharedMaterial = Blank();
 			burn.shockwave = shockwavePrefab;
 		});
-		Host.Register("Explosions/Explosion", explosionPrefab);
-		Host.Register("Explosions/Burn Hole", burnHolePrefab);
 
 		// The player's name tag, and the marker LFO pilots see over a player who lost his LFO.
 		GameObject tag = Host.Prefab("Name", go => go.AddComponent<MeshRenderer>());
@@ -185,7 +180,7 @@ public static partial class Level
 		watcher.transform.position = new Vector3(0f, 30f, 20f);
 		watcher.AddComponent<FlockCenterLookAt>().boidController = flock.transform;
 
-		// Click to set off an explosion in front of the camera.
+		// The explosion's test rig: a click (Mouse0) sets one off.
 		new GameObject("Explosion Tester").AddComponent<InitExp>().expPrefab = explosionPrefab.transform;
 	}
 

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -143,13 +142,18 @@ public class HazardTests
 		Host.Run(0.5f);
 		Assert.True(Quaternion.Angle(indicator.rotation, towardHit) < 1f);
 		float before = controller.integrity;
-		Object.Instantiate(Level.voidPrefab, lfo.transform.position, Quaternion.identity);
+		GameObject hole = (GameObject)Object.Instantiate(Level.voidPrefab, lfo.transform.position, Quaternion.identity);
 		Host.Run(0.2f);
 		Assert.True(controller.integrity < before);
+		Object.Destroy(hole);
+		lfo.transform.position = new Vector3(0f, 50f, 1600f);
+		Host.Run(1.2f);
+		Assert.Contains("Ann died", Host.lastScreen);
+		Assert.False(PlayerInfos.IsLFO());
 	}
 
 	[Fact]
-	public void AnAntibodyChasesTheLFOVoidsItAndDiesToItsGunWithTheKillInTheChat()
+	public void AnAntibodyChasesTheLFOVoidsItAndDiesToItsMissilesWithTheKillInTheChat()
 	{
 		Random.seed = 7;
 		GameObject lfo = Launch();
