@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GUI and GUIUtility: the screen of the immediate-mode GUI. Each control drawn in the OnGUI pass adds its text to the frame's screen record; clicks, typed text and slider values come from the host.
+// Stand-in for UnityEngine.GUI and GUIUtility: the screen of the immediate-mode GUI. Each control drawn in the OnGUI pass adds its text (an image its name) to the frame's screen record; clicks, typed text and slider values come from the host.
 using System;
 using System.Collections.Generic;
 
@@ -51,11 +51,12 @@ namespace UnityEngine
 
 		public static void Label(Rect position, Texture image)
 		{
+			Show(Named(image));
 		}
 
 		public static void Label(Rect position, GUIContent content)
 		{
-			Show(content != null ? content.text : null);
+			Show(content != null ? content.text + Named(content.image) : null);
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style)
@@ -70,7 +71,7 @@ namespace UnityEngine
 
 		public static void Box(Rect position, GUIContent content)
 		{
-			Show(content != null ? content.text : null);
+			Show(content != null ? content.text + Named(content.image) : null);
 		}
 
 		public static void Box(Rect position, string text, GUIStyle style)
@@ -80,6 +81,7 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect position, Texture image)
 		{
+			Show(Named(image));
 		}
 
 		public static void BeginGroup(Rect position)
@@ -97,6 +99,12 @@ namespace UnityEngine
 			{
 				screen.Add(text);
 			}
+		}
+
+		// An image shows on the screen record by its name (a placeholder with no name shows nothing).
+		static string Named(Texture image)
+		{
+			return image != null ? image.name : null;
 		}
 
 		// True once for a control whose text the host clicked (the click is used up). "TEXT#N" clicks
