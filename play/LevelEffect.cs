@@ -146,18 +146,18 @@ public static partial class Level
 		parenter.parentM = bodySkin;
 		parenter.children = new SkinChild[] { suitSkin };
 
-		GameObject buoy = Prop("Buoy", new Vector3(12, 1, -12));
+		GameObject buoy = Prop("Buoy", new Vector3(30, 1, -20));
 		buoy.transform.rotation = Quaternion.Euler(0, 0, 60);
 		buoy.AddComponent<KeepUpright>();
 
-		GameObject lift = Prop("Lift", new Vector3(-12, 0.5f, -12));
+		GameObject lift = Prop("Lift", new Vector3(30, 0.5f, -30));
 		lift.GetComponent<BoxCollider>().size = new Vector3(4, 1, 4);
 		lift.rigidbody.isKinematic = true;
 		lift.rigidbody.velocity = new Vector3(1, 0, 0);
 		lift.AddComponent<Parenter>();
-		Prop("Lift Crate", new Vector3(-12, 1.6f, -12));
+		Prop("Lift Crate", new Vector3(30, 1.6f, -30));
 
-		Push push = Prop("Pushed Crate", new Vector3(16, 0.6f, 16)).AddComponent<Push>();
+		Push push = Prop("Pushed Crate", new Vector3(45, 0.6f, -45)).AddComponent<Push>();
 		push.direction = new Vector3(0, 0, 5);
 		push.forceType = ForceMode.VelocityChange;
 

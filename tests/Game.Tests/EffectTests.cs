@@ -38,7 +38,7 @@ public class EffectTests
 		Assert.InRange(GameObject.Find("Flyby").transform.position.z, -146f, -145.5f);
 		Assert.Contains(Host.log, l => l.StartsWith("RPC UpdateLocation((0.0, 60.0, -14"));
 		Assert.Equal(GameObject.Find("Body Rig").transform.Find("hip/spine"), GameObject.Find("Suit Rig").GetComponent<SkinChild>().bones[1].parent);
-		Assert.InRange(GameObject.Find("Pushed Crate").transform.position.z, 20f, 30f);
+		Assert.InRange(GameObject.Find("Pushed Crate").transform.position.z, -41f, -31f);
 		Assert.True(GameObject.Find("Lift Crate").rigidbody.velocity.x > 1f);
 		Transform buoy = GameObject.Find("Buoy").transform;
 		float tilt = Vector3.Angle(buoy.up, Vector3.up);

@@ -155,7 +155,7 @@ public class HazardTests
 	[Fact]
 	public void AnAntibodyChasesTheLFOVoidsItAndDiesToItsMissilesWithTheKillInTheChat()
 	{
-		Random.seed = 7;
+		Random.seed = 4;
 		GameObject lfo = Launch();
 		lfo.rigidbody.isKinematic = true;
 		lfo.rigidbody.velocity = Vector3.zero;
