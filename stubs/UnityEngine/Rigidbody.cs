@@ -5,15 +5,16 @@ namespace UnityEngine
 {
 	public class Rigidbody : Component
 	{
-		Vector3 bodyVelocity;
-		Vector3 bodyAngularVelocity;
-		float bodyMass = 1f;
-		float bodyDrag;
-		float bodyAngularDrag = 0.05f;
-		bool bodyUseGravity = true;
-		bool bodyIsKinematic;
-		bool bodyFreezeRotation;
-		Vector3 bodyCenterOfMass;
+		public Vector3 velocity;
+		// World space, radians per second.
+		public Vector3 angularVelocity;
+		public float mass = 1f;
+		public float drag;
+		public float angularDrag = 0.05f;
+		public bool useGravity = true;
+		public bool isKinematic;
+		public bool freezeRotation;
+		public Vector3 centerOfMass;
 		Vector3 bodyInertiaTensor;
 		Quaternion bodyInertiaTensorRotation = Quaternion.identity;
 
@@ -25,62 +26,6 @@ namespace UnityEngine
 
 		const float maxAngularVelocity = 7f;
 
-		public Vector3 velocity
-		{
-			get { return bodyVelocity; }
-			set { bodyVelocity = value; }
-		}
-
-		// World space, radians per second.
-		public Vector3 angularVelocity
-		{
-			get { return bodyAngularVelocity; }
-			set { bodyAngularVelocity = value; }
-		}
-
-		public float mass
-		{
-			get { return bodyMass; }
-			set { bodyMass = value; }
-		}
-
-		public float drag
-		{
-			get { return bodyDrag; }
-			set { bodyDrag = value; }
-		}
-
-		public float angularDrag
-		{
-			get { return bodyAngularDrag; }
-			set { bodyAngularDrag = value; }
-		}
-
-		public bool useGravity
-		{
-			get { return bodyUseGravity; }
-			set { bodyUseGravity = value; }
-		}
-
-		public bool isKinematic
-		{
-			get { return bodyIsKinematic; }
-			set { bodyIsKinematic = value; }
-		}
-
-		public bool freezeRotation
-		{
-			get { return bodyFreezeRotation; }
-			set { bodyFreezeRotation = value; }
-		}
-
-		// Local to the transform.
-		public Vector3 centerOfMass
-		{
-			get { return bodyCenterOfMass; }
-			set { bodyCenterOfMass = value; }
-		}
-
 		// Diagonal, in local space; until it is set, that of a solid box the size of the body's colliders.
 		public Vector3 inertiaTensor
 		{
@@ -90,7 +35,7 @@ namespace UnityEngine
 				Vector3 min, max;
 				Vector3 s = Vector3.one;
 				if (HostBox(out min, out max) && max - min != Vector3.zero) s = max - min;
-				float m = Mathf.Max(bodyMass, 1e-7f) / 12f;
+				float m = Mathf.Max(mass, 1e-7f) / 12f;
 				return new Vector3(Mathf.Max(m * (s.y * s.y + s.z * s.z), 1e-7f), Mathf.Max(m * (s.x * s.x + s.z * s.z), 1e-7f), Mathf.Max(m * (s.x * s.x + s.y * s.y), 1e-7f));
 			}
 			set { bodyInertiaTensor = value; }
@@ -121,7 +66,7 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			float m = Mathf.Max(bodyMass, 1e-7f);
+			float m = Mathf.Max(mass, 1e-7f);
 			if (mode == ForceMode.Force) pendingAcceleration += force / m;
 			else if (mode == ForceMode.Acceleration) pendingAcceleration += force;
 			else if (mode == ForceMode.Impulse) pendingVelocityChange += force / m;
@@ -180,7 +125,7 @@ namespace UnityEngine
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
 			AddForce(force, mode);
-			AddTorque(Vector3.Cross(position - transform.TransformPoint(bodyCenterOfMass), force), mode);
+			AddTorque(Vector3.Cross(position - transform.TransformPoint(centerOfMass), force), mode);
 		}
 
 		// The push points away from the explosion moved down by upwardsModifier and fades to nothing at the radius.
@@ -191,7 +136,7 @@ namespace UnityEngine
 
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
-			Vector3 center = transform.TransformPoint(bodyCenterOfMass);
+			Vector3 center = transform.TransformPoint(centerOfMass);
 			float distance = Vector3.Distance(ClosestPointOnBounds(explosionPosition), explosionPosition);
 			if (explosionRadius > 0f && distance > explosionRadius) return;
 			float fade = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
@@ -260,7 +205,7 @@ namespace UnityEngine
 		// One fixed step: constant force, added forces, gravity, drag, then position and rotation.
 		internal void HostIntegrate(float dt)
 		{
-			if (!bodyIsKinematic)
+			if (!isKinematic)
 			{
 				ConstantForce constant = (ConstantForce)GetComponent(typeof(ConstantForce));
 				if (constant != null && constant.enabled)
@@ -269,17 +214,17 @@ namespace UnityEngine
 					AddRelativeForce(constant.relativeForce);
 					AddTorque(constant.torque);
 				}
-				Vector3 v = bodyVelocity + pendingVelocityChange + pendingAcceleration * dt;
-				if (bodyUseGravity) v += Physics.gravity * dt;
-				bodyVelocity = v * Mathf.Clamp01(1f - bodyDrag * dt);
-				transform.position += bodyVelocity * dt;
-				if (bodyFreezeRotation) bodyAngularVelocity = Vector3.zero;
+				Vector3 v = velocity + pendingVelocityChange + pendingAcceleration * dt;
+				if (useGravity) v += Physics.gravity * dt;
+				velocity = v * Mathf.Clamp01(1f - drag * dt);
+				transform.position += velocity * dt;
+				if (freezeRotation) angularVelocity = Vector3.zero;
 				else
 				{
-					Vector3 w = bodyAngularVelocity + pendingAngularVelocityChange + pendingAngularAcceleration * dt;
-					w *= Mathf.Clamp01(1f - bodyAngularDrag * dt);
+					Vector3 w = angularVelocity + pendingAngularVelocityChange + pendingAngularAcceleration * dt;
+					w *= Mathf.Clamp01(1f - angularDrag * dt);
 					if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
-					bodyAngularVelocity = w;
+					angularVelocity = w;
 					float speed = w.magnitude;
 					if (speed > 0f) transform.rotation = Quaternion.AngleAxis(speed * dt * Mathf.Rad2Deg, w / speed) * transform.rotation;
 				}
