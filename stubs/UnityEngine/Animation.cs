@@ -93,11 +93,6 @@ namespace UnityEngine
 			get { return states.Find(s => s.name == name); }
 		}
 
-		public bool isPlaying
-		{
-			get { return states.Exists(s => s.enabled); }
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = this[name];

@@ -111,12 +111,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3[] normals
-		{
-			get { return (Vector3[])norms.Clone(); }
-			set { if (Fits(value, "normals")) norms = (Vector3[])value.Clone(); }
-		}
-
 		public Vector2[] uv
 		{
 			get { return (Vector2[])uvs.Clone(); }

@@ -31,7 +31,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 
 		// A new clip stops what was playing.
 		public AudioClip clip

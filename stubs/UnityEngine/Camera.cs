@@ -11,7 +11,6 @@ namespace UnityEngine
 
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
 
 		// The first enabled camera tagged "MainCamera".

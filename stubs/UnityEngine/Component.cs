@@ -27,7 +27,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return attachedTo.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return attachedTo.GetComponent<T>(); }
 		public Component GetComponent(string type) { return attachedTo.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return attachedTo.GetComponents(type); }
 		public Component GetComponentInChildren(Type type) { return attachedTo.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() where T : Component { return attachedTo.GetComponentInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return attachedTo.GetComponentsInChildren(type); }
@@ -38,13 +37,9 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { attachedTo.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { attachedTo.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { attachedTo.SendMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName) { attachedTo.SendMessageUpwards(methodName); }
 		public void SendMessageUpwards(string methodName, object value) { attachedTo.SendMessageUpwards(methodName, value); }
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { attachedTo.SendMessageUpwards(methodName, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { attachedTo.SendMessageUpwards(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { attachedTo.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { attachedTo.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { attachedTo.BroadcastMessage(methodName, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { attachedTo.BroadcastMessage(methodName, parameter, options); }
 
 		public Rigidbody rigidbody { get { return attachedTo.rigidbody; } }
@@ -55,9 +50,6 @@ namespace UnityEngine
 		public Animation animation { get { return attachedTo.animation; } }
 		public NetworkView networkView { get { return attachedTo.networkView; } }
 		public ParticleEmitter particleEmitter { get { return attachedTo.particleEmitter; } }
-		public Camera camera { get { return attachedTo.camera; } }
-		public GUIText guiText { get { return attachedTo.guiText; } }
-		public ConstantForce constantForce { get { return attachedTo.constantForce; } }
 	}
 
 	public class Behaviour : Component
@@ -81,7 +73,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
 
 		public static void print(object message)
 		{
@@ -113,11 +104,6 @@ namespace UnityEngine
 			return Host.invokes.Exists(i => i.target == this && i.method == methodName);
 		}
 
-		public bool IsInvoking()
-		{
-			return Host.invokes.Exists(i => i.target == this);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Host.StartCoroutine(this, routine);
@@ -139,15 +125,6 @@ namespace UnityEngine
 			return routine == null ? null : StartCoroutine(routine);
 		}
 
-		public void StopCoroutine(string methodName)
-		{
-			Host.coroutines.RemoveAll(c => c.owner == this && c.method == methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Host.coroutines.RemoveAll(c => c.owner == this);
-		}
 	}
 
 	public enum SendMessageOptions

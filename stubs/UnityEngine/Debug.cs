@@ -9,11 +9,6 @@ namespace UnityEngine
 			Host.Log(message == null ? "Null" : message.ToString());
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Host.Log("Warning: " + message);
@@ -32,20 +27,9 @@ namespace UnityEngine
 		{
 		}
 
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-		{
-		}
-
 		public static void DrawRay(Vector3 start, Vector3 dir)
 		{
 		}
 
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-		{
-		}
 	}
 }

@@ -143,11 +143,6 @@ namespace UnityEngine
 			focusedControl = name ?? string.Empty;
 		}
 
-		public static string GetNameOfFocusedControl()
-		{
-			return focusedControl;
-		}
-
 		// The text field with the keyboard focus takes the text the host typed: the focused control
 		// while it was drawn in the last pass, else the first text field of the pass.
 		internal static string TextField(string text)

@@ -218,19 +218,9 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void SendMessageUpwards(string methodName)
-		{
-			SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessageUpwards(string methodName, object value)
 		{
 			SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			SendMessageUpwards(methodName, null, options);
 		}
 
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
@@ -240,21 +230,6 @@ namespace UnityEngine
 				any |= Host.Deliver(t.gameObject, methodName, value);
 			if (!any && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
 		}
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -291,11 +266,6 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> found = new List<GameObject>();
@@ -313,7 +283,5 @@ namespace UnityEngine
 		public NetworkView networkView { get { return (NetworkView)GetComponent(typeof(NetworkView)); } }
 		public ParticleEmitter particleEmitter { get { return (ParticleEmitter)GetComponent(typeof(ParticleEmitter)); } }
 		public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
-		public GUIText guiText { get { return (GUIText)GetComponent(typeof(GUIText)); } }
-		public ConstantForce constantForce { get { return (ConstantForce)GetComponent(typeof(ConstantForce)); } }
 	}
 }

@@ -504,22 +504,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool CallMethod(Component target, string method, object[] args)
-		{
-			foreach (MethodInfo m in Methods(target.GetType(), method))
-			{
-				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length != args.Length) continue;
-				bool fits = true;
-				for (int i = 0; i < ps.Length; i++)
-					if (args[i] != null ? !ps[i].ParameterType.IsInstanceOfType(args[i]) : ps[i].ParameterType.IsValueType) fits = false;
-				if (!fits) continue;
-				Invoke((MonoBehaviour)target, m, args);
-				return true;
-			}
-			return false;
-		}
-
 		internal static object CallForResult(MonoBehaviour target, string method, object value)
 		{
 			MethodInfo m = Pick(target.GetType(), method, value, true);

@@ -48,19 +48,9 @@ namespace UnityEngine
 			return up.Contains(buttonName);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return Host.held.Contains(key.ToString());
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return down.Contains(key.ToString());
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return up.Contains(key.ToString());
 		}
 
 		public static float GetAxis(string axisName)
@@ -70,19 +60,9 @@ namespace UnityEngine
 			return Host.held.Contains(axisName) ? 1f : 0f;
 		}
 
-		public static bool GetMouseButton(int button)
-		{
-			return Host.held.Contains("Mouse" + button);
-		}
-
 		public static bool GetMouseButtonDown(int button)
 		{
 			return down.Contains("Mouse" + button);
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return up.Contains("Mouse" + button);
 		}
 
 		public static Vector3 mousePosition

@@ -70,11 +70,6 @@ namespace UnityEngine
 			return NetworkConnectionError.NoError;
 		}
 
-		public static NetworkConnectionError InitializeServer(int connections, int listenPort)
-		{
-			return InitializeServer(connections, listenPort, false);
-		}
-
 		// The server is taken as connected (it never answers); this peer becomes player 1.
 		public static NetworkConnectionError Connect(string IP, int remotePort)
 		{

@@ -29,13 +29,6 @@ namespace UnityEngine
 		NoError = 0
 	}
 
-	public enum NetworkStateSynchronization
-	{
-		Off = 0,
-		ReliableDeltaCompressed = 1,
-		Unreliable = 2
-	}
-
 	// A peer of the game; index 0 is the server.
 	public struct NetworkPlayer
 	{
@@ -152,13 +145,11 @@ namespace UnityEngine
 	{
 		NetworkPlayer from;
 		double time;
-		NetworkView view;
 
-		internal NetworkMessageInfo(NetworkPlayer sender, double timestamp, NetworkView networkView)
+		internal NetworkMessageInfo(NetworkPlayer sender, double timestamp)
 		{
 			from = sender;
 			time = timestamp;
-			view = networkView;
 		}
 
 		public NetworkPlayer sender
@@ -169,11 +160,6 @@ namespace UnityEngine
 		public double timestamp
 		{
 			get { return time; }
-		}
-
-		public NetworkView networkView
-		{
-			get { return view; }
 		}
 	}
 

@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		internal NetworkViewID id;
 		internal bool idSet;
-		public Component observed;
-		public NetworkStateSynchronization stateSynchronization = NetworkStateSynchronization.ReliableDeltaCompressed;
 		public int group;
 
 		// A view in the scene that was never given an ID gets a scene ID (owned by the server) when first asked.
@@ -103,7 +101,7 @@ namespace UnityEngine
 				{
 					callArgs = new object[args.Length + 1];
 					args.CopyTo(callArgs, 0);
-					callArgs[args.Length] = new NetworkMessageInfo(Network.player, Network.time, this);
+					callArgs[args.Length] = new NetworkMessageInfo(Network.player, Network.time);
 				}
 				try
 				{

@@ -31,29 +31,10 @@ namespace UnityEngine
 			set { m_Distance = value; }
 		}
 
-		public float GetDistanceToPoint(Vector3 point)
-		{
-			return Vector3.Dot(m_Normal, point) + m_Distance;
-		}
-
 		// True when the point is on the side the normal points to.
 		public bool GetSide(Vector3 point)
 		{
 			return Vector3.Dot(m_Normal, point) + m_Distance > 0f;
-		}
-
-		// Distance along the ray to the plane; false when parallel or the plane lies behind the origin.
-		public bool Raycast(Ray ray, out float enter)
-		{
-			float vdot = Vector3.Dot(ray.direction, m_Normal);
-			float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-			if (Mathf.Approximately(vdot, 0f))
-			{
-				enter = 0f;
-				return false;
-			}
-			enter = ndot / vdot;
-			return enter > 0f;
 		}
 
 		public override string ToString()

@@ -92,9 +92,5 @@ namespace UnityEngine
 			return Values().TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
 		}
 
-		public static bool HasKey(string key)
-		{
-			return Values().ContainsKey(key);
-		}
 	}
 }

@@ -18,50 +18,10 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		// Moving one edge keeps the opposite edge where it is.
-		public float xMin
-		{
-			get { return x; }
-			set
-			{
-				float oldMax = xMax;
-				x = value;
-				width = oldMax - x;
-			}
-		}
-
-		public float yMin
-		{
-			get { return y; }
-			set
-			{
-				float oldMax = yMax;
-				y = value;
-				height = oldMax - y;
-			}
-		}
-
 		public float xMax
 		{
 			get { return x + width; }
 			set { width = value - x; }
-		}
-
-		public float yMax
-		{
-			get { return y + height; }
-			set { height = value - y; }
-		}
-
-		// Inside when xMin <= x < xMax and yMin <= y < yMax.
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return Contains(new Vector2(point.x, point.y));
 		}
 
 		public override string ToString()

@@ -112,11 +112,6 @@ namespace UnityEngine
 			AddTorque(transform.TransformDirection(torque), ForceMode.Force);
 		}
 
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode)
-		{
-			AddTorque(transform.TransformDirection(torque), mode);
-		}
-
 		public void AddForceAtPosition(Vector3 force, Vector3 position)
 		{
 			AddForceAtPosition(force, position, ForceMode.Force);

@@ -19,9 +19,5 @@ namespace UnityEngine
 			get { return deltaTime; }
 		}
 
-		public static float realtimeSinceStartup
-		{
-			get { return (float)Host.clock; }
-		}
 	}
 }

@@ -18,11 +18,6 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
-		public float sqrMagnitude
-		{
-			get { return x * x + y * y; }
-		}
-
 		public float magnitude
 		{
 			get { return (float)Math.Sqrt(x * x + y * y); }

@@ -105,15 +105,6 @@ namespace UnityEngine
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 toVector = target - current;
-			float dist = toVector.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f)
-				return target;
-			return current + toVector / dist * maxDistanceDelta;
-		}
-
 		// Unsigned angle in degrees between the two directions (0..180).
 		public static float Angle(Vector3 from, Vector3 to)
 		{
@@ -135,18 +126,6 @@ namespace UnityEngine
 			if (sqrMag < Mathf.Epsilon)
 				return zero;
 			return onNormal * (Dot(vector, onNormal) / sqrMag);
-		}
-
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-		{
-			return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
-		}
-
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-		{
-			if (vector.sqrMagnitude > maxLength * maxLength)
-				return vector.normalized * maxLength;
-			return vector;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b)
