@@ -141,14 +141,17 @@ public static partial class Level
 
 	internal static GameObject Explosion()
 	{
-		return Once(ref explosion, "missile explosion", go =>
-		{
-			Fader(go, 0.1f, 1f);
-			ExplosionDamage damage = go.AddComponent<ExplosionDamage>();
-			damage.maxDamage = 40;
-			damage.explosionRadius = 60f;
-			damage.explosionPower = 2000f;
-		});
+		return Once(ref explosion, "missile explosion", go => Blast(go, 1f, 40, 60f, 2000f));
+	}
+
+	// A missile's blast: it damages and pushes what is in its radius, then fades out.
+	static void Blast(GameObject go, float fadeOff, int maxDamage, float radius, float power)
+	{
+		Fader(go, 0.1f, fadeOff);
+		ExplosionDamage damage = go.AddComponent<ExplosionDamage>();
+		damage.maxDamage = maxDamage;
+		damage.explosionRadius = radius;
+		damage.explosionPower = power;
 	}
 
 	// The cluster missile: it bursts into six bomblets and a centre one that fly on and explode.
@@ -195,14 +198,7 @@ public static partial class Level
 
 	internal static GameObject BurstExplosion()
 	{
-		return Once(ref burstExplosion, "missile_explode3", go =>
-		{
-			Fader(go, 0.1f, 0.6f);
-			ExplosionDamage damage = go.AddComponent<ExplosionDamage>();
-			damage.maxDamage = 30;
-			damage.explosionRadius = 40f;
-			damage.explosionPower = 1000f;
-		});
+		return Once(ref burstExplosion, "missile_explode3", go => Blast(go, 0.6f, 30, 40f, 1000f));
 	}
 
 	// A chaff decoy: it has a network view (the missiles it draws find it by its id) and fades out.
