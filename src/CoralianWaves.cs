@@ -71,7 +71,8 @@ public class CoralianWaves : GameMode {
 				deadCount++;
 		}
 		
-		if(deadCount == GameSetup.thisScript.playerList.Count){
+		if(enabled && deadCount == GameSetup.thisScript.playerList.Count){
+			enabled = false;
 			Network.maxConnections = oldCon;
 			manager.StartCoroutine(manager.GameFinished(10f,"Oh dear. Everyone seems to have died..."));
 		}

@@ -116,7 +116,7 @@ public class WeaponZL96 : Weapons
 		if(flashClone)
 			flashClone.rotation = emitDirection;
 
-		// Holds the body at a slow backward drift of one unit per second while firing.
+		// Holds the body at a slow backward drift of one unit per second while charging and firing.
 		lfoTransform.rigidbody.velocity = -lfoTransform.forward;
 
 		// Goes 0 to 1 over the 3 seconds since fadeTime; Lerp clamps anything past that.

@@ -16,7 +16,7 @@ public class waterAnimation : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		scrollTimer = Time.time;
+		scrollTimer = Time.time * scrollSpeed;
 		Texture temp;
 		for (int i = 0; i < bumpAnims.Length; i++)
 		{

@@ -106,6 +106,7 @@ public class EffectTests
 		Host.Step();
 		GameObject still = GameObject.Find("Water Surface 0");
 		Assert.False(still.GetComponent<waterAnimation>().enabled);
+		Host.Run(12f);
 		PlayerPrefs.SetInt("animatedWater", 1);
 		Console("water 1");
 		Assert.False(still.activeSelf);
@@ -116,6 +117,10 @@ public class EffectTests
 		Assert.Same(frames[1], water.renderer.material.GetTexture("_BumpMap"));
 		Host.Run(2f);
 		Assert.Same(frames[2], water.renderer.material.GetTexture("_BumpMap"));
+		Host.Run(2f);
+		Assert.Same(frames[3], water.renderer.material.GetTexture("_BumpMap"));
+		Host.Run(1f);
+		Assert.Same(frames[0], water.renderer.material.GetTexture("_BumpMap"));
 	}
 
 	[Fact]

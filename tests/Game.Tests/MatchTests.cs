@@ -146,10 +146,15 @@ public class MatchTests : System.IDisposable
 		Assert.Empty(Object.FindObjectsOfType(typeof(AntiBody)));
 		Assert.NotNull(GameModeManager.currentGameMode);
 
+		// Lost a few seconds before the time limit: one loss, no win after it.
 		Host.Run(10f);
 		GameSetup.gameModeManager.ChooseGameMode("Survival");
+		Host.Run(25f);
 		scoreBoard.SendKill(-3, ((FPSPlayerNode)GameSetup.thisScript.playerList[0]).playerId);
-		Assert.Contains("RPC GameFinished(10, \"Oh dear. Everyone seems to have died...\") -> Others", Host.log);
+		scoreBoard.SendKill(-3, ((FPSPlayerNode)GameSetup.thisScript.playerList[0]).playerId);
+		Host.Run(8f);
+		Assert.Single(Host.log, l => l == "RPC GameFinished(10, \"Oh dear. Everyone seems to have died...\") -> Others");
+		Assert.Single(Host.log, l => l == "RPC GameFinished(10, \"You survived! Good work soldier!\") -> Others");
 	}
 
 	[Fact]
