@@ -59,7 +59,8 @@ public static partial class Level
 		loader.AddComponent<NetworkView>();
 		loader.AddComponent<NetworkLoadLevel>();
 
-		GameObject setupObject = new GameObject("GameSetup");
+		// The refboard and the LFO weapons find the player's input under this name.
+		GameObject setupObject = new GameObject("Generalscripts");
 		setupObject.AddComponent<NetworkView>();
 		setupObject.AddComponent<GUIText>();
 		GameSetup setup = setupObject.AddComponent<GameSetup>();
@@ -83,7 +84,9 @@ public static partial class Level
 		connect.ambienceScript = music;
 		connect.skin = skin;
 
-		Ground("Ground", new Vector3(0, -0.5f, 0), new Vector3(400, 1, 400));
+		// The terrain (the seventh swell dives to it): under all the flight paths, and so deep that
+		// what falls fast or starts below the surface is put back on top.
+		Ground("Ground", new Vector3(0, -500f, 0), new Vector3(3000, 1000, 3000)).tag = "Terrain";
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject spawn = new GameObject("Lobbyspawn " + i);

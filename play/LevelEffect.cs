@@ -44,9 +44,6 @@ public static partial class Level
 
 	static partial void EffectMap(GameObject setup)
 	{
-		// The music's fades and stingers reach the other players by RPC.
-		setup.GetComponent<GameSetup>().ambienceScript.gameObject.AddComponent<NetworkView>();
-
 		// Clouds: particle banks tinted by height, scaled by the console's "cloud Q".
 		GameObject clouds = new GameObject("Clouds");
 		GameObject[] banks = new GameObject[2];
@@ -150,12 +147,12 @@ public static partial class Level
 		buoy.transform.rotation = Quaternion.Euler(0, 0, 60);
 		buoy.AddComponent<KeepUpright>();
 
-		GameObject lift = Prop("Lift", new Vector3(30, 0.5f, -30));
-		lift.GetComponent<BoxCollider>().size = new Vector3(4, 1, 4);
-		lift.rigidbody.isKinematic = true;
-		lift.rigidbody.velocity = new Vector3(1, 0, 0);
-		lift.AddComponent<Parenter>();
-		Prop("Lift Crate", new Vector3(30, 1.6f, -30));
+		GameObject platform = Prop("Platform", new Vector3(30, 0.5f, -30));
+		platform.GetComponent<BoxCollider>().size = new Vector3(4, 1, 4);
+		platform.rigidbody.isKinematic = true;
+		platform.rigidbody.velocity = new Vector3(1, 0, 0);
+		platform.AddComponent<Parenter>();
+		Prop("Platform Crate", new Vector3(30, 1.6f, -30));
 
 		Push push = Prop("Pushed Crate", new Vector3(45, 0.6f, -45)).AddComponent<Push>();
 		push.direction = new Vector3(0, 0, 5);

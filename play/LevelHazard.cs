@@ -5,8 +5,8 @@ using UnityEngine;
 
 public static partial class Level
 {
-	public static GameObject splashPrefab, voidPrefab, rainBeamPrefab, coralianRainPrefab;
-	public static GameObject explosionPrefab, shockwavePrefab, burnHolePrefab, boidPrefab;
+	public static GameObject splashPrefab, rainBeamPrefab, coralianRainPrefab;
+	public static GameObject explosionPrefab, boidPrefab;
 
 	static partial void HazardPrefabs()
 	{
@@ -14,11 +14,6 @@ public static partial class Level
 		{
 			ParticleEmitter emitter = go.AddComponent<ParticleEmitter>();
 			emitter.minEmission = emitter.maxEmission = 5f;
-		});
-		voidPrefab = Host.Prefab("Void", go =>
-		{
-			go.AddComponent<MeshRenderer>().sharedMaterial = Blank();
-			go.AddComponent<ProjectileVoid>();
 		});
 		rainBeamPrefab = Host.Prefab("Rain Beam", go =>
 		{
@@ -30,7 +25,6 @@ public static partial class Level
 		});
 		coralianRainPrefab = Host.Prefab("Coralian Rain", go => go.AddComponent<ProjectileCoralianRain>().projectile = rainBeamPrefab);
 
-		shockwavePrefab = Host.Prefab("Shockwave", Shockwave);
 		explosionPrefab = Host.Prefab("Explosion", go =>
 		{
 			ParticleEmitter emitter = go.AddComponent<ParticleEmitter>();
@@ -38,15 +32,6 @@ public static partial class Level
 			emitter.minEnergy = emitter.maxEnergy = 1f;
 			go.AddComponent<ExplosionManager>();
 			Shockwave(Child("Flash", go.transform));
-		});
-		burnHolePrefab = Host.Prefab("Burn Hole", go =>
-		{
-			BurnHole burn = go.AddComponent<BurnHole>();
-			burn.insideMesh = Child("Inside", go.transform).AddComponent<MeshRenderer>();
-			burn.outsideMesh = Child("Outside", go.transform).AddComponent<MeshRenderer>();
-			burn.insideMesh.sharedMaterial = Blank();
-			burn.outsideMesh.sharedMaterial = Blank();
-			burn.shockwave = shockwavePrefab;
 		});
 
 		// The player's name tag, and the marker LFO pilots see over a player who lost his LFO.

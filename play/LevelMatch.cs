@@ -10,7 +10,6 @@ public static partial class Level
 
 	static partial void MatchPrefabs()
 	{
-		GameObject explode = Host.Prefab("Antibody Explosion", go => { });
 		GameObject voidObj = Host.Prefab("Void", go => go.AddComponent<ProjectileVoid>());
 		foreach (string name in antibodies)
 			Host.Register("AntiBodies/" + name, Host.Prefab(name, go =>
@@ -23,7 +22,6 @@ public static partial class Level
 				mesh.sharedMaterial = Blank();
 				go.AddComponent<ColorMesh>().mesh = mesh;
 				AntiBody body = go.AddComponent<AntiBody>();
-				body.explode = explode;
 				body.voidObj = voidObj;
 			}));
 	}
@@ -31,9 +29,8 @@ public static partial class Level
 	static partial void MatchMap(GameObject setup)
 	{
 		setup.GetComponent<scoreBoard>().hidestats = true;
-		// The music is started and stopped over the network (the game modes start it).
-		ambience music = setup.GetComponent<GameSetup>().ambienceScript;
-		if (!music.GetComponent<NetworkView>()) music.gameObject.AddComponent<NetworkView>();
+		// The music is started and stopped, its fades and stingers sent, over the network.
+		setup.GetComponent<GameSetup>().ambienceScript.gameObject.AddComponent<NetworkView>();
 		setup.GetComponent<DebugConsole>().textHelp = new TextAsset("help, fps, time, music, stop music, hud N, water N, debug 0|1, tweakweights, cloud Q, volume clouds true|false, say TEXT");
 
 		GameObject godObject = new GameObject("AntiBodyGod");

@@ -269,16 +269,18 @@ public static partial class Level
 		foreach (KeyValuePair<string, GameObject> entry in storeWeapons) Host.Register(entry.Key, entry.Value);
 	}
 
-	// The Spearhead's own laser and blades, for a loadout that lists them.
+	// The Spearhead's own laser (charged while Fire2 is held) and blades.
 	static void SpearheadWeapons()
 	{
 		StoreWeapon<WeaponSpearheadMelee>("Melee Weapons/Spearhead Blades", 5f, (w, go) =>
 		{
 			w.rModel = Child("rBlade", go.transform).transform;
 			w.lModel = Child("lBlade", go.transform).transform;
+			w.damage = 25f;
+			w.meleeDistance = 10f;
 		});
 		GameObject charge = Host.Prefab("Charge Ball", go => go.AddComponent<ParticleEmitter>().emit = false);
-		StoreWeapon<WeaponSpearheadLaser>("Weapons/Spearhead Laser", 8f, (w, go) => w.chargeBall = charge.transform);
+		StoreWeapon<WeaponSpearheadLaser>("Weapons/Spearhead Laser", 8f, (w, go) => { w.chargeBall = charge.transform; w.projectile = BeamLaser(); w.damage = 0.4f; });
 	}
 
 	// A weapon: its script (named, weighted, aiming from an eject point) and one coloured mesh.

@@ -31,13 +31,13 @@ public static partial class Level
 			hole.insideMesh = Child("inside", go.transform).AddComponent<MeshRenderer>();
 			hole.outsideMesh = Child("outside", go.transform).AddComponent<MeshRenderer>();
 			hole.insideMesh.sharedMaterial = hole.outsideMesh.sharedMaterial = Blank();
-			hole.shockwave = explosion;
+			hole.shockwave = Host.Prefab("Shockwave", Shockwave);
 		});
 		LFOKind spearhead = new LFOKind
 		{
-			name = "Spearhead", melee = "Blade", special = "CFS",
+			name = "Spearhead", melee = "Spearhead Blades", special = "Seventh Swell",
 			description = "A strafing LFO: it drives and flies, but does not walk.",
-			left = new[] { "Laser" }, right = new[] { "Missile" }, hand = new[] { "Laser" },
+			left = new[] { "Spearhead Laser" }, right = new[] { "Missile" }, hand = new[] { "Laser" },
 			speed = 50f, weightMod = 1f, integ = 90, maxArmor = 8, maxBoost = 5,
 		};
 		Host.Register("LFO/Spearhead", LFOModel("Spearhead", new Color(0.2f, 0.7f, 0.3f, 1f), Color.white));
@@ -139,9 +139,6 @@ public static partial class Level
 
 	static partial void VehicleMap(GameObject setup)
 	{
-		// The refboard and the LFO weapons find the player's input under this name.
-		setup.name = "Generalscripts";
-
 		// The gekko: circles 60 round in the plane of the lines of sight of LFOs launched from either
 		// ramp (climbing 15 degrees), along each line once every 6 s, 460 ahead at the start of flight.
 		GameObject gekko = new GameObject("gekko");

@@ -17,9 +17,6 @@ public static partial class Level
 
 	static partial void WeaponMap(GameObject setup)
 	{
-		// LFOWeapons looks this object up by name in Start (unless the setup object bears the name).
-		if (setup.name != "Generalscripts") new GameObject("Generalscripts");
-
 		// The target: another player's LFO (peer 2) hovering on the line of sight of an LFO
 		// launched from either ramp (just beside its flight path), 300 ahead of it once its weapons
 		// are on. It arrives once the
@@ -40,15 +37,15 @@ public static partial class Level
 		return field;
 	}
 
-	// A hitscan gun's parts: the raycast hits all but the own vehicle's layer (19); the tracer,
-	// the casing and the flash are only seen.
+	// A hitscan gun's parts: the raycast hits all but the own vehicle's layer (19) and the tracers'
+	// (2, Ignore Raycast); the tracer, the casing and the flash are only seen.
 	internal static void Gun(Weapons gun, ref Transform muzzleFlash, ref GameObject casingEject, ref LayerMask mask, float damage)
 	{
 		gun.projectile = Bullet();
 		gun.damage = damage;
 		muzzleFlash = Flash();
 		casingEject = Casing();
-		mask = ~(1 << 19);
+		mask = ~(1 << 19 | 1 << 2);
 	}
 
 	// A hitscan gun's tracer: it only flies and vanishes on the first solid thing it touches.
@@ -61,6 +58,7 @@ public static partial class Level
 			SphereCollider sphere = go.AddComponent<SphereCollider>();
 			sphere.radius = 0.2f;
 			sphere.isTrigger = true;
+			go.layer = 2;
 			go.AddComponent<DontGoThroughThings>().myRigidbody = body;
 			go.AddComponent<bullet_cast>();
 		});
@@ -135,7 +133,7 @@ public static partial class Level
 			ProjectileMissile script = go.AddComponent<ProjectileMissile>();
 			script.trai = go.AddComponent<TimeTrail>();
 			script.missileExplode = Explosion().transform;
-			script.missileTex = Texture();
+			script.missileTex = Named("missile marker");
 		});
 	}
 
@@ -173,7 +171,7 @@ public static partial class Level
 			go.AddComponent<AudioSource>().clip = Clip("burst missile", 3f);
 			ProjectileBurstMissile script = go.AddComponent<ProjectileBurstMissile>();
 			script.missileExplode = BurstExplosion().transform;
-			script.missileTex = Texture();
+			script.missileTex = Named("missile marker");
 			script.bursts = new ProjectileBurstBurst[6];
 			for (int i = 0; i < 6; i++) script.bursts[i] = Bomblet("burst " + i, go.transform);
 			script.center = Bomblet("center", go.transform);

@@ -39,7 +39,7 @@ public class EffectTests
 		Assert.Contains(Host.log, l => l.StartsWith("RPC UpdateLocation((0.0, 60.0, -14"));
 		Assert.Equal(GameObject.Find("Body Rig").transform.Find("hip/spine"), GameObject.Find("Suit Rig").GetComponent<SkinChild>().bones[1].parent);
 		Assert.InRange(GameObject.Find("Pushed Crate").transform.position.z, -41f, -31f);
-		Assert.True(GameObject.Find("Lift Crate").rigidbody.velocity.x > 1f);
+		Assert.True(GameObject.Find("Platform Crate").rigidbody.velocity.x > 1f);
 		Transform buoy = GameObject.Find("Buoy").transform;
 		float tilt = Vector3.Angle(buoy.up, Vector3.up);
 		Host.Press("Upright");

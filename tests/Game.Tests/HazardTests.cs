@@ -46,7 +46,8 @@ public class HazardTests
 		Assert.False(exp);
 		Assert.Empty(Object.FindObjectsOfType(typeof(TurtleManager)));
 
-		BurnHole burn = ((GameObject)Object.Instantiate(Level.burnHolePrefab)).GetComponent<BurnHole>();
+		LFOActivator preview = ((LFOStore)Object.FindObjectOfType(typeof(LFOStore))).lfoList[0].pref.GetComponent<LFOActivator>();
+		BurnHole burn = ((GameObject)Object.Instantiate(preview.lfoPrefab.GetComponent<LFOController>().burnHole)).GetComponent<BurnHole>();
 		Host.Run(0.1f);
 		Assert.NotNull(Object.FindObjectOfType(typeof(dc)));
 		Host.Run(1.5f);
@@ -135,14 +136,14 @@ public class HazardTests
 		Transform indicator = controller.dIndicator.transform;
 		lfo.transform.position = new Vector3(0f, 10f, 0f);
 		lfo.rigidbody.velocity = new Vector3(0f, -170f, 0f);
-		while (controller.integrity == 100f) Host.Step();
+		for (int i = 0; i < 500 && controller.integrity == 100f; i++) Host.Step();
 		// One hit: the indicator swings all the way toward the ground it hit.
 		Quaternion towardHit = Quaternion.LookRotation(GameObject.Find("Ground").transform.position - indicator.position);
 		Assert.InRange(controller.integrity, 20f, 99f);
 		Host.Run(0.5f);
 		Assert.True(Quaternion.Angle(indicator.rotation, towardHit) < 1f);
 		float before = controller.integrity;
-		GameObject hole = (GameObject)Object.Instantiate(Level.voidPrefab, lfo.transform.position, Quaternion.identity);
+		GameObject hole = (GameObject)Object.Instantiate(((GameObject)Resources.Load("AntiBodies/flower")).GetComponent<AntiBody>().voidObj, lfo.transform.position, Quaternion.identity);
 		Host.Run(0.2f);
 		Assert.True(controller.integrity < before);
 		Object.Destroy(hole);
@@ -167,7 +168,8 @@ public class HazardTests
 		Assert.Contains(body.transform, GameSetup.CorTransforms());
 		Host.Step();
 		Assert.Same(lfo.transform, body.target);
-		while (controller.integrity == 100f) Host.Step();
+		for (int i = 0; i < 1500 && controller.integrity == 100f; i++) Host.Step();
+		Assert.True(controller.integrity < 100f);
 		Assert.True(Vector3.Distance(body.transform.position, lfo.transform.position) < 30f);
 		Assert.NotNull(Object.FindObjectOfType(typeof(ProjectileVoid)));
 

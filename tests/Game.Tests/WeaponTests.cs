@@ -10,7 +10,6 @@ public class WeaponTests
 {
 	GameObject lfo, target;
 	LFOWeapons weapons;
-	string special;
 
 	// Hosts, fits the LFO in the hangar (clicks in one step land in one frame) and launches it;
 	// once it flies it holds still, with the target `distance` ahead on the camera's line of sight
@@ -21,7 +20,6 @@ public class WeaponTests
 		Random.seed = 7;
 		Host.Run(0.5f);
 		target = GameObject.Find("Target LFO");
-		if (special != null) ((LFOStore)Object.FindObjectOfType(typeof(LFOStore))).lfoList[0].special = special;
 		Tap("Use", 0.1f);
 		foreach (string step in steps)
 		{
@@ -162,7 +160,7 @@ public class WeaponTests
 		Host.Run(0.1f);
 		int mark = Host.log.Count;
 		Tap("Fire2", 0.02f);
-		while (!Host.log.GetRange(mark, Host.log.Count - mark).Exists(line => line.StartsWith("RPC InstantiateExplode"))) Host.Step();
+		for (int i = 0; i < 500 && !Host.log.GetRange(mark, Host.log.Count - mark).Exists(line => line.StartsWith("RPC InstantiateExplode")); i++) Host.Step();
 		Assert.Single(Object.FindObjectsOfType(typeof(ExplosionDamage)));
 		Host.Run(3f);
 		Assert.Equal(5, Host.log.GetRange(mark, Host.log.Count - mark).FindAll(line => line.StartsWith("RPC InstantiateExplode")).Count);
@@ -223,6 +221,46 @@ public class WeaponTests
 		Assert.InRange(weapons.meleeScript.clip, 1f, 6f);
 	}
 
+	[Fact]
+	public void TheSpearheadLaserDropsItsChargeWhenReleasedOutOfAngle()
+	{
+		Launch(100f, "Spearhead", "Weapons", "Spearhead Laser");
+		Host.Press("Fire2");
+		Host.Run(1f);
+		Host.axisValues["Mouse X"] = 1f;
+		Host.Run(0.5f);
+		Host.axisValues["Mouse X"] = 0f;
+		int mark = Host.log.Count;
+		Host.Release("Fire2");
+		Host.Run(1f);
+		Assert.Empty(Hits(mark));
+		Host.axisValues["Mouse X"] = -1f;
+		Host.Run(0.5f);
+		Host.axisValues["Mouse X"] = 0f;
+		Host.Run(1f);
+		Tap("Fire2", 0.02f);
+		Host.Run(0.2f);
+		Assert.NotEmpty(Hits(mark));
+		Assert.All(Hits(mark), hit => Assert.Equal(0.2f, hit));
+	}
+
+	[Fact]
+	public void TheSpearheadBladesStrikeTheLockAndRefillOnlyAfterTheCoolTime()
+	{
+		Launch(100f, "Spearhead");
+		target.transform.position = lfo.transform.position + (weapons.fireTarget.position - lfo.transform.position).normalized * 16f;
+		Host.Press("Lock");
+		Host.Run(0.1f);
+		int mark = Host.log.Count;
+		Tap("Fire1", 0.2f);
+		Assert.Contains(25f, Hits(mark));
+		Assert.Equal(0f, weapons.meleeScript.clip);
+		Host.Run(0.3f);
+		Assert.Equal(0f, weapons.meleeScript.clip);
+		Host.Run(0.5f);
+		Assert.True(weapons.meleeScript.clip > 0f);
+	}
+
 	static void GiveSpecialCharge()
 	{
 		PlayerInfos.specialCharge = 500;
@@ -272,8 +310,7 @@ public class WeaponTests
 	[Fact]
 	public void TheSeventhSwellMarksTheGameSwellingAndItsBlastHitsOnceASecond()
 	{
-		special = "Seventh Swell";
-		Launch(100f, "Terminus typeR808");
+		Launch(100f, "Spearhead");
 		GiveSpecialCharge();
 		Tap("4", 0.02f);
 		Tap("Fire2", 0.02f);
