@@ -1,6 +1,5 @@
 // Stand-in for Boo.Lang.Runtime.RuntimeServices: the late-bound (duck-typed) operations UnityScript compiles to.
 using System;
-using System.Globalization;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 
@@ -10,22 +9,10 @@ namespace Boo.Lang.Runtime
 	{
 		const BindingFlags InstanceMembers = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
+		// The game coerces only values already of the type, or ones its own cast then rejects:
+		// the value is handed back and the caller's cast decides.
 		public static object Coerce(object value, Type toType)
 		{
-			if (value == null || toType.IsInstanceOfType(value))
-			{
-				return value;
-			}
-			if (IsNumeric(value.GetType()) && (IsNumeric(toType) || toType == typeof(bool)))
-			{
-				return Convert.ChangeType(value, toType, CultureInfo.InvariantCulture);
-			}
-			MethodInfo conversion = FindConversion(value.GetType(), value.GetType(), toType) ?? FindConversion(toType, value.GetType(), toType);
-			if (conversion != null)
-			{
-				return Call(conversion, null, new object[] { value });
-			}
-			// No conversion applies: the value is handed back and the caller's cast decides.
 			return value;
 		}
 
@@ -62,41 +49,34 @@ namespace Boo.Lang.Runtime
 				PropertyInfo property = FindProperty(t, name);
 				if (property != null && property.CanWrite)
 				{
-					property.SetValue(target, Coerce(value, property.PropertyType), null);
+					property.SetValue(target, value, null);
 					return value;
 				}
 				FieldInfo field = t.GetField(name, InstanceMembers);
 				if (field != null)
 				{
-					field.SetValue(target, Coerce(value, field.FieldType));
+					field.SetValue(target, value);
 					return value;
 				}
 			}
 			throw new MissingMemberException(target.GetType().FullName, name);
 		}
 
+		// Calls the instance method named so whose parameters take the arguments.
 		public static object Invoke(object target, string name, object[] args)
 		{
 			if (target == null)
 			{
 				throw new NullReferenceException("Cannot call '" + name + "' on null.");
 			}
-			if (args == null)
+			foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
-				args = new object[0];
+				if (method.Name == name && !method.IsGenericMethodDefinition && Fits(method.GetParameters(), args))
+				{
+					return Call(method, target, args);
+				}
 			}
-			MethodInfo best = Best(target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy), name, args);
-			if (best == null)
-			{
-				throw new MissingMethodException(target.GetType().FullName, name);
-			}
-			ParameterInfo[] parameters = best.GetParameters();
-			object[] actual = new object[args.Length];
-			for (int i = 0; i < args.Length; i++)
-			{
-				actual[i] = Coerce(args[i], parameters[i].ParameterType);
-			}
-			return Call(best, best.IsStatic ? null : target, actual);
+			throw new MissingMethodException(target.GetType().FullName, name);
 		}
 
 		public static int NormalizeArrayIndex(Array target, int index)
@@ -114,72 +94,22 @@ namespace Boo.Lang.Runtime
 			{
 				return rhs.Equals(lhs);
 			}
-			if (rhs == null)
-			{
-				return lhs.Equals(rhs);
-			}
-			if (IsNumeric(lhs.GetType()) && IsNumeric(rhs.GetType()))
-			{
-				return (bool)InvokeBinaryOperator("op_Equality", lhs, rhs);
-			}
 			return lhs.Equals(rhs);
 		}
 
+		// The game's one late-bound operator: op_GreaterThan on two ints.
 		public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
 		{
-			if (operatorName == "op_Addition" && (lhs is string || rhs is string))
+			if (operatorName == "op_GreaterThan" && lhs is int && rhs is int)
 			{
-				return string.Concat(lhs, rhs);
-			}
-			if (lhs != null && rhs != null && IsNumeric(lhs.GetType()) && IsNumeric(rhs.GetType()))
-			{
-				return NumericOperator(operatorName, lhs, rhs);
-			}
-			object[] args = new object[] { lhs, rhs };
-			foreach (object operand in args)
-			{
-				if (operand == null)
-				{
-					continue;
-				}
-				MethodInfo method = Best(operand.GetType().GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy), operatorName, args);
-				if (method != null)
-				{
-					ParameterInfo[] parameters = method.GetParameters();
-					return Call(method, null, new object[] { Coerce(lhs, parameters[0].ParameterType), Coerce(rhs, parameters[1].ParameterType) });
-				}
-			}
-			if (operatorName == "op_Equality")
-			{
-				return EqualityOperator(lhs, rhs);
-			}
-			if (operatorName == "op_Inequality")
-			{
-				return !EqualityOperator(lhs, rhs);
+				return (int)lhs > (int)rhs;
 			}
 			throw new InvalidOperationException("Operator " + operatorName + " cannot be applied to " + TypeName(lhs) + " and " + TypeName(rhs) + ".");
 		}
 
 		public static bool ToBool(object value)
 		{
-			if (value == null)
-			{
-				return false;
-			}
-			if (value is bool)
-			{
-				return (bool)value;
-			}
-			if (IsNumeric(value.GetType()))
-			{
-				return Convert.ToDouble(value, CultureInfo.InvariantCulture) != 0.0;
-			}
-			MethodInfo conversion = FindConversion(value.GetType(), value.GetType(), typeof(bool));
-			if (conversion != null)
-			{
-				return (bool)Call(conversion, null, new object[] { value });
-			}
-			return true;
+			return (bool)value;
 		}
 
 		public static string op_Addition(string lhs, string rhs)
@@ -197,184 +127,20 @@ namespace Boo.Lang.Runtime
 			return lhs + rhs;
 		}
 
-		// Numeric promotion as in Boo: decimal, double, float, long, else int; comparisons give bool.
-		static object NumericOperator(string operatorName, object lhs, object rhs)
-		{
-			Type type = PromotedType(lhs.GetType(), rhs.GetType());
-			if (type == typeof(decimal))
-			{
-				decimal a = Convert.ToDecimal(lhs, CultureInfo.InvariantCulture);
-				decimal b = Convert.ToDecimal(rhs, CultureInfo.InvariantCulture);
-				switch (operatorName)
-				{
-					case "op_Addition": return a + b;
-					case "op_Subtraction": return a - b;
-					case "op_Multiply": return a * b;
-					case "op_Division": return a / b;
-					case "op_Modulus": return a % b;
-				}
-				return Compare(operatorName, a.CompareTo(b));
-			}
-			if (type == typeof(double) || type == typeof(float))
-			{
-				double a = Convert.ToDouble(lhs, CultureInfo.InvariantCulture);
-				double b = Convert.ToDouble(rhs, CultureInfo.InvariantCulture);
-				double result;
-				switch (operatorName)
-				{
-					case "op_Addition": result = a + b; break;
-					case "op_Subtraction": result = a - b; break;
-					case "op_Multiply": result = a * b; break;
-					case "op_Division": result = a / b; break;
-					case "op_Modulus": result = a % b; break;
-					case "op_LessThan": return a < b;
-					case "op_GreaterThan": return a > b;
-					case "op_LessThanOrEqual": return a <= b;
-					case "op_GreaterThanOrEqual": return a >= b;
-					case "op_Equality": return a == b;
-					case "op_Inequality": return a != b;
-					default: throw new InvalidOperationException("Operator " + operatorName + " cannot be applied to numbers.");
-				}
-				return type == typeof(float) ? (object)(float)result : result;
-			}
-			long x = Convert.ToInt64(lhs, CultureInfo.InvariantCulture);
-			long y = Convert.ToInt64(rhs, CultureInfo.InvariantCulture);
-			long r;
-			switch (operatorName)
-			{
-				case "op_Addition": r = x + y; break;
-				case "op_Subtraction": r = x - y; break;
-				case "op_Multiply": r = x * y; break;
-				case "op_Division": r = x / y; break;
-				case "op_Modulus": r = x % y; break;
-				case "op_BitwiseAnd": r = x & y; break;
-				case "op_BitwiseOr": r = x | y; break;
-				case "op_ExclusiveOr": r = x ^ y; break;
-				default: return Compare(operatorName, x.CompareTo(y));
-			}
-			return type == typeof(long) ? (object)r : (int)r;
-		}
-
-		static object Compare(string operatorName, int c)
-		{
-			switch (operatorName)
-			{
-				case "op_LessThan": return c < 0;
-				case "op_GreaterThan": return c > 0;
-				case "op_LessThanOrEqual": return c <= 0;
-				case "op_GreaterThanOrEqual": return c >= 0;
-				case "op_Equality": return c == 0;
-				case "op_Inequality": return c != 0;
-			}
-			throw new InvalidOperationException("Operator " + operatorName + " cannot be applied to numbers.");
-		}
-
-		static Type PromotedType(Type a, Type b)
-		{
-			if (a == typeof(decimal) || b == typeof(decimal))
-			{
-				return typeof(decimal);
-			}
-			if (a == typeof(double) || b == typeof(double))
-			{
-				return typeof(double);
-			}
-			if (a == typeof(float) || b == typeof(float))
-			{
-				return typeof(float);
-			}
-			if (a == typeof(long) || b == typeof(long) || a == typeof(ulong) || b == typeof(ulong) || a == typeof(uint) || b == typeof(uint))
-			{
-				return typeof(long);
-			}
-			return typeof(int);
-		}
-
-		static bool IsNumeric(Type type)
-		{
-			switch (Type.GetTypeCode(type))
-			{
-				case TypeCode.SByte:
-				case TypeCode.Byte:
-				case TypeCode.Int16:
-				case TypeCode.UInt16:
-				case TypeCode.Int32:
-				case TypeCode.UInt32:
-				case TypeCode.Int64:
-				case TypeCode.UInt64:
-				case TypeCode.Single:
-				case TypeCode.Double:
-				case TypeCode.Decimal:
-					return !type.IsEnum;
-			}
-			return false;
-		}
-
-		// The overload named so whose parameters fit the arguments best (most exact types), or null.
-		static MethodInfo Best(MethodInfo[] methods, string name, object[] args)
-		{
-			MethodInfo best = null;
-			int bestScore = -1;
-			foreach (MethodInfo method in methods)
-			{
-				if (method.Name != name || method.IsGenericMethodDefinition)
-				{
-					continue;
-				}
-				int score = Score(method.GetParameters(), args);
-				if (score > bestScore)
-				{
-					best = method;
-					bestScore = score;
-				}
-			}
-			return best;
-		}
-
-		// -1 when the arguments do not fit the parameters, else the number of exact type matches.
-		static int Score(ParameterInfo[] parameters, object[] args)
+		static bool Fits(ParameterInfo[] parameters, object[] args)
 		{
 			if (parameters.Length != args.Length)
 			{
-				return -1;
+				return false;
 			}
-			int score = 0;
 			for (int i = 0; i < args.Length; i++)
 			{
-				Type p = parameters[i].ParameterType;
-				if (args[i] == null)
+				if (!parameters[i].ParameterType.IsInstanceOfType(args[i]))
 				{
-					if (p.IsValueType && Nullable.GetUnderlyingType(p) == null)
-					{
-						return -1;
-					}
-				}
-				else if (args[i].GetType() == p)
-				{
-					score++;
-				}
-				else if (!p.IsInstanceOfType(args[i]) && !(IsNumeric(args[i].GetType()) && IsNumeric(p)) && FindConversion(args[i].GetType(), args[i].GetType(), p) == null && FindConversion(p, args[i].GetType(), p) == null)
-				{
-					return -1;
+					return false;
 				}
 			}
-			return score;
-		}
-
-		static MethodInfo FindConversion(Type owner, Type from, Type to)
-		{
-			foreach (MethodInfo method in owner.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy))
-			{
-				if (method.Name == "op_Implicit" && method.ReturnType == to)
-				{
-					ParameterInfo[] parameters = method.GetParameters();
-					if (parameters.Length == 1 && parameters[0].ParameterType.IsAssignableFrom(from))
-					{
-						return method;
-					}
-				}
-			}
-			return null;
+			return true;
 		}
 
 		static PropertyInfo FindProperty(Type type, string name)
