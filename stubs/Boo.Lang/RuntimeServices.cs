@@ -122,11 +122,6 @@ namespace Boo.Lang.Runtime
 			return lhs + rhs;
 		}
 
-		public static string op_Addition(object lhs, string rhs)
-		{
-			return lhs + rhs;
-		}
-
 		static bool Fits(ParameterInfo[] parameters, object[] args)
 		{
 			if (parameters.Length != args.Length)

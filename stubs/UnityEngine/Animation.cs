@@ -25,10 +25,6 @@ namespace UnityEngine
 	{
 		float clipLength;
 
-		public AnimationClip()
-		{
-		}
-
 		// For the host: Unity takes a clip's length from its curves, which the stand-in does not hold.
 		public AnimationClip(string name, float length)
 		{

@@ -43,10 +43,6 @@ namespace UnityEngine
 	{
 		string content;
 
-		public TextAsset() : this(string.Empty)
-		{
-		}
-
 		public TextAsset(string text)
 		{
 			content = text;

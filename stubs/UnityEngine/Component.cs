@@ -30,7 +30,6 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type) { return attachedTo.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() where T : Component { return attachedTo.GetComponentInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return attachedTo.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return attachedTo.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return attachedTo.GetComponentsInChildren<T>(); }
 		public bool CompareTag(string tag) { return attachedTo.CompareTag(tag); }
 		public void SendMessage(string methodName) { attachedTo.SendMessage(methodName); }
@@ -38,7 +37,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { attachedTo.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { attachedTo.SendMessage(methodName, value, options); }
 		public void SendMessageUpwards(string methodName, object value) { attachedTo.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { attachedTo.SendMessageUpwards(methodName, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { attachedTo.SendMessageUpwards(methodName, value, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { attachedTo.BroadcastMessage(methodName, parameter, options); }
 

@@ -130,10 +130,6 @@ namespace UnityEngine
 		public Texture image;
 		public string tooltip = string.Empty;
 
-		public GUIContent()
-		{
-		}
-
 		public GUIContent(string text)
 		{
 			this.text = text;

@@ -15,17 +15,8 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, Host.buildingPrefabs)
 		{
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		// A tree that is being built (by Instantiate, or a prefab by the host) wakes up only when done.

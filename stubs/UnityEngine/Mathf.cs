@@ -16,11 +16,6 @@ namespace UnityEngine
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int value)
-		{
-			return Math.Abs(value);
-		}
-
 		public static float Sqrt(float f)
 		{
 			return (float)Math.Sqrt(f);
@@ -47,11 +42,6 @@ namespace UnityEngine
 		}
 
 		public static float Min(float a, float b)
-		{
-			return a < b ? a : b;
-		}
-
-		public static int Min(int a, int b)
 		{
 			return a < b ? a : b;
 		}
@@ -83,15 +73,6 @@ namespace UnityEngine
 		}
 
 		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min)
-				value = min;
-			else if (value > max)
-				value = max;
-			return value;
-		}
-
-		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min)
 				value = min;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Vector4: a four-component vector, convertible to and from Vector3.
+// Stand-in for UnityEngine.Vector4: a four-component vector.
 using System.Globalization;
 
 namespace UnityEngine
@@ -9,24 +9,6 @@ namespace UnityEngine
 		public float y;
 		public float z;
 		public float w;
-
-		public Vector4(float x, float y, float z, float w)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			this.w = w;
-		}
-
-		public static implicit operator Vector4(Vector3 v)
-		{
-			return new Vector4(v.x, v.y, v.z, 0f);
-		}
-
-		public static implicit operator Vector3(Vector4 v)
-		{
-			return new Vector3(v.x, v.y, v.z);
-		}
 
 		public override string ToString()
 		{

@@ -10,15 +10,5 @@ namespace UnityScript.Lang
 		{
 			return int.Parse(value, CultureInfo.InvariantCulture);
 		}
-
-		public static int parseInt(float value)
-		{
-			return (int)value;
-		}
-
-		public static int parseInt(double value)
-		{
-			return (int)value;
-		}
 	}
 }
