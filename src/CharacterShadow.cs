@@ -1,5 +1,5 @@
 // The game's character shadow: a projector, parented to the sun, that casts the target's shadow.
-// Drawing is the engine's; this keeps the settings and whether the shadow is shown.
+// Drawing is the engine's; this keeps the settings.
 using System;
 using UnityEngine;
 
@@ -18,15 +18,12 @@ public class CharacterShadow : MonoBehaviour
 
 	public bool noRecalc = false;
 
-	public bool shadowsOn = true;
-
+	// Showing the shadow or not is the engine's drawing: nothing to switch here.
 	public virtual void EnableShadows()
 	{
-		shadowsOn = true;
 	}
 
 	public virtual void DisableShadows()
 	{
-		shadowsOn = false;
 	}
 }
