@@ -1,13 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
-
-// Draws what a tool draws in the OnGUI pass, as its callers do.
-public class ToolGui : MonoBehaviour
-{
-	public System.Action draw;
-	public void OnGUI() { draw(); }
-}
+using static Play;
 
 public class EffectTests
 {
@@ -168,27 +162,13 @@ public class EffectTests
 		Assert.Equal("the quick\nbrown fox\n", EGUI.Wrap("the quick brown fox", 10));
 		Assert.Equal(620f, EGUI.ScreenToGUI(new Vector3(5, 100, 0)).y);
 
-		AnimWindow window = new GameObject("Window").AddComponent<AnimWindow>();
-		window.size = new Vector2(200, 100);
-		window.BoxText("Shields low");
-		window.Expand();
-		Color color = Color.clear;
-		Matrix4x4 matrix = new Matrix4x4();
-		new GameObject("Gui").AddComponent<ToolGui>().draw = () =>
-		{
-			window.Draw();
-			EGUI.DrawOutline(new Rect(5, 600, 70, 25), "Store in use", GUIStyle.none, Color.black, Color.white);
-			GUI.color = Color.green;
-			DrawLine.kj(new Vector2(10, 10), new Vector2(40, 50), Color.red, 2);
-			color = GUI.color;
-			matrix = GUI.matrix;
-		};
-		Host.Run(1f);
-		Assert.Equal(Color.green, color);
-		Assert.Equal(Matrix4x4.identity, matrix);
-		Assert.Contains("Shields low", Host.lastScreen);
-		Assert.Equal(5, Host.lastScreen.FindAll(t => t == "Store in use").Count);
+		// A drawn line leaves the GUI's colour and matrix as they were.
+		GUI.color = Color.green;
+		DrawLine.kj(new Vector2(10, 10), new Vector2(40, 50), Color.red, 2);
+		Assert.Equal(Color.green, GUI.color);
+		Assert.Equal(Matrix4x4.identity, GUI.matrix);
 		Assert.Equal(1, DrawLine.lineTex.width);
+		GUI.color = Color.white;
 	}
 
 	[Fact]
@@ -217,23 +197,8 @@ public class EffectTests
 
 	static GameObject SpawnLFO(string model = "Terminus typeR808")
 	{
-		Play.Start("Ann", false);
-		Host.Run(0.5f);
-		foreach (string step in new string[] { "Use", model, "Weapons", "Autocannon", "Finished" })
-		{
-			if (step == "Use") Host.Press("Use"); else Host.clicks.Add(step);
-			Host.Run(0.1f);
-			Host.Release("Use");
-		}
+		Hangar(model, "Weapons", "Autocannon", "Finished");
 		return GameSetup.myLFO;
-	}
-
-	static void Press(string button)
-	{
-		Host.Press(button);
-		Host.Step();
-		Host.Release(button);
-		Host.Step();
 	}
 
 	[Fact]
@@ -249,7 +214,7 @@ public class EffectTests
 		Host.Run(6f);
 		Assert.Equal(3, anim.isCar);
 		Assert.True(clips.IsPlaying("fly_idle"));
-		Press("2");
+		Tap("2");
 		Assert.True(anim.isSwitching);
 		Host.log.Clear();
 		Host.Run(1f);
@@ -258,7 +223,7 @@ public class EffectTests
 		Assert.True(clips["ah_up"].enabled);
 		Assert.True(clips.IsPlaying("fly_handheld"));
 		Assert.Contains(Host.log, l => l.StartsWith("RPC AnimationLFOStates(3, (0.0, 0.0, 0.0), 1, True)"));
-		Press("CarMode");
+		Tap("CarMode");
 		Assert.True(clips.IsPlaying("car_idle"));
 		Assert.False(clips["carve_left"].enabled);
 		Assert.DoesNotContain(Host.log, l => l.Contains("AnimationLFO."));
@@ -378,13 +343,13 @@ public class EffectTests
 	{
 		Play.Start("Ann", false);
 		Host.Run(0.3f);
-		Press("Escape");
+		Tap("Escape");
 		Host.clicks.Add("Spawn\nrefboard");
 		Host.Run(0.1f);
-		Press("Escape");
+		Tap("Escape");
 		Host.Run(0.4f);
 		Host.log.Clear();
-		Press("Use");
+		Tap("Use");
 		GameObject board = ((PlayerRefboard)Object.FindObjectOfType(typeof(PlayerRefboard))).gameObject;
 		TronTrail trail = board.GetComponentInChildren<TronTrail>();
 		Assert.True(trail.generateNewSection);

@@ -93,21 +93,10 @@ public class HazardTests
 		Assert.False(rain);
 	}
 
-	// Opens the hangar, fits a missile and an autocannon and launches the LFO.
+	// Launches an LFO fitted with a missile and an autocannon.
 	static GameObject Launch()
 	{
-		Play.Start("Ann", false);
-		Host.Run(0.5f);
-		Host.Press("Use");
-		Host.Run(0.1f);
-		Host.Release("Use");
-		foreach (string text in new[] { "Terminus typeR808", "Weapons", "Missile", "Autocannon", "Finished" })
-		{
-			Host.clicks.Add(text);
-			Host.Run(0.1f);
-		}
-		Host.Run(6f);
-		return GameSetup.myLFO;
+		return Play.Launch("Terminus typeR808", "Weapons", "Missile", "Autocannon");
 	}
 
 	[Fact]
@@ -156,8 +145,9 @@ public class HazardTests
 	[Fact]
 	public void AnAntibodyChasesTheLFOVoidsItAndDiesToItsMissilesWithTheKillInTheChat()
 	{
-		Random.seed = 4;
 		GameObject lfo = Launch();
+		// Draws that send the antibody after our LFO, not one of the target LFOs.
+		Random.seed = 5;
 		lfo.rigidbody.isKinematic = true;
 		lfo.rigidbody.velocity = Vector3.zero;
 		LFOController controller = lfo.GetComponent<LFOController>();

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class MatchTests : System.IDisposable
 {
@@ -12,20 +13,6 @@ public class MatchTests : System.IDisposable
 		DebugConsole.noHud = false;
 		DebugConsole.infiniboost = false;
 		PlayerInfos.specialCharge = 0;
-	}
-
-	static void Tap(string key)
-	{
-		Host.Press(key);
-		Host.Step();
-		Host.Release(key);
-		Host.Step();
-	}
-
-	static void Click(string text)
-	{
-		Host.clicks.Add(text);
-		Host.Step();
 	}
 
 	static void Enter(string line)
@@ -219,7 +206,6 @@ public class MatchTests : System.IDisposable
 		Assert.False(DebugConsole.infiniboost);
 		Tap("BackQuote");
 		string shown = Host.lastScreen.First(s => s.Contains("help, fps"));
-		Assert.Contains("help, fps", shown);
 		Assert.Contains("Invalid hud option", shown);
 		Assert.Contains("Infinite boost enabled", shown);
 		Assert.Contains("Infinite boost disabled", shown);

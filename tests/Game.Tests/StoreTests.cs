@@ -3,26 +3,10 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class StoreTests
 {
-	static void Use()
-	{
-		Host.Press("Use");
-		Host.Run(0.1f);
-		Host.Release("Use");
-		Host.Run(0.1f);
-	}
-
-	static void Click(params string[] texts)
-	{
-		foreach (string text in texts)
-		{
-			Host.clicks.Add(text);
-			Host.Run(0.1f);
-		}
-	}
-
 	static GameObject StartAt(Vector3 booth)
 	{
 		Play.Start("Ann", false);
@@ -30,7 +14,7 @@ public class StoreTests
 		GameObject player = GameObject.FindWithTag("MyPlayer");
 		player.transform.position = booth;
 		Host.Run(0.1f);
-		Use();
+		Tap("Use", 0.1f);
 		return player;
 	}
 
@@ -60,7 +44,7 @@ public class StoreTests
 		Click("Exit LFO");
 		player.transform.position = new Vector3(0, 1f, 0);
 		Host.Run(0.2f);
-		Use();
+		Tap("Use", 0.1f);
 		Click("Finished");
 		Assert.False(lfo);
 		Assert.Contains(Buffered().Cast<object>(), b => b.GetType().GetField("call").GetValue(b).Equals("Instantiate Terminus typeR808 LFO"));
@@ -77,6 +61,13 @@ public class StoreTests
 		Assert.Equal(1, PlayerPrefs.GetInt("loadoutArmorValTerminus typeR606"));
 		Assert.Equal(2, PlayerInfos.armorVal);
 		Assert.Contains("This make the integrity of your lfo 120", Host.lastScreen);
+		// Saved values past the model's limits come back clamped.
+		PlayerPrefs.SetInt("loadoutArmorValTerminus typeR606", 99);
+		PlayerPrefs.SetInt("loadoutBoostValTerminus typeR606", -4);
+		Click("LFO Model", "Terminus typeR606", "Armor\nBoost Tank");
+		Assert.Equal(8, PlayerInfos.armorVal);
+		Assert.Equal(0, PlayerInfos.boostTankVal);
+		Click("LFO Model", "Terminus typeR808");
 
 		// Colours too: saved with the model, loaded again when it is picked.
 		Click("Colors");
@@ -94,17 +85,18 @@ public class StoreTests
 	{
 		GameObject player = StartAt(new Vector3(0, 1f, 20f));
 		Click("Add", "Add#2");
+		Assert.Contains("Store in use", Host.lastScreen);
 		Assert.Equal(1, PlayerPrefs.GetInt("ArmorWeight"));
 		Assert.Equal(1, PlayerPrefs.GetInt("BoostTank"));
 		player.transform.position = new Vector3(0, 1f, 30f);
 		Host.Run(0.1f);
-		Use();
+		Tap("Use", 0.1f);
 		Click("Missiles", "Autocannon");
 		Assert.Equal("Missile", PlayerPrefs.GetString("Primary"));
 		Assert.Equal("Autocannon", PlayerPrefs.GetString("Secondary"));
 		player.transform.position = new Vector3(0, 1f, 40f);
 		Host.Run(0.1f);
-		Use();
+		Tap("Use", 0.1f);
 		Click("Super Boost");
 		Assert.Equal("Super Boost", PlayerPrefs.GetString("techItem"));
 	}

@@ -1,22 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class VehicleTests
 {
-	static void Tap(string name)
-	{
-		Host.Press(name);
-		Host.Step();
-		Host.Release(name);
-		Host.Step();
-	}
-
-	static void Click(string text)
-	{
-		Host.clicks.Add(text);
-		Host.Run(0.1f);
-	}
-
 	static GameObject StartOnFoot()
 	{
 		Play.Start("Ann", false);
@@ -164,11 +151,7 @@ public class VehicleTests
 	// Hosts, picks the model in the hangar and lets the ramp launch it.
 	static LFOController Launch(string model)
 	{
-		Play.Start("Ann", false);
-		Host.Run(0.5f);
-		Tap("Use");
-		Click(model);
-		Click("Finished");
+		Hangar(model, "Finished");
 		return GameSetup.myLFO.GetComponent<LFOController>();
 	}
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // Weapons fitted in the hangar and fired at the target, another player's LFO: this peer sends each
 // hit to the target's owner (ApplyNetworkDamage / ApplyNetworkPosDamage), which takes it off the
@@ -16,33 +17,14 @@ public class WeaponTests
 	// (the aim ray starts 60 ahead of the camera).
 	void Launch(float distance, params string[] steps)
 	{
-		Play.Start("Ann", false);
-		Random.seed = 7;
-		Host.Run(0.5f);
+		lfo = Play.Launch(steps);
 		target = GameObject.Find("Target LFO");
-		Tap("Use", 0.1f);
-		foreach (string step in steps)
-		{
-			Host.clicks.AddRange(step.Split('|'));
-			Host.Run(0.1f);
-		}
-		Host.clicks.Add("Finished");
-		Host.Run(6f);
-		lfo = GameSetup.myLFO;
 		weapons = lfo.GetComponent<LFOWeapons>();
 		lfo.rigidbody.isKinematic = true;
 		lfo.rigidbody.velocity = Vector3.zero;
 		Host.Run(0.1f);
 		Transform cam = GameSetup.currentPlayerCam;
 		target.transform.position = cam.position + cam.forward * distance;
-		Host.Run(0.1f);
-	}
-
-	static void Tap(string button, float hold)
-	{
-		Host.Press(button);
-		Host.Run(hold);
-		Host.Release(button);
 		Host.Run(0.1f);
 	}
 
@@ -141,10 +123,7 @@ public class WeaponTests
 		Tap("Fire2", 0.02f);
 		Host.Run(2f);
 		Assert.Contains(2f, Hits(mark));
-		GameObject missile = (GameObject)Network.Instantiate(((GameObject)Resources.Load("Weapons/Missile")).GetComponent<Weapons>().projectile, lfo.transform.position + lfo.transform.forward * 120f, Quaternion.identity, NetX.projGroup);
-		ProjectileMissile script = missile.GetComponent<ProjectileMissile>();
-		script.targetTransform = lfo.transform;
-		script.SetVals();
+		GameObject missile = IncomingMissile(120f);
 		Tap("3", 0.02f);
 		Tap("Fire2", 0.02f);
 		Assert.Same(missile.transform, ((ProjectileFollowLaser)Object.FindObjectsOfType(typeof(ProjectileFollowLaser))[1]).targetTransform);
