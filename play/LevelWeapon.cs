@@ -27,6 +27,8 @@ public static partial class Level
 			GameObject target = (GameObject)UnityEngine.Object.Instantiate(lfoKinds[0].vehicle, new Vector3(x, 119f, 531f), Quaternion.Euler(0, 180f, 0));
 			target.name = x < 0 ? "Target LFO" : "Target LFO 2";
 			target.rigidbody.isKinematic = true;
+			// The info its owner sends the server (NetworkLFOInfo.Awake), as the server receives it.
+			target.GetComponent<NetworkLFOInfo>().SetInfo("Bob", 2f, lfoKinds[0].name);
 			Host.Peer(target, 2);
 		}
 	}

@@ -18,12 +18,14 @@ public class CharacterShadow : MonoBehaviour
 
 	public bool noRecalc = false;
 
-	// Showing the shadow or not is the engine's drawing: nothing to switch here.
+	// The projector is this component: switching it switches the shadow.
 	public virtual void EnableShadows()
 	{
+		enabled = true;
 	}
 
 	public virtual void DisableShadows()
 	{
+		enabled = false;
 	}
 }

@@ -104,8 +104,9 @@ public class HazardTests
 	{
 		GameObject lfo = Launch();
 		// Gauges, weapon names, and the target LFOs' name tags and radar blips.
-		foreach (string text in new[] { "Integrity", "100", "Missile", "Blade", "pilot", "radar: LFO" })
+		foreach (string text in new[] { "Integrity", "100", "Missile", "Blade", "Bob", "pilot", "radar: LFO" })
 			Assert.Contains(text, Host.lastScreen);
+		Assert.DoesNotContain("Bugged NetworkLFOInfo Name", Host.lastScreen);
 		Assert.Contains(Host.lastScreen, t => t.StartsWith("Altitude: ") && t.EndsWith(" m"));
 		Assert.Contains(Host.lastScreen, t => t.EndsWith(" m/s"));
 		Assert.DoesNotContain("Missiles Incoming", Host.lastScreen);

@@ -270,19 +270,31 @@ public class VehicleTests
 	[Fact]
 	public void ThePilotExitsTheLFOAndReentersItWithUse()
 	{
-		LFOController lfo = Launch("Terminus typeR808");
+		Start("Ann", false);
+		// Shadows on before the pilot's first frame (at 0, the default, he has none).
+		PlayerPrefs.SetInt("shadowQuality", 3);
+		Host.Run(0.5f);
+		Tap("Use", 0.1f);
+		Click("Terminus typeR808", "Finished");
+		LFOController lfo = GameSetup.myLFO.GetComponent<LFOController>();
 		Host.Run(4f);
 		FlyBackAndLand();
 		Host.Run(2f);
 		Transform player = GameObject.FindWithTag("MyPlayer").transform;
+		CharacterShadow shadow = null;
+		foreach (CharacterShadow s in GameObject.Find("Sun").GetComponentsInChildren<CharacterShadow>())
+			if (s.target.transform.IsChildOf(player)) shadow = s;
+		Assert.False(shadow.enabled);
 		Tap("Use");
 		Assert.Equal(lfo.transform, player.parent);
 		Tap("Escape");
 		Click("Exit LFO");
 		Assert.Null(player.parent);
 		Assert.False(lfo.enabled);
+		Assert.True(shadow.enabled);
 		Tap("Use");
 		Assert.Equal(lfo.transform, player.parent);
+		Assert.False(shadow.enabled);
 		Assert.True(lfo.enabled);
 		Assert.Equal(2, lfo.ControlState());
 	}
