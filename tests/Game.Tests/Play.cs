@@ -58,6 +58,12 @@ public static class Play
 	public static void Hangar(params string[] steps)
 	{
 		Start("Ann", false);
+		OpenHangar(steps);
+	}
+
+	// Once the player has spawned: opens the hangar and clicks the steps.
+	public static void OpenHangar(params string[] steps)
+	{
 		Host.Run(0.5f);
 		Tap("Use", 0.1f);
 		Click(steps);

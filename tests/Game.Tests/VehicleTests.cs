@@ -273,9 +273,7 @@ public class VehicleTests
 		Start("Ann", false);
 		// Shadows on before the pilot's first frame (at 0, the default, he has none).
 		PlayerPrefs.SetInt("shadowQuality", 3);
-		Host.Run(0.5f);
-		Tap("Use", 0.1f);
-		Click("Terminus typeR808", "Finished");
+		OpenHangar("Terminus typeR808", "Finished");
 		LFOController lfo = GameSetup.myLFO.GetComponent<LFOController>();
 		Host.Run(4f);
 		FlyBackAndLand();
