@@ -40,7 +40,7 @@ public class AnimWindow : MonoBehaviour
 
     private bool isBox = false;
 
-    public AnimWindow()
+    public virtual void Awake()
     {
         desiredColor = GUI.backgroundColor;
         currentSize = size;

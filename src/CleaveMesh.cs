@@ -54,9 +54,9 @@ public class CleaveMesh : MonoBehaviour
 	[ContextMenu("Cleave center")]
 	public void Cleave()
 	{
-		// The plane passes through the mesh-space bounds centre, with its normal taken from the
-		// object's up axis.
-		StartCoroutine(MeshCleave(new Plane(mainObject.transform.up,filter.mesh.bounds.center)));
+		// The plane passes through the mesh-space bounds centre, with its normal the object's up
+		// axis in mesh space.
+		StartCoroutine(MeshCleave(new Plane(filter.transform.InverseTransformDirection(mainObject.transform.up),filter.mesh.bounds.center)));
 		
 	}
 	
@@ -73,7 +73,7 @@ public class CleaveMesh : MonoBehaviour
 	[ContextMenu("Split Center")]
 	public void Split()
 	{
-		MeshSplit(new Plane(mainObject.transform.up,filter.mesh.bounds.center));
+		MeshSplit(new Plane(filter.transform.InverseTransformDirection(mainObject.transform.up),filter.mesh.bounds.center));
 	}
 	
 	/// <summary>
@@ -399,7 +399,7 @@ public static void ClearPoint(Mesh aMesh, Vector3 dir, float size)
 	Vector3[] newVerts = new Vector3[vertCount];
 	Vector2[] newUVs = new Vector2[vertCount];
 	
-	BoneWeight[] newBW = new BoneWeight[vertCount];
+	BoneWeight[] newBW = new BoneWeight[bw.Length > 0 ? vertCount : 0];
 	
 	int vCount2 = 0;
 	for(int i = 0;i<tester.Length;i++)
@@ -408,9 +408,9 @@ public static void ClearPoint(Mesh aMesh, Vector3 dir, float size)
 		newVerts[vCount2] = verts[i];
 		newUVs[vCount2] = uvs[i];
 		
-		// The bone weights are compacted in step with the vertices, so bw must have one entry per
-		// vertex.
-		newBW[vCount2] = bw[i];
+		// The bone weights, where the mesh has them (one per vertex), are compacted in step with
+		// the vertices.
+		if(bw.Length > 0) newBW[vCount2] = bw[i];
 		vCount2++;
 	}
 	
@@ -454,7 +454,7 @@ public static Mesh SkinnedCopy(Mesh inMesh,SkinnedMeshRenderer inRend)
 	Vector3[] newVerts = origMesh.vertices;
 	
 	for(int i = 0; i < newVerts.Length; i++)
-		newVerts[i] = (inRend.bones[boneMesh.boneWeights[i].boneIndex0].worldToLocalMatrix * boneMesh.bindposes[boneMesh.boneWeights[i].boneIndex0]).MultiplyPoint3x4(boneMesh.vertices[i]);
+		newVerts[i] = (inRend.bones[boneMesh.boneWeights[i].boneIndex0].localToWorldMatrix * boneMesh.bindposes[boneMesh.boneWeights[i].boneIndex0]).MultiplyPoint3x4(boneMesh.vertices[i]);
 		
 		origMesh.vertices = newVerts;
 		return origMesh;

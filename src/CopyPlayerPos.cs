@@ -22,6 +22,8 @@ public class CopyPlayerPos : MonoBehaviour {
 	
 	public void LateUpdate () {
 	
+		// A dedicated server has no player camera.
+		if(!GameSetup.currentPlayerCam) return;
 		if(copyX){
 			Vector3 posX = trans.position;
 			posX.x = GameSetup.currentPlayerCam.position.x;
@@ -39,8 +41,7 @@ public class CopyPlayerPos : MonoBehaviour {
 		}
 		
 	
-		// The offset is added every frame, so a nonzero offset drifts on any axis that is not
-		// overwritten.
-		trans.position += offset;
+		// The offset applies to the copied axes only, which are overwritten every frame.
+		trans.position += Vector3.Scale(offset, new Vector3(copyX ? 1 : 0, copyY ? 1 : 0, copyZ ? 1 : 0));
 	}
 }

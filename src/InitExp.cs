@@ -11,9 +11,8 @@ public class InitExp : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            // Spawns 7 units from the world origin along the click ray's direction, not from the
-            // camera position.
-            UnityEngine.Object.Instantiate(this.expPrefab, ray.direction * 7f, Quaternion.identity);
+            // Spawns 7 units from the camera along the click ray.
+            UnityEngine.Object.Instantiate(this.expPrefab, ray.origin + ray.direction * 7f, Quaternion.identity);
         }
     }
 }

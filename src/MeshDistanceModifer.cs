@@ -23,7 +23,7 @@ public class MeshDistanceModifer : MonoBehaviour
 		DebugConsole.Message("Found " + players.Length + " players for collide script");
 		
 		// The local player is the tagged MyPlayer whose networkView isMine. If several match, the
-		// last one wins; if none match, myPlayer stays null.
+		// last one wins; if none match, myPlayer stays null and the distance check does nothing.
 		foreach(GameObject _o in players) {
 			if(_o.networkView && _o.networkView.isMine) 
 			{
@@ -38,6 +38,7 @@ public class MeshDistanceModifer : MonoBehaviour
 	
 	public void CheckDistance()
 	{
+		if(!myPlayer) return;
 		foreach(CollisionObject _o in colliderObjects)
 		{
 			float currentDistance = Vector3.Distance(_o.colliderObj.position, myPlayer.position);

@@ -7,8 +7,8 @@ public void Start () {
 	body = rigidbody;
 }
 
-public void OnCollisionStay(Collision col) {
-	// This runs every physics step of contact, so the added velocity accumulates.
+public void OnCollisionEnter(Collision col) {
+	// The platform's velocity is added once, when a body lands on it.
 	if(col.rigidbody)
 	col.rigidbody.velocity+=body.velocity;
 }

@@ -16,6 +16,8 @@ public class EffectTests
 		Play.Start("Ann", false);
 		Transform mill = GameObject.Find("Blade").transform, drift = GameObject.Find("Drifting Lamp").transform;
 		Vector3 driftStart = drift.position;
+		Transform dome = GameObject.Find("Sky Dome").transform;
+		dome.GetComponent<CopyPlayerPos>().offset = new Vector3(1, 2, 3);
 		Host.Run(0.5f);
 		Transform tree = GameObject.Find("Billboard Tree").transform;
 		Assert.Equal(4, tree.childCount);
@@ -28,17 +30,42 @@ public class EffectTests
 		Assert.Equal(new Vector2(0.25f, 0.75f), Find<AnimatedTextureExtendedUV>("Sign").offset);
 		Assert.NotNull(Find<Renderer>("Poster").material.mainTexture);
 		Assert.InRange(mill.position.y, -10.01f, -9.5f);
-		Assert.Equal(GameSetup.currentPlayerCam.position.x, GameObject.Find("Sky Dome").transform.position.x);
+		// The offset shifts the axes copied from the camera; the one not copied stays put.
+		Assert.Equal(GameSetup.currentPlayerCam.position.x + 1, dome.position.x);
+		Assert.Equal(0f, dome.position.y);
 		Assert.InRange(GameObject.Find("Flyby").transform.position.z, -146f, -145.5f);
 		Assert.Contains(Host.log, l => l.StartsWith("RPC UpdateLocation((0.0, 60.0, -14"));
 		Assert.Equal(GameObject.Find("Body Rig").transform.Find("hip/spine"), GameObject.Find("Suit Rig").GetComponent<SkinChild>().bones[1].parent);
 		Assert.InRange(GameObject.Find("Pushed Crate").transform.position.z, -41f, -31f);
-		Assert.True(GameObject.Find("Platform Crate").rigidbody.velocity.x > 1f);
+		// The crate on the moving platform takes on its velocity once, and is not flung away.
+		Assert.Equal(1f, GameObject.Find("Platform Crate").rigidbody.velocity.x);
 		Transform buoy = GameObject.Find("Buoy").transform;
 		float tilt = Vector3.Angle(buoy.up, Vector3.up);
 		Host.Press("Upright");
 		Host.Run(1f);
 		Assert.True(Vector3.Angle(buoy.up, Vector3.up) < tilt - 5f);
+	}
+
+	[Fact]
+	public void ADedicatedServerWithNoPlayerRunsItsSceneryAndSkyDomeWithoutErrors()
+	{
+		// dedicated.txt in the working folder makes the host a dedicated server: no player spawns.
+		File.WriteAllText("dedicated.txt", "");
+		try
+		{
+			Play.Start("Ann", false);
+			File.Delete("dedicated.txt");
+			Assert.False(GameObject.FindWithTag("MyPlayer"));
+			Host.Run(2.5f);
+			Assert.True(GameObject.Find("Far Rock"));
+			Assert.DoesNotContain(Host.log, l => l.Contains("Exception"));
+		}
+		finally
+		{
+			File.Delete("dedicated.txt");
+			GameSetup.isDedicated = false;
+			AudioListener.volume = 1f;
+		}
 	}
 
 	static void Console(string command)
@@ -126,7 +153,12 @@ public class EffectTests
 		mesh.vertices = new Vector3[] { new Vector3(-1, -2, 0), new Vector3(1, -2, 0), new Vector3(-1, -1, 0), new Vector3(1, -1, 0), new Vector3(-1, 1, 0), new Vector3(1, 1, 0), new Vector3(-1, 2, 0), new Vector3(1, 2, 0) };
 		mesh.uv = new Vector2[8];
 		mesh.triangles = new int[] { 0, 2, 1, 1, 2, 3, 2, 4, 3, 3, 4, 5, 4, 6, 5, 5, 6, 7 };
+		// Turned on its side: the cuts still run across the crate's own up axis.
+		crate.transform.rotation = Quaternion.Euler(0, 0, 90);
 		CleaveMesh cleaver = crate.AddComponent<CleaveMesh>();
+		// A hole in this plain mesh (no bone weights) keeps the vertices outside it.
+		cleaver.CleaveHole();
+		Assert.Equal(new Vector3[] { new Vector3(-1, -2, 0), new Vector3(1, -2, 0), new Vector3(-1, 2, 0), new Vector3(1, 2, 0) }, GameObject.Find("Crate(Clone)").GetComponent<MeshFilter>().sharedMesh.vertices);
 		cleaver.makeRigidbody = true;
 		cleaver.Split();
 		Assert.Equal(6, cleaver.halfA.GetComponent<MeshFilter>().sharedMesh.triangles.Length);
@@ -134,6 +166,7 @@ public class EffectTests
 		cleaver.Cleave();
 		Host.Run(0.06f);
 		Assert.False(crate);
+		Assert.All(cleaver.halfA.GetComponent<MeshFilter>().sharedMesh.vertices, v => Assert.True(v.y > 0));
 		foreach (GameObject half in new GameObject[] { cleaver.halfA, cleaver.halfB })
 		{
 			Assert.Equal(4, half.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
@@ -141,6 +174,19 @@ public class EffectTests
 			Assert.NotNull(half.rigidbody);
 		}
 		Assert.Equal(8, mesh.vertices.Length);
+
+		// A skinned mesh baked after its bone moved up 5 from its bind pose lies 5 higher.
+		Transform bone = new GameObject("Bone").transform;
+		SkinnedMeshRenderer skin = new GameObject("Skin").AddComponent<SkinnedMeshRenderer>();
+		skin.bones = new Transform[] { bone };
+		skin.sharedMesh = new Mesh();
+		skin.sharedMesh.vertices = new Vector3[] { new Vector3(1, 0, 0), new Vector3(0, 0, 1) };
+		skin.sharedMesh.boneWeights = new BoneWeight[2];
+		skin.sharedMesh.bindposes = new Matrix4x4[] { bone.worldToLocalMatrix };
+		bone.position = new Vector3(0, 5, 0);
+		Mesh baked = new Mesh();
+		baked.vertices = new Vector3[2];
+		Assert.Equal(new Vector3[] { new Vector3(1, 5, 0), new Vector3(0, 5, 1) }, CleaveMesh.SkinnedCopy(baked, skin).vertices);
 
 		screenVideo recorder = new GameObject("Recorder").AddComponent<screenVideo>();
 		recorder.folder = Path.Combine(Path.GetTempPath(), "shots" + System.Guid.NewGuid());

@@ -29,10 +29,14 @@ public class HazardTests
 	public void AClickSetsOffAnExplosionWhoseTurtlesBurstAndClearAwayAndABurnHoleGrows()
 	{
 		Play.Start("Ann", false);
+		Host.Run(1f);
+		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		Host.Press("Mouse0");
 		Host.Run(0.1f);
 		ExplosionManager exp = (ExplosionManager)Object.FindObjectOfType(typeof(ExplosionManager));
 		Assert.NotNull(exp);
+		// It goes off 7 units out from the camera along the click's ray.
+		Assert.True(Vector3.Distance(ray.origin + ray.direction * 7f, exp.transform.position) < 0.1f);
 		int turtles = 0;
 		for (int i = 0; i < 150; i++)
 		{
