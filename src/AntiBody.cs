@@ -305,6 +305,10 @@ public class AntiBody : MonoBehaviour
         }
         this.lastAttack = Time.time;
         yield return new WaitForSeconds(0.1f);
+        if (this.target == null)
+        {
+            yield break;
+        }
         Vector3 dir = (this.target.position - this.trans.position).normalized;
         this.netView.RPC("NetAttack", RPCMode.Others, new object[] { this.trans.position + (dir * 20f) });
         this.NetAttack(this.trans.position + (dir * 20f));

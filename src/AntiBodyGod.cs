@@ -47,12 +47,16 @@ public class AntiBodyGod : MonoBehaviour
     [RPC]
     public IEnumerator GetBodies(NetworkMessageInfo info)
     {
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.bodies);
+        // Walks a copy, as bodies come and go while this runs; one destroyed meanwhile is not sent.
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(new Array(this.bodies));
         while (enumerator.MoveNext())
         {
             Antis antiBody = (Antis) RuntimeServices.Coerce(enumerator.Current, typeof(Antis));
             yield return null;
-            this.netView.RPC("NetSpawnBody", info.sender, new object[] { antiBody.id, antiBody.trans.position, antiBody.spawnString, antiBody.col, antiBody.size });
+            if (antiBody.trans)
+            {
+                this.netView.RPC("NetSpawnBody", info.sender, new object[] { antiBody.id, antiBody.trans.position, antiBody.spawnString, antiBody.col, antiBody.size });
+            }
             UnityRuntimeServices.Update(enumerator, antiBody);
             yield return null;
         }

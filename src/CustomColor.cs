@@ -78,7 +78,7 @@ public class CustomColor : MonoBehaviour
         }
         else
         {
-            if (sendingColors.Length < 1)
+            if (!hasFinishedRX)
                 DebugConsole.LogWarning("Sending colors even though we haven't finished RX");
             var str = Serialize(sendingColors);
             networkView.RPC("SetNetworkMeshColor", sender, str);

@@ -108,7 +108,8 @@ public class GameSetup : MonoBehaviour
 		//Get the gamemodemanager
 		if (!gameManager)
 		{
-			gameManager = (GameModeManager)GameObject.Find("GameModes").GetComponent(typeof(GameModeManager));
+			GameObject modesObject = GameObject.Find("GameModes");
+			gameManager = modesObject ? (GameModeManager)modesObject.GetComponent(typeof(GameModeManager)) : null;
 			if (!gameManager)
 			{
 				DebugConsole.LogError("Couldn't find the gamemode manager. Exiting to main menu");
@@ -133,7 +134,8 @@ public class GameSetup : MonoBehaviour
 			{
 				DebugConsole.LogWarning("Could not find Light Sun Object");
 			}
-			sunObject = GameObject.Find("Sun").light;
+			GameObject sunGameObject = GameObject.Find("Sun");
+			sunObject = sunGameObject ? sunGameObject.light : null;
 		}
 		if ((bool)sunObject)
 		{
@@ -149,7 +151,8 @@ public class GameSetup : MonoBehaviour
 		//Get the ambience
 		if (!ambienceScript)
 		{
-			ambienceScript = (ambience)GameObject.Find("Audio").GetComponent(typeof(ambience));
+			GameObject audioObject = GameObject.Find("Audio");
+			ambienceScript = audioObject ? (ambience)audioObject.GetComponent(typeof(ambience)) : null;
 			if (!ambienceScript)
 			{
 				DebugConsole.LogWarning("Could not find ambience script. this will probably cause problems");
@@ -383,8 +386,11 @@ public class GameSetup : MonoBehaviour
 			{
 				chatScript.addGameChatMessage(fPSPlayerNode.playerName + " disconnected from: " + player.ipAddress + ":" + player.port);
 				UnityRuntimeServices.Update(enumerator, fPSPlayerNode);
-				FPSTeamNode team = teams[RuntimeServices.NormalizeArrayIndex(teams, fPSPlayerNode.playerTeam - 1)];
-				team.totalPlayers = team.totalPlayers - 1;
+				if (fPSPlayerNode.playerTeam > 0)
+				{
+					FPSTeamNode team = teams[RuntimeServices.NormalizeArrayIndex(teams, fPSPlayerNode.playerTeam - 1)];
+					team.totalPlayers = team.totalPlayers - 1;
+				}
 				UnityRuntimeServices.Update(enumerator, fPSPlayerNode);
 				playerList.Remove(fPSPlayerNode);
 				UnityRuntimeServices.Update(enumerator, fPSPlayerNode);
@@ -579,7 +585,7 @@ public class GameSetup : MonoBehaviour
 	{
 		if ((bool)currentPlayerCam)
 		{
-			currentPlayerCam.gameObject.tag = string.Empty;
+			currentPlayerCam.gameObject.tag = "Untagged";
 		}
 		currentPlayerCam = newCam;
 		currentPlayerCam.gameObject.tag = "MainCamera";

@@ -341,7 +341,7 @@ public static void LockScreenGood(bool state) {
 		thisScript.wasLocked=true;
 	}else{
 		inputDisable = false;
-		isUsingStore = true;
+		isUsingStore = false;
 	}
 }
 

@@ -94,8 +94,8 @@ public class RefboardStore : MonoBehaviour
             windowRect1 = new Rect(130, w, halfW, h / 2);
             Rect r = GUILayout.Window(0, windowRectMenu, MenuGUI, string.Empty, grayBack);
             windowRect1 = GUILayout.Window(1, windowRect1, CustomRefboard, string.Empty);
-            // Preview camera renders into the same rectangle as window 1, so the board appears
-            // behind the customisation controls.
+            // Camera rects count from the bottom of the screen, GUI rects from the top, so the
+            // preview fills the bottom half of window 1's column, under the customisation controls.
             cam.pixelRect = new Rect(130, w, halfW, h / 2);
         }
     }

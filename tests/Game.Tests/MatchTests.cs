@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -113,6 +114,9 @@ public class MatchTests : System.IDisposable
 		Assert.Equal(12, GameSetup.teams[0].score);
 		Assert.Single(Host.log, l => l.StartsWith("RPC GameFinished"));
 		Assert.Contains("Team Gekko State has achieved victory!", Host.lastScreen);
+		Assert.True(PlayerInfos.IsUsingStore());
+		PlayerInfos.LockScreenGood(false);
+		Assert.False(PlayerInfos.IsUsingStore());
 		Host.Run(10f);
 		Assert.Null(GameModeManager.currentGameMode);
 		Assert.Equal("Pit", Application.loadedLevelName);
@@ -142,6 +146,27 @@ public class MatchTests : System.IDisposable
 		Host.Run(8f);
 		Assert.Single(Host.log, l => l == "RPC GameFinished(10, \"Oh dear. Everyone seems to have died...\") -> Others");
 		Assert.Single(Host.log, l => l == "RPC GameFinished(10, \"You survived! Good work soldier!\") -> Others");
+	}
+
+	[Fact]
+	public void AJoiningClientIsSentEveryBodyThatLivesThoughSomeDieDuringTheSync()
+	{
+		Host0();
+		AntiBodyGod god = (AntiBodyGod)Object.FindObjectOfType(typeof(AntiBodyGod));
+		for (int i = 0; i < 4; i++) god.SpawnBody("flower");
+		Antis[] bodies = Enumerable.Range(0, 4).Select(i => (Antis)god.bodies[i]).ToArray();
+		object bob = System.Activator.CreateInstance(typeof(NetworkPlayer), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { 2, "10.0.0.2", 0 }, null);
+		NetworkMessageInfo info = (NetworkMessageInfo)System.Activator.CreateInstance(typeof(NetworkMessageInfo), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { bob, 0.0 }, null);
+		god.StartCoroutine(god.GetBodies(info));
+		Host.Step();
+		Host.Step();
+		bodies[0].body.Die();
+		bodies[3].body.Die();
+		Host.Run(0.5f);
+		string[] sent = Host.log.Where(l => l.StartsWith("RPC NetSpawnBody(") && l.EndsWith("-> player 2")).ToArray();
+		Assert.Equal(3, sent.Length);
+		for (int i = 0; i < 3; i++) Assert.StartsWith("RPC NetSpawnBody(" + bodies[i].id + ",", sent[i]);
+		Assert.Equal(2, god.bodies.length);
 	}
 
 	[Fact]

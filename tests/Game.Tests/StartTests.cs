@@ -20,6 +20,30 @@ public class StartTests
 	}
 
 	[Fact]
+	public void ALevelWithoutSunOrAudioIsSetUpAndOneWithoutGameModesExitsToTheMenu()
+	{
+		Play.Start("Ann", false);
+		Host.Run(0.5f);
+		GameSetup setup = GameSetup.thisScript;
+		Object.Destroy(GameObject.Find("Light Sun"));
+		Object.Destroy(GameObject.Find("Sun"));
+		Object.Destroy(GameObject.Find("Audio"));
+		setup.ambienceScript = null;
+		Host.Step();
+		setup.OnLevelWasLoaded();
+		Assert.False(GameSetup.sunObject.enabled);
+		Assert.Equal("Sun", GameSetup.sunObject.name);
+		Assert.Equal(2, setup.playerList.Count);
+
+		Object.Destroy(GameObject.Find("GameModes"));
+		setup.gameManager = null;
+		Host.Step();
+		setup.OnLevelWasLoaded();
+		Host.Step();
+		Assert.Equal("Main_Menu", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void JoiningTellsTheServerOurNameAndSpawnsOurPlayer()
 	{
 		Play.Start("Bob", true);
