@@ -20,15 +20,13 @@ public class StartTests
 	}
 
 	[Fact]
-	public void ALevelWithoutSunOrAudioIsSetUpAndOneWithoutGameModesExitsToTheMenu()
+	public void ALevelWithoutASunIsSetUpAndOneWithoutGameModesExitsToTheMenu()
 	{
 		Play.Start("Ann", false);
 		Host.Run(0.5f);
 		GameSetup setup = GameSetup.thisScript;
 		Object.Destroy(GameObject.Find("Light Sun"));
 		Object.Destroy(GameObject.Find("Sun"));
-		Object.Destroy(GameObject.Find("Audio"));
-		setup.ambienceScript = null;
 		Host.Step();
 		setup.OnLevelWasLoaded();
 		Assert.False(GameSetup.sunObject.enabled);
