@@ -198,12 +198,13 @@ public class AnimationPlayer : MonoBehaviour
         this.anim["pitch_down"].normalizedTime = this.oldLean.y * -1f;
         this.anim["carve_left"].normalizedTime = this.oldLean.x * -1f;
         this.anim["carve_right"].normalizedTime = this.oldLean.x;
-        if (Mathf.Approximately(this.lean.sqrMagnitude, 0f) && !PlayerInfos.sprintBool && !this.anim.IsPlaying("fly_idle"))
+        if (Mathf.Approximately(this.lean.sqrMagnitude, 0f) && !(this.isMine && PlayerInfos.sprintBool) && !this.anim.IsPlaying("fly_idle"))
         {
             this.anim.CrossFade("fly_idle", 0.5f);
         }
-        // Sprinting plays fly_boost, and fly_idle only plays when not sprinting.
-        if (PlayerInfos.sprintBool && !this.anim.IsPlaying("fly_boost"))
+        // Sprinting plays fly_boost, and fly_idle only plays when not sprinting. Only the owner's
+        // sprint is known here; remote copies are not sent theirs.
+        if (this.isMine && PlayerInfos.sprintBool && !this.anim.IsPlaying("fly_boost"))
         {
             this.anim.CrossFade("fly_boost", 0.5f);
         }

@@ -17,7 +17,7 @@ public class DontGoThroughThings : MonoBehaviour{
 
 	public void Start () { 
 		myRigidbody = rigidbody; 
-		previousPosition = myRigidbody.position; 
+		previousPosition = myRigidbody ? myRigidbody.position : transform.position; 
 		// The smallest half-extent of the collider; moving farther than this in one step could
 		// skip past a thin surface.
 		minimumExtent = Mathf.Min(Mathf.Min(collider.bounds.extents.x, collider.bounds.extents.y), collider.bounds.extents.z);
@@ -39,7 +39,7 @@ public class DontGoThroughThings : MonoBehaviour{
 					var movementMagnitude = Mathf.Sqrt(movementSqrMagnitude); 
 					RaycastHit hitInfo;
 					if (Physics.Raycast(previousPosition, movementThisStep, out hitInfo, movementMagnitude, layerMask.value)) {
-						if(hitInfo.collider.isTrigger && ignoreTriggers) return;
+						if(hitInfo.collider.isTrigger && ignoreTriggers){ previousPosition = myRigidbody.position; return; }
 						// Puts the body just short of the hit point along the direction it moved.
 						myRigidbody.position = hitInfo.point - (movementThisStep/movementMagnitude) * partialExtent;
 		 				// The velocity from before the reset is what receivers get.

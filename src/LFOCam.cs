@@ -5,7 +5,7 @@ using UnityEngine;
 public class LFOCam : MonoBehaviour
 {
     public Transform target;
-    public int distance;
+    public float distance;
     protected int prevDist;
     public float horizontal;
     public float vertical;
@@ -126,9 +126,8 @@ public class LFOCam : MonoBehaviour
             // The mask covers every layer except 9.
             var REST_SCREENLAYERMASK = 1 << 9;
             REST_SCREENLAYERMASK = ~REST_SCREENLAYERMASK;
-            // The int cast truncates, so distance stops approaching prevDist once the gap is under
-            // 10. For example, Lerp(10, 15, 0.1) = 10.5 truncates back to 10.
-            distance = (int)Mathf.Lerp((float)distance, (float)prevDist, 0.1f);
+            // Eases 10% of the way toward prevDist each frame.
+            distance = Mathf.Lerp(distance, (float)prevDist, 0.1f);
             //get & set the current rotation and position
             var rotation = Quaternion.Euler(y, x, 0);
             // Orbits the target at the current yaw/pitch. Zoom pushes the camera back by speedDist

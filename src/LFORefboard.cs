@@ -109,6 +109,7 @@ public class LFORefboard : MonoBehaviour
 			PlayerInfos.maxBoost = baseBoostTank + checked(PlayerInfos.boostTankVal * 20);
 			PlayerInfos.currentBoost = PlayerInfos.maxBoost;
 			maxBoost = PlayerInfos.maxBoost;
+			availableBoost = maxBoost;
 			if (PlayerInfos.techObj == "Super Boost")
 			{
 				if (DebugConsole.debugMode)
@@ -150,16 +151,16 @@ public class LFORefboard : MonoBehaviour
 			body.AddRelativeTorque(Vector3.right * PlayerInfos.pitch * yrpCu.z * 5f);
 			body.AddRelativeTorque(Vector3.up * PlayerInfos.yaw * yrpCu.x * 5f);
 			body.AddRelativeTorque(Vector3.forward * PlayerInfos.roll * yrpCu.y * 5f);
-			// Weight reduces boost thrust by 500 per unit. With sprint at 0 no thrust is applied
-			// whatever boostSpeed holds.
-			body.AddRelativeForce(Vector3.forward * PlayerInfos.sprint * (float)(boostSpeed - PlayerInfos.lfoWeight * 500) * 5f);
+			// Weight reduces boost thrust by 500 per unit, down to none. With sprint at 0 no thrust
+			// is applied whatever boostSpeed holds.
+			body.AddRelativeForce(Vector3.forward * PlayerInfos.sprint * (float)Mathf.Max(0, boostSpeed - PlayerInfos.lfoWeight * 500) * 5f);
 		}
 		else
 		{
 			body.AddRelativeTorque(Vector3.right * PlayerInfos.pitch * yrpCu.z);
 			body.AddRelativeTorque(Vector3.up * PlayerInfos.yaw * yrpCu.x);
 			body.AddRelativeTorque(Vector3.forward * PlayerInfos.roll * yrpCu.y);
-			body.AddRelativeForce(Vector3.forward * PlayerInfos.sprint * (float)(boostSpeed - PlayerInfos.lfoWeight * 500));
+			body.AddRelativeForce(Vector3.forward * PlayerInfos.sprint * (float)Mathf.Max(0, boostSpeed - PlayerInfos.lfoWeight * 500));
 		}
 		// Equal and opposite forces applied above and below the centre form a couple. It rights
 		// the vehicle without adding net linear force.

@@ -29,6 +29,12 @@ public class LFOWalker : MonoBehaviour
 		playerInfos = PlayerInfos.thisScript;
 	}
 
+	// Standing still holds the heading the walker had when walk mode began.
+	public virtual void OnEnable()
+	{
+		oldrot = transform.rotation;
+	}
+
 	public virtual void FixedUpdate()
 	{
 		// Zero drag is forced every step because the manual halving below does the damping.

@@ -93,6 +93,8 @@ public class RefboardCam:MonoBehaviour
 			{
 				x += Input.GetAxis("Mouse X") * xSpeed * 0.02f;
 				y -= Input.GetAxis("Mouse Y") * ySpeed * 0.02f;
+				// eulerAngles gives the resynced pitch as 0..360, so it is taken as -180..180 first.
+				y = ClampAngle(Mathf.DeltaAngle(0, y), yMinLimit, yMaxLimit);
 			}
 
 

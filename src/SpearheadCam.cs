@@ -48,8 +48,8 @@ public class SpearheadCam : LFOCam
             }
 
             primaryTarget = target.position;
-            // The cast to int truncates, so the distance only approaches prevDist in whole units.
-            distance = (int)Mathf.Lerp(distance, prevDist, 0.1f);
+            // Eases 10% of the way toward prevDist each frame.
+            distance = Mathf.Lerp(distance, prevDist, 0.1f);
             Quaternion quaternion = Quaternion.Euler(y, x, 0f);
             Vector3 vector = quaternion * new Vector3(horizontal, vertical, distance * -1 - speedDist) + primaryTarget;
             transform.rotation = quaternion;

@@ -42,7 +42,7 @@ public class SpearheadFlight : LFORefboard
         // Torque gains are listed as yaw, roll, pitch (x, y, z). The off-trail gains are 25 times
         // the on-trail gains.
         yrpOn = new Vector3(500000f, 750000f, 500000f);
-        yrpOff = new Vector3(12500000f, 18750000f, 18750000f);
+        yrpOff = new Vector3(12500000f, 18750000f, 12500000f);
         canSnap = true;
         PlayerInfos.isUprighting = canSnap;
         yrpCu = yrpOn;
@@ -53,6 +53,7 @@ public class SpearheadFlight : LFORefboard
             PlayerInfos.maxBoost = baseBoostTank + PlayerInfos.boostTankVal * 20;
             PlayerInfos.currentBoost = PlayerInfos.maxBoost;
             maxBoost = PlayerInfos.maxBoost;
+            availableBoost = maxBoost;
             if (PlayerInfos.techObj == "Super Boost")
             {
                 if (DebugConsole.debugMode)
@@ -95,8 +96,9 @@ public class SpearheadFlight : LFORefboard
         aroundYaw = X3d.AngleAroundAxis(trans.forward, fireTarget.position - trans.position, trans.up);
         aroundPitch = X3d.AngleAroundAxis(trans.forward, fireTarget.position - trans.position, trans.right);
         aroundPitch = Mathf.Clamp(aroundPitch, 1f * -1, 1f);
-        // Sprint thrust drops by 500 per unit of weight and applies both on and off the trail.
-        body.AddRelativeForce(Vector3.forward * PlayerInfos.sprint * (boostSpeed - PlayerInfos.lfoWeight * 500));
+        // Sprint thrust drops by 500 per unit of weight, down to none, and applies both on and off
+        // the trail.
+        body.AddRelativeForce(Vector3.forward * PlayerInfos.sprint * Mathf.Max(0, boostSpeed - PlayerInfos.lfoWeight * 500));
         if (isOnTrapar)
         {
             // On the trail, the board turns toward the fire target's yaw, covering 10% of the

@@ -56,6 +56,9 @@ public class VehicleTests
 		Tap("Use");
 		Assert.True(board.IsAttached());
 		Assert.Equal(board.transform, player.transform.parent);
+		// Looking up stops at the camera's pitch limit instead of turning over.
+		Hold("Mouse Y", 2f);
+		Assert.True(board.GetComponentInChildren<RefboardCam>().transform.up.y > 0.9f);
 		Host.Press("Jump");
 		Host.Run(2f);
 		Host.Release("Jump");
@@ -196,10 +199,16 @@ public class VehicleTests
 		Host.axisValues["Pitch"] = 1f;
 		Assert.True(Moved(lfo.transform, 1f) > 10f);
 		Assert.InRange(lfo.transform.position.y, 0f, 1f);
+		Host.axisValues["Pitch"] = 0f;
+		Quaternion heading = lfo.transform.rotation;
 		Host.Press("Sprint");
 		Tap("CarMode");
 		Host.Release("Sprint");
 		Assert.Equal(1, lfo.ControlState());
+		// Standing, the walker keeps the heading it came with.
+		Host.Run(0.5f);
+		Assert.True(Quaternion.Angle(heading, lfo.transform.rotation) < 1f);
+		Host.axisValues["Pitch"] = 1f;
 		Assert.True(Moved(lfo.transform, 1f) > 10f);
 		Host.axisValues["Pitch"] = 0f;
 		Host.Press("Sprint");
@@ -218,13 +227,26 @@ public class VehicleTests
 		float x = cam.x;
 		Hold("Mouse X", 0.5f);
 		Assert.True(cam.x > x + 90f);
-		int distance = cam.distance;
+		float distance = cam.distance;
 		Hold("Mouse ScrollWheel", 0.1f);
 		Host.Run(0.5f);
 		Assert.True(cam.distance < distance - 5);
 		float pulled = cam.speedDist;
 		Hold("Sprint", 0.5f);
 		Assert.True(cam.speedDist > pulled + 1f);
+		Host.Run(2f);
+		ScrollOutAFewUnits(cam);
+	}
+
+	// One small turn of the wheel (3 units out); the camera gets there.
+	static void ScrollOutAFewUnits(LFOCam cam)
+	{
+		float distance = cam.distance;
+		Host.axisValues["Mouse ScrollWheel"] = -0.3f;
+		Host.Step();
+		Host.axisValues["Mouse ScrollWheel"] = 0f;
+		Host.Run(3f);
+		Assert.Equal(distance + 3f, cam.distance, 0);
 	}
 
 	[Fact]
@@ -265,6 +287,23 @@ public class VehicleTests
 		Tap("Yaw");
 		Assert.Equal(50f, Vector3.Dot(lfo.rigidbody.velocity, lfo.transform.right), 0);
 		Assert.True(Moved(lfo.transform, 1f) > 30f);
+		ScrollOutAFewUnits(lfo.camScript);
+
+		// Off the trail pitch and yaw take the same gain (25 times the on-trail yaw and pitch).
+		Host.Press("Crouch");
+		Host.Run(1f);
+		Host.Press("Pitch");
+		Host.Run(0.04f);
+		Host.Release("Pitch");
+		float pitched = lfo.transform.InverseTransformDirection(lfo.rigidbody.angularVelocity).x;
+		Host.Run(1f);
+		Host.Press("Yaw");
+		Host.Run(0.04f);
+		Host.Release("Yaw");
+		float yawed = lfo.transform.InverseTransformDirection(lfo.rigidbody.angularVelocity).y;
+		Host.Release("Crouch");
+		Assert.True(yawed > 1f, "yawed " + yawed + " pitched " + pitched);
+		Assert.Equal(yawed, pitched, 1);
 	}
 
 	[Fact]
@@ -295,5 +334,68 @@ public class VehicleTests
 		Assert.False(shadow.enabled);
 		Assert.True(lfo.enabled);
 		Assert.Equal(2, lfo.ControlState());
+	}
+
+	// Sprint held on an empty tank gives no thrust: the flight is that of no sprint at all.
+	[Fact]
+	public void SprintOnAnEmptyBoostTankNeitherPushesNorHolds()
+	{
+		float[] speeds = new float[2];
+		for (int run = 0; run < 2; run++)
+		{
+			LFOController lfo = Launch("Terminus typeR808");
+			Host.Run(6f);
+			// Drained: a tank run dry stops just below zero.
+			lfo.GetComponent<LFORefboard>().availableBoost = -1f;
+			if (run == 1) Host.Press("Sprint");
+			Host.Run(2f);
+			Host.Release("Sprint");
+			speeds[run] = Vector3.Dot(lfo.rigidbody.velocity, lfo.transform.forward);
+		}
+		Assert.Equal(speeds[0], speeds[1], 2);
+	}
+
+	// A remote rider's board pose follows his state, not the local player's sprint.
+	[Fact]
+	public void ARemoteRiderIdlesWhileTheLocalPlayerSprints()
+	{
+		Play.Start("Bob", true);
+		Host.Run(0.2f);
+		GameObject ann = ((Transform)Object.Instantiate(Level.playerPrefab, new Vector3(5, 1, 5), Quaternion.identity)).gameObject;
+		Host.Step();
+		ann.networkView.RPC("AnimationPlayerStates", Network.player, (int)vehicle.open, Vector3.zero);
+		Host.Press("Sprint");
+		Host.Run(0.5f);
+		Animation anim = ann.transform.Find("model").animation;
+		Assert.True(anim.IsPlaying("fly_idle"));
+		Assert.False(anim.IsPlaying("fly_boost"));
+	}
+
+	// The tunnelling check of a fast player: a trigger on the way does not blind it to a wall
+	// behind. It also starts on an object without a rigidbody.
+	[Fact]
+	public void TheTunnellingCheckSeesAWallBehindATriggerAndStartsWithoutARigidbody()
+	{
+		GameObject player = StartOnFoot();
+		Vector3 start = player.transform.position;
+		Box("Trigger", start + new Vector3(0, 0, 3), new Vector3(4, 4, 0.2f)).isTrigger = true;
+		Box("Wall", start + new Vector3(0, 0, 8), new Vector3(4, 4, 0.1f));
+		player.rigidbody.velocity = new Vector3(0, 0, 600);
+		Host.Run(0.2f);
+		Assert.True(player.transform.position.z < start.z + 8f);
+
+		GameObject crate = Box("Crate", start + new Vector3(0, 0, -6), Vector3.one).gameObject;
+		crate.AddComponent<DontGoThroughThings>();
+		Host.Step();
+		Assert.DoesNotContain(Host.log, l => l.Contains("DontGoThroughThings"));
+	}
+
+	static BoxCollider Box(string name, Vector3 position, Vector3 size)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		return box;
 	}
 }
