@@ -30,12 +30,15 @@ public class colliderDamage : MonoBehaviour
 
 		Vector3 explodePos = transform.position;
 		Collider[] colliders = Physics.OverlapSphere (explodePos, explosionRadius);
+		// A body with several colliders is pushed and damaged once.
+		System.Collections.Generic.List<Rigidbody> hitBodies = new System.Collections.Generic.List<Rigidbody>();
 
 		foreach (Collider hit in colliders) 
 		{
 			if(!hit) continue;
-			if(hit.rigidbody)
+			if(hit.rigidbody && !hitBodies.Contains(hit.rigidbody))
 			{
+				hitBodies.Add(hit.rigidbody);
 				hit.rigidbody.AddExplosionForce(explosionPower, explodePos, explosionRadius, 3);
 				
 				Vector3 closestPoint = hit.rigidbody.ClosestPointOnBounds(explodePos);
@@ -54,9 +57,10 @@ public class colliderDamage : MonoBehaviour
 
 	public void OnTriggerEnter()
 	{
-		// Each trigger entry adds another repeating schedule, so repeated entries stack extra
-		// blasts.
-		InvokeRepeating ("Explode", 1, 1);
+		// A trigger entry starts the repeating blasts only when none are scheduled, so repeated
+		// entries do not stack extra blasts.
+		if (!IsInvoking ("Explode"))
+			InvokeRepeating ("Explode", 1, 1);
 	}
 
 	[RPC]

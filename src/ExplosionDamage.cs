@@ -19,10 +19,13 @@ public class ExplosionDamage : MonoBehaviour {
 	
 		Vector3 explosionPos = transform.position;
 		Collider[] colliders = Physics.OverlapSphere (explosionPos, explosionRadius);
+		// A body with several colliders is pushed and damaged once.
+		System.Collections.Generic.List<Rigidbody> hitBodies = new System.Collections.Generic.List<Rigidbody>();
 		
 		foreach (Collider hit in colliders) {
-			if (hit.rigidbody)
+			if (hit.rigidbody && !hitBodies.Contains(hit.rigidbody))
 			{
+				hitBodies.Add(hit.rigidbody);
 				hit.rigidbody.AddExplosionForce(explosionPower, explosionPos, explosionRadius, 3.0F);
 				Vector3 closestPoint = hit.rigidbody.ClosestPointOnBounds(explosionPos);
 				float distance = Vector3.Distance(closestPoint, explosionPos);

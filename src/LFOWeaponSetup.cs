@@ -147,6 +147,9 @@ public class LFOWeaponSetup : MonoBehaviour {
 			if(specScript)
 				AttachSpecial();
 			SetWeaponColors();
+			// The weapons exist only now, so a remote copy gives them their owner's id here.
+			if(!netView.isMine)
+				CheckNetworkID();
 		}else{
 			DebugConsole.LogError("attempted to attach weapons, but veh: "+vehicleModel+" inst: "+hasInst+" checking again in 0.25 seconds"); 
 			Invoke("CheckVehicleModel",0.25f);
@@ -217,8 +220,6 @@ public class LFOWeaponSetup : MonoBehaviour {
 	public void SetVehicleModel(Transform newVehicle){
 		vehicleModel=newVehicle;
 		CheckVehicleModel();		
-		if(!netView.isMine)
-			CheckNetworkID();
 	}
 	
 	private void AttachTech(string techStr) {

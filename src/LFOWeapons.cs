@@ -343,14 +343,15 @@ public IEnumerator NetLeft(bool startFire, NetworkMessageInfo info) {
 	if (!netView.isMine)  {
 
 		if (leftScript) {
-            // A stop that arrives while the weapon is still net-firing sets the flag. Stop is then
-            // sent again after 0.5 s, so firing cannot get stuck on.
-            if (!startFire && leftScript.IsNetFiring()) oooFL = true;
+            // A stop that arrives while the weapon is still net-firing sets the flag, and a start
+            // clears it. Stop is then sent again after 0.5 s unless a start came in between, so
+            // firing cannot get stuck on.
+            oooFL = !startFire && leftScript.IsNetFiring();
 			leftScript.NetFire(startFire);
 			
 			if (oooFL) {
 			yield return new WaitForSeconds(0.5f);
-			leftScript.NetFire(false);
+			if (oooFL) leftScript.NetFire(false);
 			oooFL = false;
 			}
 		}
@@ -364,11 +365,11 @@ public IEnumerator NetRight(bool startFire) {
 	if (!netView.isMine)  {
 
 		if (rightScript) {
-			if (!startFire && rightScript.IsNetFiring()) oooFR = true;
+			oooFR = !startFire && rightScript.IsNetFiring();
     		rightScript.NetFire(startFire);
 			if (oooFR) {
 			yield return new WaitForSeconds(0.5f);
-			rightScript.NetFire(false);
+			if (oooFR) rightScript.NetFire(false);
 			oooFR = false;
 			}
 		}
@@ -405,11 +406,11 @@ public IEnumerator NetHand(bool startFire) {
 	if (!netView.isMine)  {
 
 		if (handScript) {
-			if (!startFire && handScript.IsNetFiring()) oooFH = true;
+			oooFH = !startFire && handScript.IsNetFiring();
     		handScript.NetFire(startFire);
 			if (oooFH) {
 			yield return new WaitForSeconds(0.5f);
-			handScript.NetFire(false);
+			if (oooFH) handScript.NetFire(false);
 			oooFH = false;
 			}
 		}

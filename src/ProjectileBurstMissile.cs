@@ -128,8 +128,9 @@ public class ProjectileBurstMissile : ProjectileFollow
 	}
 	public void FindId ()
 	{
-		// NetworkView.Find is only tried with an assigned ID.
-		if (targetNetId != NetworkViewID.unassigned)
+		// NetworkView.Find is only tried with an assigned ID; a target already destroyed here
+		// leaves targetTransform as it was.
+		if (targetNetId != NetworkViewID.unassigned && NetworkView.Find (targetNetId))
 			targetTransform = NetworkView.Find (targetNetId).transform;
 	}
 	public void Update ()

@@ -62,7 +62,7 @@ public class ProjectileFollowLaser : MonoBehaviour
 	}
 	public void FindId ()
 	{
-		if (targetNetId != NetworkViewID.unassigned)
+		if (targetNetId != NetworkViewID.unassigned && NetworkView.Find (targetNetId))
 			targetTransform = NetworkView.Find (targetNetId).transform;
 	}
 	public void Kill ()

@@ -119,9 +119,9 @@ public class ProjectileMissile : ProjectileFollow
 
     public void FindId()
     {
-        // An unassigned id leaves targetTransform as it was, which is null on remote copies, so
-        // they fly straight.
-        if (targetNetId != UnityEngine.NetworkViewID.unassigned)
+        // An unassigned id, or a target already destroyed here, leaves targetTransform as it
+        // was, which is null on remote copies, so they fly straight.
+        if (targetNetId != UnityEngine.NetworkViewID.unassigned && UnityEngine.NetworkView.Find(targetNetId))
             targetTransform = UnityEngine.NetworkView.Find(targetNetId).transform;
     }
 

@@ -81,8 +81,12 @@ public class WeaponSeventhSwell : Weapons
             hitColliders = Physics.OverlapSphere(lfoTransform.position, 5);
             for (int i = 0; i < hitColliders.Length; i++)
             {
+                // One swell however many terrain colliders are touched.
                 if (hitColliders[i].gameObject.tag == "Terrain")
+                {
                     FireSwell();
+                    break;
+                }
             }
         }
         else
@@ -97,8 +101,7 @@ public class WeaponSeventhSwell : Weapons
 
     public void FireSwell()
     {
-        // Cancels the 3 s fallback so the swell fires only once; being called again on terrain
-        // overlap restarts FinishFiring.
+        // Cancels the 3 s fallback so the swell fires only once.
         CancelInvoke();
         // Rising lasts 5 s, and then input and the renderers are restored.
         Invoke("FinishFiring", 5);

@@ -156,6 +156,14 @@ public class WeaponTests
 		copy.GetComponent<ProjectileMissile>().targetTransform = target.transform;
 		Host.Run(1f);
 		Assert.True(copy != null);
+
+		// A blast hits a body of two colliders once.
+		target.AddComponent<BoxCollider>();
+		mark = Host.log.Count;
+		Transform blast = (Transform)Object.Instantiate(weapons.leftScript.projectile.GetComponent<ProjectileMissile>().missileExplode, target.transform.position + Vector3.up * 10f, Quaternion.identity);
+		blast.GetComponent<ExplosionDamage>().isMine = true;
+		Host.Step();
+		Assert.Single(Hits(mark));
 	}
 
 	[Fact]
@@ -240,6 +248,30 @@ public class WeaponTests
 		Assert.True(weapons.meleeScript.clip > 0f);
 	}
 
+	[Fact]
+	public void ASwellOverTwoPiecesOfTerrainFiresOnceAndItsBlastHitsABodyOfTwoCollidersOnceASecond()
+	{
+		Launch(100f, "Spearhead");
+		foreach (float x in new float[] { -0.5f, 0.5f })
+		{
+			GameObject ground = new GameObject("ground");
+			ground.tag = "Terrain";
+			ground.transform.position = lfo.transform.position + new Vector3(x, -4.6f, 0f);
+			ground.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+		}
+		target.AddComponent<BoxCollider>();
+		GiveSpecialCharge();
+		Tap("4", 0.02f);
+		int mark = Host.log.Count;
+		Tap("Fire2", 0.02f);
+		Object[] swells = Object.FindObjectsOfType(typeof(SeventhSwell));
+		Assert.Single(swells);
+		// The LFO it rises from enters the blast's trigger.
+		((SeventhSwell)swells[0]).gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		Host.Run(4.5f);
+		Assert.Equal(4, Hits(mark).Count);
+	}
+
 	static void GiveSpecialCharge()
 	{
 		PlayerInfos.specialCharge = 500;
@@ -303,5 +335,31 @@ public class WeaponTests
 		Host.Run(1f);
 		Assert.False(GameSetup.isSwelling);
 		Assert.True(weapons.enabled);
+	}
+
+	[Fact]
+	public void ARemoteCopyFitsItsOwnersWeaponsWithHisIdAndShowsFirePressedAgainSoonAfterARelease()
+	{
+		Play.Start("Ann", false);
+		Host.Run(1f);
+		GameObject copy = GameObject.Find("Target LFO");
+		// The owner's loadout reaches the server after the copy has its model.
+		copy.networkView.RPC("SetModelString", Network.player, "Terminus typeR808");
+		Host.Run(0.5f);
+		copy.networkView.RPC("SetWeapons", Network.player, "Laser", "Laser", "Laser", "", "", "");
+		Host.Run(1f);
+		LFOWeapons copyWeapons = copy.GetComponent<LFOWeapons>();
+		Weapons[] fitted = { copyWeapons.leftScript, copyWeapons.rightScript, copyWeapons.handScript };
+		Assert.All(fitted, weapon => Assert.Equal(2f, weapon.playerId));
+		Assert.Equal(2f, copyWeapons.meleeScript.playerId);
+
+		foreach (bool fire in new bool[] { true, false, true })
+		{
+			foreach (string rpc in new string[] { "NetLeft", "NetRight", "NetHand" })
+				copy.networkView.RPC(rpc, Network.player, fire);
+			Host.Run(0.2f);
+		}
+		Host.Run(1f);
+		Assert.All(fitted, weapon => Assert.True(weapon.IsNetFiring()));
 	}
 }
