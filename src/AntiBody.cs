@@ -204,7 +204,9 @@ public class AntiBody : MonoBehaviour
     public void UpdateTarget(NetworkViewID newId)
     {
         this.targetId = newId;
-        this.target = NetworkView.Find(this.targetId).transform;
+        // A target already destroyed here leaves the old one.
+        if (NetworkView.Find(this.targetId))
+            this.target = NetworkView.Find(this.targetId).transform;
     }
 
     public void Straight()
