@@ -224,9 +224,9 @@ public class LFOWeaponSetup : MonoBehaviour {
 	
 	private void AttachTech(string techStr) {
 		GameObject techObj=Resources.Load("Tech/"+techStr) as GameObject;
-		Transform go=techObj?techObj.transform:null;
-		if(go){
-			Transform tech=X3d.PInstantiate(go,transform);
+		Transform techPrefab=techObj?techObj.transform:null;
+		if(techPrefab){
+			Transform tech=X3d.PInstantiate(techPrefab,transform);
 			((Tech)tech.GetComponent(typeof(Tech))).rootTransform=transform;
 		}else if(techStr!=String.Empty)
 			DebugConsole.LogWarning("Could not find "+techStr+" tech upgrade");

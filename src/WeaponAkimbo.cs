@@ -30,21 +30,21 @@ public class WeaponAkimbo : Weapons {
 				// Each gun rolls its own spray direction, so the two shots spread independently.
 				Vector3 aim = X3d.SprayDir(sprayAngle, ejectPoint);
 				GameObject proj;
-				bullet_cast sw;
+				bullet_cast bulletScript;
 				proj = Instantiate(projectile, ejectPoint.position, Quaternion.LookRotation(aim, Vector3.up)) as GameObject;
-				sw = proj.GetComponent(typeof(bullet_cast)) as bullet_cast;
+				bulletScript = proj.GetComponent(typeof(bullet_cast)) as bullet_cast;
 				// This keeps the projectile from colliding with the shooter's own collider when it
 				// spawns.
 				Physics.IgnoreCollision(proj.collider, lfoTransform.collider);
-				sw.playerSpawner = playerId;
+				bulletScript.playerSpawner = playerId;
 				// The shooter's velocity is added so bullets keep pace with a moving shooter.
 				proj.rigidbody.velocity = lfoTransform.rigidbody.velocity + aim * 500;
 
 				Vector3 aim2 = X3d.SprayDir(sprayAngle, ejectPoint2);
 				proj = Instantiate(projectile, ejectPoint2.position, Quaternion.LookRotation(aim2, Vector3.up)) as GameObject;
-				sw = proj.GetComponent(typeof(bullet_cast)) as bullet_cast;
+				bulletScript = proj.GetComponent(typeof(bullet_cast)) as bullet_cast;
 				Physics.IgnoreCollision(proj.collider, lfoTransform.collider);
-				sw.playerSpawner = playerId;
+				bulletScript.playerSpawner = playerId;
 				proj.rigidbody.velocity = lfoTransform.rigidbody.velocity + aim2 * 500;
 				
 				// Casings spawn half a unit behind the muzzle and are thrown at 5 units/s along

@@ -22,13 +22,13 @@ public class WeaponAutocannon : Weapons  {
 				FlashEffect();
 				Vector3 aim = X3d.SprayDir(sprayAngle, ejectPoint);
 				GameObject proj;
-				bullet_cast sw;
+				bullet_cast bulletScript;
 				proj = Instantiate(projectile, ejectPoint.position, Quaternion.LookRotation(aim, Vector3.up)) as GameObject;
-				sw = proj.GetComponent(typeof(bullet_cast)) as bullet_cast;
+				bulletScript = proj.GetComponent(typeof(bullet_cast)) as bullet_cast;
 				// This keeps the projectile from colliding with the shooter's own collider when it
 				// spawns.
 				Physics.IgnoreCollision(proj.collider, lfoTransform.collider);
-				sw.playerSpawner = playerId;
+				bulletScript.playerSpawner = playerId;
 				// The shooter's velocity is added so the bullet keeps pace with a moving shooter.
 				proj.rigidbody.velocity = lfoTransform.rigidbody.velocity + aim * 500;
 				
@@ -75,11 +75,11 @@ public class WeaponAutocannon : Weapons  {
 			bulletTimer=Time.time;
 			Vector3 aim = X3d.SprayDir(sprayAngle, ejectPoint);
 			GameObject proj;
-			bullet_cast sw;
+			bullet_cast bulletScript;
 			proj = Instantiate(projectile, ejectPoint.position, Quaternion.LookRotation(aim, Vector3.up)) as GameObject;
-			sw = proj.GetComponent(typeof(bullet_cast)) as bullet_cast;
+			bulletScript = proj.GetComponent(typeof(bullet_cast)) as bullet_cast;
 			Physics.IgnoreCollision(proj.collider, lfoTransform.collider);
-			sw.playerSpawner = playerId;
+			bulletScript.playerSpawner = playerId;
 			proj.rigidbody.velocity = lfoTransform.rigidbody.velocity + aim * 500;
 			
 			PlayBulletFire();

@@ -24,18 +24,18 @@ public class WeaponBurstMissile : Weapons {
 
 	public void SpawnMissileLocal() {
 		GameObject proj;
-		ProjectileBurstMissile sw;
+		ProjectileBurstMissile missileScript;
 		// The missile is network-instantiated, so every peer spawns it.
 		proj = Network.Instantiate(projectile, ejectPoint.position, ejectPoint.rotation, NetX.projGroup) as GameObject;
-		sw = proj.GetComponent(typeof(ProjectileBurstMissile)) as ProjectileBurstMissile;
-		sw.targetTransform = lockTarget;
-		sw.playerSpawner = playerId;
+		missileScript = proj.GetComponent(typeof(ProjectileBurstMissile)) as ProjectileBurstMissile;
+		missileScript.targetTransform = lockTarget;
+		missileScript.playerSpawner = playerId;
 		proj.rigidbody.velocity = ejectPoint.root.rigidbody.velocity;
 		// Random upward force of 12–17, plus sideways force of -20 to 30, scatters each missile in
 		// a burst.
 		proj.rigidbody.AddRelativeForce(Vector3.up * (Random.value * 5 + 12));
 		proj.rigidbody.AddRelativeForce(Vector3.right * ((Random.value - 0.5F) * 50 + 5));
-		sw.SetVals();					
+		missileScript.SetVals();					
 	}
 
 	override public float NormClip() {

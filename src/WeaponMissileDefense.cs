@@ -16,9 +16,9 @@ public class WeaponMissileDefense : Weapons
 
 		Transform[] missileList = GameSetup.MissileTransforms();
 		bool foundLock = false;
-		foreach (Transform M in missileList)
+		foreach (Transform missile in missileList)
 		{
-			ProjectileFollow projectileScript = M.GetComponent<ProjectileFollow>();
+			ProjectileFollow projectileScript = missile.GetComponent<ProjectileFollow>();
 
 			// One laser is fired at every missile locked onto this craft, all within a single
 			// call.
@@ -30,7 +30,7 @@ public class WeaponMissileDefense : Weapons
 
 				projectileFollow.damage = damage;
 				projectileFollow.pId = playerId;
-				projectileFollow.targetTransform = M;
+				projectileFollow.targetTransform = missile;
 
 				projectileFollow.SetVals();
 				//so it will shoot down missiles

@@ -171,7 +171,7 @@ public class WeaponShotgun : Weapons {
 	/// <summary>
 	/// Releasing the trigger clears the latch so the next press can fire.
 	/// </summary>
-	public override void StopFire (Transform herp)
+	public override void StopFire (Transform target)
 	{
 		hasFired = false;
 	}
@@ -270,9 +270,9 @@ public class WeaponShotgun : Weapons {
 	/// </summary>
 	public void FlashEffect(){
 		Quaternion newRot = ejectPoint.rotation;
-		Vector3 enh = newRot.eulerAngles;
-		enh.z = UnityEngine.Random.Range(0,360);
-		newRot.eulerAngles = enh;
+		Vector3 angles = newRot.eulerAngles;
+		angles.z = UnityEngine.Random.Range(0,360);
+		newRot.eulerAngles = angles;
 		
 		Transform clone;
 		clone = Instantiate(muzzleFlash,ejectPoint.position,newRot) as Transform;

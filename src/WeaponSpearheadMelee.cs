@@ -86,16 +86,16 @@ public class WeaponSpearheadMelee : Weapons
 
 		if (target) 
 		{
-			Vector3 targetVelocity = target.root.position;
+			Vector3 intercept = target.root.position;
 
 			if(target.root.rigidbody)
-				targetVelocity = InterceptCalc.FirstOrderIntercept(lfoTransform.position, lfoTransform.rigidbody.velocity, PlayerInfos.myVeloc, target.position, target.root.rigidbody.velocity);
-			Vector3 relativePos = targetVelocity - transform.position;
-			Quaternion targetPos = Quaternion.LookRotation(relativePos);
+				intercept = InterceptCalc.FirstOrderIntercept(lfoTransform.position, lfoTransform.rigidbody.velocity, PlayerInfos.myVeloc, target.position, target.root.rigidbody.velocity);
+			Vector3 relativePos = intercept - transform.position;
+			Quaternion targetRotation = Quaternion.LookRotation(relativePos);
 
 			// Lerp factor of deltaTime*10 eases the turn instead of snapping; at 60 fps about a
 			// sixth of the gap closes per frame.
-			lfoTransform.rotation = Quaternion.Lerp(lfoTransform.rotation, targetPos, Time.deltaTime*10);
+			lfoTransform.rotation = Quaternion.Lerp(lfoTransform.rotation, targetRotation, Time.deltaTime*10);
 		}
 
 		clip -= Time.deltaTime * 7;

@@ -122,8 +122,8 @@ public class Weapons : MonoBehaviour
 		if (clip >= maxClip) return 1;
 
 		float forOut = clip-minClip;
-		float lis = maxClip-minClip;
-		forOut/=lis;
+		float range = maxClip-minClip;
+		forOut/=range;
 		return forOut;
 	}
 
