@@ -28,7 +28,7 @@ public class WeaponDoubleLaser : Weapons {
 				clone = (Network.Instantiate(projectile,
 				               ejectPoint.position,
 				               ejectPoint.rotation,
-				               NetX.projGroup) as GameObject).transform as Transform;
+				               NetX.projGroup) as GameObject).transform;
 				cloneScript = clone.GetComponent(typeof(ProjectileBeamLaser)) as ProjectileBeamLaser;
 				cloneScript.damage = damage;
 				// Each beam is tied to its own muzzle, so the two beams follow separate barrels.
@@ -38,7 +38,7 @@ public class WeaponDoubleLaser : Weapons {
 				clone = (Network.Instantiate(projectile,
 				               ejectPoint2.position,
 				               ejectPoint2.rotation,
-				               NetX.projGroup) as GameObject).transform as Transform;
+				               NetX.projGroup) as GameObject).transform;
 				cloneScript = clone.GetComponent(typeof(ProjectileBeamLaser)) as ProjectileBeamLaser;
 				cloneScript.damage = damage;
 				cloneScript.ejectPoint= ejectPoint2;

@@ -26,7 +26,7 @@ public class WeaponFollowLaser : Weapons {
 				clone = (Network.Instantiate(projectile,
 				               ejectPoint.position,
 				               ejectPoint.rotation,
-				               NetX.projGroup) as GameObject).transform as Transform;
+				               NetX.projGroup) as GameObject).transform;
 				cloneScript = clone.GetComponent(typeof(ProjectileFollowLaser)) as ProjectileFollowLaser;
 				cloneScript.damage = damage;
 				cloneScript.pId = playerId;

@@ -28,7 +28,7 @@ public class WeaponHandLaser : Weapons {
 				clone = (Network.Instantiate(projectile,
 				               ejectPoint.position,
 				               ejectPoint.rotation,
-				               NetX.projGroup) as GameObject).transform as Transform;
+				               NetX.projGroup) as GameObject).transform;
 				cloneScript = clone.GetComponent(typeof(ProjectileBeamLaser)) as ProjectileBeamLaser;
 				audioSrc.PlayOneShot(fireClip);
 				cloneScript.damage = damage;

@@ -28,7 +28,7 @@ public class WeaponLaser : Weapons {
 				clone = (Network.Instantiate(projectile,
 				               ejectPoint.position,
 				               ejectPoint.rotation,
-				               NetX.projGroup) as GameObject).transform as Transform;
+				               NetX.projGroup) as GameObject).transform;
 				
 				audioSrc.PlayOneShot(fireClip);
 				cloneScript = clone.GetComponent(typeof(ProjectileBeamLaser)) as ProjectileBeamLaser;

@@ -13,7 +13,7 @@ public class WeaponSeventhSwell : Weapons
     public void TestFire()
     {
         this.clip = this.maxClip;
-        this.Fire((Transform)null);
+        this.Fire(null);
     }
 
     public override void Fire(Transform target)

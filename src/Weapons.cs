@@ -51,7 +51,7 @@ public class Weapons : MonoBehaviour
 	[ContextMenu ("Fire")]
 	public void EditorFire()
 	{
-		Fire ((Transform)null);
+		Fire (null);
 	}
 
 	public virtual void Fire(Transform target)
