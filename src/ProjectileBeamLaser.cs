@@ -75,8 +75,8 @@ public class ProjectileBeamLaser : MonoBehaviour
 		Vector3 colSize = coll.size; colSize.z = amount;
 		coll.size = colSize;
 		float offsetLineDist = coll.size.z / 2 * -1;
-		Vector3 co = coll.center; co.z = offsetLineDist;
-		coll.center = co;
+		Vector3 center = coll.center; center.z = offsetLineDist;
+		coll.center = center;
 	}
 
 	public void LateUpdate ()

@@ -87,10 +87,9 @@ public class ProjectileBurstMissile : ProjectileFollow
 			bursts [i].enabled = true;
 			bursts [i].trail.enabled = true;
 			bursts [i].isMine = true;
-			float x = i;
 			// Spreads bursts evenly: with 6 bursts, i = 0..5 gives 0, 60, 120, 180, 240 and 300
 			// degrees.
-			float aDeg = x / bLength * 360;
+			float aDeg = i / bLength * 360;
 			bursts [i].trans.Rotate (new Vector3 (aDeg, 90, 0));
 		}
 		center.trans.parent = null;
@@ -109,8 +108,7 @@ public class ProjectileBurstMissile : ProjectileFollow
 			bursts [i].trans.rotation = rot;
 			bursts [i].enabled = true;
 			bursts [i].trail.enabled = true;
-			float x = i;
-			float aDeg = x / bLength * 360;
+			float aDeg = i / bLength * 360;
 			bursts [i].trans.Rotate (new Vector3 (aDeg, 90, 0));
 		}
 		center.trans.parent = null;
@@ -188,8 +186,8 @@ public class ProjectileBurstMissile : ProjectileFollow
 		if (!netView.isMine)
 		return;
 			
-		string tag = other.gameObject.name;
-		if (tag == "cloud") {
+		string hitName = other.gameObject.name;
+		if (hitName == "cloud") {
 			targetTransform = null;
 			return;
 		}
@@ -201,7 +199,7 @@ public class ProjectileBurstMissile : ProjectileFollow
 			return;
 		// Before ActivateThrust, canTrigger is false so the missile cannot explode on the
 		// launcher.
-		if (tag != "Bounds" && canTrigger) {
+		if (hitName != "Bounds" && canTrigger) {
 			StartCoroutine (Kill ());
 			if (DebugConsole.debugMode)
 				DebugConsole.Message ("burst missile exploding due to collision");

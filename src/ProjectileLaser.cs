@@ -39,22 +39,22 @@ public class ProjectileLaser : MonoBehaviour
 		// Position is rebuilt from ejectPoint each frame so the beam follows the muzzle as it
 		// turns.
 		trans.position = ejectPoint.position + ejectPoint.forward * castDistance;
-		Vector3 prvsTriPoint = trans.position;
+		Vector3 upperTipPoint = trans.position;
 		// A point a quarter unit up gives the swept triangle thickness, making four planes that
 		// bound a closed tetrahedron.
-		prvsTriPoint += trans.up / 4;
+		upperTipPoint += trans.up / 4;
 		collTriangle[0] = new Plane (ejectPoint.position, lastTransPosition, trans.position);
-		collTriangle[1] = new Plane (ejectPoint.position, trans.position, prvsTriPoint);
-		collTriangle[2] = new Plane (ejectPoint.position, prvsTriPoint, lastTransPosition);
-		collTriangle[3] = new Plane (prvsTriPoint, trans.position, lastTransPosition);
+		collTriangle[1] = new Plane (ejectPoint.position, trans.position, upperTipPoint);
+		collTriangle[2] = new Plane (ejectPoint.position, upperTipPoint, lastTransPosition);
+		collTriangle[3] = new Plane (upperTipPoint, trans.position, lastTransPosition);
 
 		// The colour fades over one second, sooner than the 1.5 s lifetime.
 		trailScript.startColor = Color.Lerp (startColor, trailScript.endColor, (Time.time - startTime) / 1);
 		Debug.DrawLine (ejectPoint.position, trans.position, Color.white);
-		Debug.DrawLine (ejectPoint.position, prvsTriPoint, Color.blue);
+		Debug.DrawLine (ejectPoint.position, upperTipPoint, Color.blue);
 		Debug.DrawLine (trans.position, lastTransPosition, Color.white);
-		Debug.DrawLine (prvsTriPoint, lastTransPosition, Color.white);
-		Debug.DrawLine (prvsTriPoint, trans.position, Color.green);
+		Debug.DrawLine (upperTipPoint, lastTransPosition, Color.white);
+		Debug.DrawLine (upperTipPoint, trans.position, Color.green);
 		Debug.DrawLine (ejectPoint.position, lastTransPosition, Color.red);
 		
 		// The 1500 radius sphere is a coarse prefilter; only bounds that pass the plane test take

@@ -53,8 +53,8 @@ public class ProjectileMissile : ProjectileFollow
                 {
                     // If the target has no NetworkView, the access throws and the target id falls
                     // back to unassigned, which makes remote copies fly straight.
-                    UnityEngine.NetworkView netId = targetTransform.networkView;
-                    targetNetId = netId.viewID;
+                    UnityEngine.NetworkView targetView = targetTransform.networkView;
+                    targetNetId = targetView.viewID;
                 }
                 catch (Exception)
                 {
@@ -107,7 +107,7 @@ public class ProjectileMissile : ProjectileFollow
     [UnityEngine.RPC]
     public void InstantiateExplode(UnityEngine.Vector3 pos)
     {
-        UnityEngine.Transform explode = (UnityEngine.Transform)UnityEngine.Object.Instantiate(missileExplode, pos, UnityEngine.Quaternion.identity);
+        UnityEngine.Object.Instantiate(missileExplode, pos, UnityEngine.Quaternion.identity);
     }
 
     [UnityEngine.RPC]
@@ -177,7 +177,7 @@ public class ProjectileMissile : ProjectileFollow
             return;
         position = EGUI.ScreenToGUI(position);
         UnityEngine.Vector2 location = new UnityEngine.Vector2(position.x, position.y);
-        UnityEngine.GUI.Label(new UnityEngine.Rect(location.x - 9, location.y - 22, (float)missileTex.width, (float)missileTex.height), missileTex);
+        UnityEngine.GUI.Label(new UnityEngine.Rect(location.x - 9, location.y - 22, missileTex.width, missileTex.height), missileTex);
     }
 
     public void OnTriggerEnter(UnityEngine.Collider other)
