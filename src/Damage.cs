@@ -56,12 +56,12 @@ public class Damage
 		pos = newPos;
 	}
 
-	public Damage (Quaternion newVec, Vector3 newPos)
+	public Damage (Quaternion newQuat, Vector3 newPos)
 	{
-		amount = newVec.x;
-		pId = newVec.y;
-		team = (int) newVec.z;
-		wId = (int) newVec.w;
+		amount = newQuat.x;
+		pId = newQuat.y;
+		team = (int) newQuat.z;
+		wId = (int) newQuat.w;
 		pos = newPos;
 	}
 	

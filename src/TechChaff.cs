@@ -27,28 +27,28 @@ public class TechChaff : Tech
             isCharged = false;
             Invoke("Reload", chargeTime);
             int length = 5;
-            foreach (UnityEngine.Transform mis in GameSetup.MissileTransforms())
+            foreach (UnityEngine.Transform missile in GameSetup.MissileTransforms())
             {
-                ProjectileFollow follow = (ProjectileFollow)mis.GetComponent(typeof(ProjectileFollow));
+                ProjectileFollow follow = (ProjectileFollow)missile.GetComponent(typeof(ProjectileFollow));
                 if (follow.targetTransform == rootTransform)
                 {
                     // length can go negative if more than 5 missiles are locked; the while loop
                     // then adds nothing.
                     length--;
                     UnityEngine.NetworkViewID id = UnityEngine.Network.AllocateViewID();
-                    UnityEngine.GameObject obj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(chaffParticle, rootTransform.position, rootTransform.rotation);
-                    obj.networkView.viewID = id;
+                    UnityEngine.GameObject chaff = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(chaffParticle, rootTransform.position, rootTransform.rotation);
+                    chaff.networkView.viewID = id;
                     GameSetup.NetSpawnID("NetworkProjectiles/chaff", rootTransform.position, rootTransform.rotation, id);
-                    follow.targetTransform = obj.transform;
+                    follow.targetTransform = chaff.transform;
                     follow.targetNetId = id;
-                    mis.networkView.RPC("NetAwake", UnityEngine.RPCMode.All, id);
+                    missile.networkView.RPC("NetAwake", UnityEngine.RPCMode.All, id);
                     yield return new UnityEngine.WaitForSeconds(0.1f);
                 }
             }
             while (length > 0)
             {
                 length--;
-                UnityEngine.GameObject obj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(chaffParticle, rootTransform.position, rootTransform.rotation);
+                UnityEngine.Object.Instantiate(chaffParticle, rootTransform.position, rootTransform.rotation);
                 GameSetup.NetSpawnObject("NetworkProjectiles/chaff", rootTransform.position, rootTransform.rotation);
                 yield return new UnityEngine.WaitForSeconds(0.1f);
             }

@@ -15,8 +15,8 @@ public class TraparWarningGod : MonoBehaviour {
 	public void CheckAreas()
 	{
 		// Valid only if every zone passes; an empty list passes.
-		foreach(TraparZone b in traparZones)
-			if(!b.CheckArea())
+		foreach(TraparZone zone in traparZones)
+			if(!zone.CheckArea())
 			{
 				PlayerInfos.SetLevel(false);
 				return;

@@ -9,9 +9,9 @@ public class TraparZoneOR : TraparZone {
 	public override bool CheckArea()
 	{
 		// Both zones are always evaluated before their results are combined.
-		var bool1 = zone1.CheckArea();
-		var bool2 = zone2.CheckArea();
-		if(bool1 || bool2) return true;
+		var result1 = zone1.CheckArea();
+		var result2 = zone2.CheckArea();
+		if(result1 || result2) return true;
 		return false;
 	}
 }

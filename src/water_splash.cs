@@ -20,7 +20,7 @@ public class water_splash : MonoBehaviour
 			Damage splashDamage = new Damage(1000, -4, 0);
 			// Objects with no ApplyDamage receiver are skipped without an error.
 			collision.gameObject.SendMessageUpwards("ApplyDamage", splashDamage, SendMessageOptions.DontRequireReceiver);
-			ParticleEmitter splashEmitter = (ParticleEmitter)Instantiate(splash, collision.transform.position, transform.rotation);
+			Instantiate(splash, collision.transform.position, transform.rotation);
 			splashTimer = Time.time;
 		}
 	}
