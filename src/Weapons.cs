@@ -121,10 +121,10 @@ public class Weapons : MonoBehaviour
 		if (clip <= minClip) return 0;
 		if (clip >= maxClip) return 1;
 
-		float forOut = clip-minClip;
+		float fraction = clip-minClip;
 		float range = maxClip-minClip;
-		forOut/=range;
-		return forOut;
+		fraction/=range;
+		return fraction;
 	}
 
 	public virtual void Cooldown(){}
