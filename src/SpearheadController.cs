@@ -15,25 +15,24 @@ public class SpearheadController : LFOController
     /// </summary>
     public override void Update()
     {
-        SpearheadController spearheadController = this;
         Debug.DrawRay(transform.TransformPoint(rigidbody.centerOfMass), Vector3.up * 3f);
         if (PlayerInfos.carMom)
         {
             if (controlState == 1)
             {
-                spearheadController.FlightMode();
+                FlightMode();
                 return;
             }
 
             if (controlState == 2)
             {
-                spearheadController.FlightMode();
+                FlightMode();
                 return;
             }
         }
 
         if (PlayerInfos.OutOfBounds())
-            spearheadController.TraparDamage();
+            TraparDamage();
     }
 
     public override void Main()
