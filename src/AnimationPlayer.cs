@@ -31,12 +31,11 @@ public class AnimationPlayer : MonoBehaviour
 
     public void Awake()
     {
-        AnimationPlayer AnimationPlayer = this;
         // trans must be assigned in the inspector before Awake runs.
         this.anim = this.trans.animation;
         this.netView = this.networkView;
         this.input = PlayerInfos.thisScript;
-        AnimationPlayer.SetAnims();
+        this.SetAnims();
     }
 
     public void SetAnims()
@@ -94,7 +93,6 @@ public class AnimationPlayer : MonoBehaviour
 
     public void LateUpdate()
     {
-        AnimationPlayer AnimationPlayer = this;
         if (!this.canAnimate)
         {
             return;
@@ -102,37 +100,35 @@ public class AnimationPlayer : MonoBehaviour
         // Only the owner reads input; lean stays frozen while jumping.
         if (this.isMine && !this.isJumping)
         {
-            vehicle vehicle = this.vehicleMode;
-            if (vehicle == vehicle.exited)
+            if (this.vehicleMode == vehicle.exited)
             {
                 // Normalising makes the lean length either 0 or 1.
                 this.lean = new Vector3(PlayerInfos.steer, 0f, PlayerInfos.pitch).normalized;
             }
-            else if (vehicle == vehicle.enclosed)
+            else if (this.vehicleMode == vehicle.enclosed)
             {
                 this.lean = new Vector3(PlayerInfos.yaw, PlayerInfos.pitch, PlayerInfos.roll).normalized;
             }
-            else if (vehicle == vehicle.open)
+            else if (this.vehicleMode == vehicle.open)
             {
                 this.lean = new Vector3(PlayerInfos.yaw, PlayerInfos.pitch, PlayerInfos.roll).normalized;
             }
         }
         if (!this.isJumping)
         {
-            vehicle vehicle2 = this.vehicleMode;
-            if (vehicle2 == vehicle.exited)
+            if (this.vehicleMode == vehicle.exited)
             {
                 // Resetting on foot makes open mode blend in from a neutral pose.
                 this.oldLean = Vector3.zero;
-                AnimationPlayer.Exited();
+                this.Exited();
             }
-            else if (vehicle2 == vehicle.enclosed)
+            else if (this.vehicleMode == vehicle.enclosed)
             {
-                AnimationPlayer.Enclosed();
+                this.Enclosed();
             }
-            else if (vehicle2 == vehicle.open)
+            else if (this.vehicleMode == vehicle.open)
             {
-                AnimationPlayer.Open();
+                this.Open();
             }
         }
         // Moves a quarter of the way to lean each frame, so the smoothing depends on frame rate.
@@ -148,8 +144,7 @@ public class AnimationPlayer : MonoBehaviour
         }
         else
         {
-            int num = (int)this.vehicleMode;
-            this.netView.RPC("AnimationPlayerStates", RPCMode.Others,  new object[]{ num, this.lean });
+            this.netView.RPC("AnimationPlayerStates", RPCMode.Others,  new object[]{ (int)this.vehicleMode, this.lean });
             this.Invoke("SendStates", UnityEngine.Random.Range(0.25f, 0.3f));
         }
     }
