@@ -19,41 +19,41 @@ public class SpearheadCam : LFOCam
     {
         if (target && !dead)
         {
-            float num;
-            float num2;
-            float num3;
+            float timeScale;
+            float mouseX;
+            float mouseY;
             if (Screen.lockCursor)
             {
-                num = Time.timeScale;
+                timeScale = Time.timeScale;
                 // With ignoreTime, dividing by the time scale keeps orbit speed steady during slow
                 // motion. Otherwise the delta and its cap scale with the time scale (the cap by
                 // its square).
                 if (PlayerInfos.ignoreTime)
                 {
-                    num2 = Input.GetAxis("Mouse X") * xSpeed * Time.deltaTime * (1 / num);
-                    num3 = Input.GetAxis("Mouse Y") * ySpeed * Time.deltaTime * (1 / num);
-                    num2 = Mathf.Clamp(num2, 8f * -1, 8f);
-                    num3 = Mathf.Clamp(num3, 8f * -1, 8f);
+                    mouseX = Input.GetAxis("Mouse X") * xSpeed * Time.deltaTime * (1 / timeScale);
+                    mouseY = Input.GetAxis("Mouse Y") * ySpeed * Time.deltaTime * (1 / timeScale);
+                    mouseX = Mathf.Clamp(mouseX, 8f * -1, 8f);
+                    mouseY = Mathf.Clamp(mouseY, 8f * -1, 8f);
                 }
                 else
                 {
-                    num2 = Input.GetAxis("Mouse X") * xSpeed * Time.deltaTime * num;
-                    num3 = Input.GetAxis("Mouse Y") * ySpeed * Time.deltaTime * num;
-                    num2 = Mathf.Clamp(num2, 8f * -1 * num * num, 8f * num * num);
-                    num3 = Mathf.Clamp(num3, 8f * -1 * num * num, 8f * num * num);
+                    mouseX = Input.GetAxis("Mouse X") * xSpeed * Time.deltaTime * timeScale;
+                    mouseY = Input.GetAxis("Mouse Y") * ySpeed * Time.deltaTime * timeScale;
+                    mouseX = Mathf.Clamp(mouseX, 8f * -1 * timeScale * timeScale, 8f * timeScale * timeScale);
+                    mouseY = Mathf.Clamp(mouseY, 8f * -1 * timeScale * timeScale, 8f * timeScale * timeScale);
                 }
 
-                x += num2;
-                y -= num3;
+                x += mouseX;
+                y -= mouseY;
             }
 
             primaryTarget = target.position;
             // Eases 10% of the way toward prevDist each frame.
             distance = Mathf.Lerp(distance, prevDist, 0.1f);
-            Quaternion quaternion = Quaternion.Euler(y, x, 0f);
-            Vector3 vector = quaternion * new Vector3(horizontal, vertical, distance * -1 - speedDist) + primaryTarget;
-            transform.rotation = quaternion;
-            transform.position = vector;
+            Quaternion rotation = Quaternion.Euler(y, x, 0f);
+            Vector3 position = rotation * new Vector3(horizontal, vertical, distance * -1 - speedDist) + primaryTarget;
+            transform.rotation = rotation;
+            transform.position = position;
             transform.Translate(Vector3.right * slideView.x);
             transform.Translate(Vector3.up * slideView.y);
         }
@@ -89,10 +89,10 @@ public class SpearheadCam : LFOCam
     {
         y = newRot.eulerAngles.x;
         x = newRot.eulerAngles.y;
-        Quaternion quaternion = Quaternion.Euler(y, x, 0f);
-        Vector3 vector = quaternion * new Vector3(horizontal, vertical, distance * -1 - speedDist) + primaryTarget;
-        transform.rotation = quaternion;
-        transform.position = vector;
+        Quaternion rotation = Quaternion.Euler(y, x, 0f);
+        Vector3 position = rotation * new Vector3(horizontal, vertical, distance * -1 - speedDist) + primaryTarget;
+        transform.rotation = rotation;
+        transform.position = position;
     }
 
     public override void Main()
