@@ -19,12 +19,12 @@ public class LFOReuser : MonoBehaviour
 	{
 		if (Input.GetButtonDown("Use") && networkView.isMine && PlayerInfos.AllowStore())
 		{
-			Transform transform = storeActivator.user.transform.root;
-			lfoScript.Reuse(transform);
-			transform.parent = base.transform;
-			transform.localPosition = Vector3.zero + new Vector3(0f, 1f, 0f);
-			X3d.ResetLocalRotation(transform);
-			((PlayerMovement)transform.GetComponent(typeof(PlayerMovement))).UseEnclosedVehicle();
+			Transform playerTransform = storeActivator.user.transform.root;
+			lfoScript.Reuse(playerTransform);
+			playerTransform.parent = transform;
+			playerTransform.localPosition = Vector3.zero + new Vector3(0f, 1f, 0f);
+			X3d.ResetLocalRotation(playerTransform);
+			((PlayerMovement)playerTransform.GetComponent(typeof(PlayerMovement))).UseEnclosedVehicle();
 			enabled = false;
 			Destroy(storeActivator);
 		}
