@@ -50,14 +50,12 @@ public class LFOWalker : MonoBehaviour
 		moveDirection *= speed;
 		// Horizontal speed is halved every physics step, so the walker stops almost at once when
 		// input ends.
-		float x = body.velocity.x / 2f;
 		Vector3 velocity = body.velocity;
-		velocity.x = x;
+		velocity.x = velocity.x / 2f;
 		body.velocity = velocity;
-		float z = body.velocity.z / 2f;
-		Vector3 velocity2 = body.velocity;
-		velocity2.z = z;
-		body.velocity = velocity2;
+		velocity = body.velocity;
+		velocity.z = velocity.z / 2f;
+		body.velocity = velocity;
 		if (!Mathf.Approximately(moveDirection.sqrMagnitude, 0f) && canWalk && playerInfos.ScreenLock())
 		{
 			// The camera is unparented while the body turns, so the rotation change does not move
@@ -67,15 +65,14 @@ public class LFOWalker : MonoBehaviour
 			// The body faces the camera's yaw only, and the input is turned into that frame. It
 			// then looks along the resulting direction.
 			trans.rotation = Quaternion.identity;
-			float y = cam.eulerAngles.y;
 			Vector3 eulerAngles = trans.eulerAngles;
-			eulerAngles.y = y;
+			eulerAngles.y = cam.eulerAngles.y;
 			trans.eulerAngles = eulerAngles;
-			Vector3 b = moveDirection;
+			Vector3 point = moveDirection;
 			moveDirection = trans.TransformDirection(moveDirection);
-			b = trans.TransformPoint(b);
-			Vector3 from = b - trans.position;
-			Quaternion rotation = Quaternion.LookRotation(from);
+			point = trans.TransformPoint(point);
+			Vector3 dest = point - trans.position;
+			Quaternion rotation = Quaternion.LookRotation(dest);
 			trans.rotation = rotation;
 			cam.parent = parent;
 			body.AddForce(moveDirection, ForceMode.VelocityChange);
