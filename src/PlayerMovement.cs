@@ -186,9 +186,9 @@ public class PlayerMovement : MonoBehaviour
          myEuler.y = myRot;
          trans.eulerAngles = myEuler;
 			
-         	var  br = moveDirection;
+         	var  localMove = moveDirection;
          	moveDirection =trans.TransformDirection(moveDirection);
-         	point = trans.TransformPoint(br);
+         	point = trans.TransformPoint(localMove);
 			
          	dest = point-trans.position;
          	
@@ -280,7 +280,6 @@ public class PlayerMovement : MonoBehaviour
 			// Only the owning instance reaches this point; health is tracked locally per owner.
 			if(isInvincible)return;
 			
-			var team = msg.team;
 		health = (int)(health - msg.amount);
 		   		if(msg.pos != Vector3.zero)Debug.DrawLine(transform.position,msg.pos,Color.yellow);
 		if(health <= 0){
