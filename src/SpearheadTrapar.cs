@@ -54,16 +54,15 @@ public class SpearheadTrapar : MonoBehaviour
 
     public void Update()
     {
-        Vector3 vector = -body.velocity.normalized;
-        if (vector == Vector3.zero)
-            vector = Vector3.one;
+        Vector3 backward = -body.velocity.normalized;
+        if (backward == Vector3.zero)
+            backward = Vector3.one;
 
-        Quaternion quaternion = Quaternion.LookRotation(vector);
-        bowShockTrans.rotation = Quaternion.Lerp(bowShockTrans.rotation, quaternion, 0.25f);
+        Quaternion facing = Quaternion.LookRotation(backward);
+        bowShockTrans.rotation = Quaternion.Lerp(bowShockTrans.rotation, facing, 0.25f);
         if (zVeloc > 200)
         {
-            float num = UnityEngine.Random.value;
-            bowShock.material.color = Color.Lerp(bowShock.material.color, new Color(1f, 1f, 1f, num), Time.deltaTime * 10);
+            bowShock.material.color = Color.Lerp(bowShock.material.color, new Color(1f, 1f, 1f, UnityEngine.Random.value), Time.deltaTime * 10);
             bowShock.enabled = true;
         }
         else
