@@ -23,12 +23,11 @@ public class RotateGekkoGo : MonoBehaviour
 
 	  public void FixedUpdate()
 	  {
-		var time = NetX.time;
 	    // Angle comes from the shared NetX.time; rotMulti slows it, e.g. time 100 with rotMulti 2
 	    // gives 100 % 720 / 2 = 50 degrees.
-	    Quaternion pos = Quaternion.Euler(new Vector3(0, NetX.time % (360f * rotMulti) / rotMulti, 0));
-	    body.MoveRotation(pos);
+	    Quaternion rot = Quaternion.Euler(new Vector3(0, NetX.time % (360f * rotMulti) / rotMulti, 0));
+	    body.MoveRotation(rot);
 	    // Position is centerPos turned by the same angle, so the body circles the world origin.
-	    body.MovePosition(pos * centerPos);
+	    body.MovePosition(rot * centerPos);
 	  }
 }
