@@ -37,7 +37,6 @@ public class LFOCar : MonoBehaviour
         // Thrust applies only on physics steps right after a collision contact. The flag is
         // cleared so the car can't steer or accelerate in the air.
         canPropel = false;
-        var dt = Time.deltaTime * speed;
         var rot = Quaternion.Euler(eulerAngleVelocity * PlayerInfos.steer * Time.deltaTime);
         body.AddRelativeForce(Vector3.forward * PlayerInfos.pitch * speed, ForceMode.VelocityChange);
         body.MoveRotation(body.rotation * rot);

@@ -45,12 +45,10 @@ public class gekko_move : MonoBehaviour
 	public void ApplyDamage(Vector3 message)
 	{
 		Debug.Log ("Should apply damage to gekko go");
-		int damage1 = (int)message.x;
-		float projectile_spawner = message.y;
 		
 		// Damage arriving on a non-owner is forwarded to the owner so only one copy loses health.
 		if (networkView.isMine) InternalDamage((int)message.x, message.y);
-		else networkView.RPC ("ApplyDamage", networkView.owner, (Vector3) message);
+		else networkView.RPC ("ApplyDamage", networkView.owner, message);
 	}
 	
 	public void InternalDamage(int damage, float projectile_spawner)
