@@ -273,37 +273,36 @@ public class AnimationLFO : MonoBehaviour
             float dLeft = Mathf.Clamp01(oldhori);
             float dRight = Mathf.Clamp01(oldhori * -1);
 
-            // Despite their names, ul, ur, ll and lr hold the pure up, down, left and right
-            // weights, each reduced by the movement on the other axis. At oldvert = -1 and oldhori
-            // = 0, ul = 1 and the other three are 0.
-            float ul = Mathf.Clamp01(dUp - sHori);
-            float ur = Mathf.Clamp01(dDown - sHori);
+            // The pure up, down, left and right weights, each reduced by the movement on the other
+            // axis. At oldvert = -1 and oldhori = 0, up = 1 and the other three are 0.
+            float up = Mathf.Clamp01(dUp - sHori);
+            float down = Mathf.Clamp01(dDown - sHori);
 
-            float ll = Mathf.Clamp01(dLeft - sVert);
-            float lr = Mathf.Clamp01(dRight - sVert);
+            float left = Mathf.Clamp01(dLeft - sVert);
+            float right = Mathf.Clamp01(dRight - sVert);
 
-            float udTot = dUp + dRight;
+            float urTot = dUp + dRight;
             float ulTot = dUp + dLeft;
             float drTot = dDown + dRight;
             float dlTot = dDown + dLeft;
 
             // These diagonal weights are computed from the pairwise totals and then reduced by the
-            // matching pure-direction weights. At oldvert = -1 and oldhori = 0, udTot = ulTot = 1
+            // matching pure-direction weights. At oldvert = -1 and oldhori = 0, urTot = ulTot = 1
             // and the other totals are 0, which makes upLeft = 1 - 0.5 - 0.5 = 0.
-            float upLeft = udTot - ((drTot + ulTot) / 2) - ((ul + lr) / 2);
-            float upright = ulTot - ((dlTot + udTot) / 2) - ((ul + ll) / 2);
-            float downLeft = drTot - ((udTot + dlTot) / 2) - ((ur + lr) / 2);
-            float downright = dlTot - ((ulTot + drTot) / 2) - ((ur + ll) / 2);
+            float upLeft = urTot - ((drTot + ulTot) / 2) - ((up + right) / 2);
+            float upright = ulTot - ((dlTot + urTot) / 2) - ((up + left) / 2);
+            float downLeft = drTot - ((urTot + dlTot) / 2) - ((down + right) / 2);
+            float downright = dlTot - ((ulTot + drTot) / 2) - ((down + left) / 2);
 
-            // The indices follow the order set up in SetAnims: 3 is the left clip and gets lr,
-            // which comes from dRight; 4 is the right clip and gets ll, which comes from dLeft.
+            // The indices follow the order set up in SetAnims: 3 is the left clip and gets right,
+            // which comes from dRight; 4 is the right clip and gets left, which comes from dLeft.
             ahAims[0].normalizedTime = upLeft;
-            ahAims[1].normalizedTime = ul;
+            ahAims[1].normalizedTime = up;
             ahAims[2].normalizedTime = upright;
-            ahAims[3].normalizedTime = lr;
-            ahAims[4].normalizedTime = ll;
+            ahAims[3].normalizedTime = right;
+            ahAims[4].normalizedTime = left;
             ahAims[5].normalizedTime = downLeft;
-            ahAims[6].normalizedTime = ur;
+            ahAims[6].normalizedTime = down;
             ahAims[7].normalizedTime = downright;
             
             // Both arrays are written every frame (the aa set when the model has its clips), so
@@ -311,12 +310,12 @@ public class AnimationLFO : MonoBehaviour
             if (useAa)
             {
                 aaAims[0].normalizedTime = upLeft;
-                aaAims[1].normalizedTime = ul;
+                aaAims[1].normalizedTime = up;
                 aaAims[2].normalizedTime = upright;
-                aaAims[3].normalizedTime = lr;
-                aaAims[4].normalizedTime = ll;
+                aaAims[3].normalizedTime = right;
+                aaAims[4].normalizedTime = left;
                 aaAims[5].normalizedTime = downLeft;
-                aaAims[6].normalizedTime = ur;
+                aaAims[6].normalizedTime = down;
                 aaAims[7].normalizedTime = downright;
             }
         }
@@ -528,18 +527,18 @@ public class AnimationLFO : MonoBehaviour
             {
                 isSwitching = true;
 
-                int LFOs;
+                int i;
 
-                for (LFOs = 0; LFOs < ahAims.Length; LFOs++)
+                for (i = 0; i < ahAims.Length; i++)
                 {
-                    ahAims[LFOs].enabled = false;
+                    ahAims[i].enabled = false;
                 }
 
                 if (useAa)
                 {
-                    for (LFOs = 0; LFOs < aaAims.Length; LFOs++)
+                    for (i = 0; i < aaAims.Length; i++)
                     {
-                        aaAims[LFOs].enabled = false;
+                        aaAims[i].enabled = false;
                     }
                 }
 
@@ -606,17 +605,17 @@ public class AnimationLFO : MonoBehaviour
     }
     IEnumerator LFOSwitchToAutocannon()
     {
-        int LFOs;
+        int i;
 
-        for (LFOs = 0; LFOs < ahAims.Length; LFOs++)
+        for (i = 0; i < ahAims.Length; i++)
         {
-            ahAims[LFOs].enabled = true;
+            ahAims[i].enabled = true;
         }
 
         if (useAa)
-            for (LFOs = 0; LFOs < aaAims.Length; LFOs++)
+            for (i = 0; i < aaAims.Length; i++)
             {
-                aaAims[LFOs].enabled = false;
+                aaAims[i].enabled = false;
             }
 
         handheld = 1;
@@ -640,17 +639,17 @@ public class AnimationLFO : MonoBehaviour
 
     IEnumerator LFOSwitchToAkimbo()
     {
-        int LFOs;
+        int i;
 
         if (useAa)
-            for (LFOs = 0; LFOs < aaAims.Length; LFOs++)
+            for (i = 0; i < aaAims.Length; i++)
             {
-                aaAims[LFOs].enabled = true;
+                aaAims[i].enabled = true;
             }
 
-        for (LFOs = 0; LFOs < ahAims.Length; LFOs++)
+        for (i = 0; i < ahAims.Length; i++)
         {
-            ahAims[LFOs].enabled = false;
+            ahAims[i].enabled = false;
         }
 
         handheld = 2;
