@@ -12,7 +12,7 @@ public class SpectatorControl : MonoBehaviour
 
     public PlayerMovement origiPlayerScript;
 
-    private int tFL = 0;
+    private int targetCount = 0;
 
     private bool weDestroyed = false;
 
@@ -39,11 +39,11 @@ public class SpectatorControl : MonoBehaviour
     {
         // State is checked first so a mode switch or new target takes effect in the same frame.
         CheckStateChange();
-        if (spectateMode == (int) 1)
+        if (spectateMode == 1)
         {
             ParentedFollowMode();
         }
-        else if (spectateMode == (int) 2)
+        else if (spectateMode == 2)
         {
             FreeMoveMode();
         }
@@ -54,13 +54,13 @@ public class SpectatorControl : MonoBehaviour
         // mouse2Do toggles between parented follow (1) and free movement (2).
         if (PlayerInfos.mouse2Do)
         {
-            if (spectateMode == (int) 1)
+            if (spectateMode == 1)
             {
-                spectateMode = (int) 2;
+                spectateMode = 2;
             }
-            else if (spectateMode == (int) 2)
+            else if (spectateMode == 2)
             {
-                spectateMode = (int) 1;
+                spectateMode = 1;
             }
         }
 
@@ -98,30 +98,30 @@ public class SpectatorControl : MonoBehaviour
     public virtual void FreeMoveMode()
     {
         transform.parent = null;
-        Vector3 axies2 = new Vector3(PlayerInfos.steer, 0f, PlayerInfos.pitch);
+        Vector3 axies = new Vector3(PlayerInfos.steer, 0f, PlayerInfos.pitch);
         // Input is normalised so diagonals are not faster; speed is then 300 units per second
         // sprinting and 50 otherwise.
-        axies2.Normalize();
+        axies.Normalize();
         if (PlayerInfos.sprintBool)
         {
-            axies2 *= (float) 300;
+            axies *= 300;
         }
         else
         {
-            axies2 *= (float) 50;
+            axies *= 50;
         }
 
         // Moves along the camera's own axes in world space, so looking up and pressing forward
         // also climbs.
-        transform.Translate(cam.transform.forward * axies2.z * Time.deltaTime, Space.World);
-        transform.Translate(cam.transform.right * axies2.x * Time.deltaTime, Space.World);
+        transform.Translate(cam.transform.forward * axies.z * Time.deltaTime, Space.World);
+        transform.Translate(cam.transform.right * axies.x * Time.deltaTime, Space.World);
     }
 
     public virtual void ParentedFollowMode()
     {
-        Vector3 axies3 = new Vector3(PlayerInfos.steer, 0f, PlayerInfos.pitch);
-        cam.horizontal = cam.horizontal + axies3.x * 0.1f;
-        cam.vertical = cam.vertical + axies3.z * 0.1f;
+        Vector3 axies = new Vector3(PlayerInfos.steer, 0f, PlayerInfos.pitch);
+        cam.horizontal = cam.horizontal + axies.x * 0.1f;
+        cam.vertical = cam.vertical + axies.z * 0.1f;
         if (PlayerInfos.jumpMom)
         {
             cam.horizontal = 0f;
@@ -147,12 +147,12 @@ public class SpectatorControl : MonoBehaviour
         global::UnityEngine.Transform[] targets = GameSetup.LFOTransforms();
         if (UnityScript.Lang.Extensions.get_length(targets) == 0)
         {
-            spectateMode = (int) 2;
-            tFL = 0;
+            spectateMode = 2;
+            targetCount = 0;
         }
         else
         {
-            tFL = UnityScript.Lang.Extensions.get_length(targets);
+            targetCount = UnityScript.Lang.Extensions.get_length(targets);
             followTarget = targets[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(targets, UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(targets)))];
         }
     }
@@ -189,7 +189,7 @@ public class SpectatorControl : MonoBehaviour
         }
 
         GUI.depth = -26;
-        GUILayout.BeginArea(new Rect((float) 0, (float) (Screen.height / 2), (float) 130, (float) (Screen.height / 2)));
+        GUILayout.BeginArea(new Rect(0, Screen.height / 2, 130, Screen.height / 2));
         if (GUILayout.Button("Stop spectating", GameSetup.mainSkin.GetStyle("graybackbutton")))
         {
             ExitSpectate();
