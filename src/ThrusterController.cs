@@ -18,9 +18,9 @@ public class ThrusterController : MonoBehaviour
 
     private ParticleEmitter emitterR;
 
-    private Light lL;
+    private Light lightL;
 
-    private Light lR;
+    private Light lightR;
 
     public bool gotEarly;
 
@@ -43,8 +43,8 @@ public class ThrusterController : MonoBehaviour
     {
         emitterL = X3d.PInstantiate(boostFlame.gameObject, deepSearch.lz(newVeh, "thruster_L")).particleEmitter;
         emitterR = X3d.PInstantiate(boostFlame.gameObject, deepSearch.lz(newVeh, "thruster_R")).particleEmitter;
-        lL = emitterL.light;
-        lR = emitterR.light;
+        lightL = emitterL.light;
+        lightR = emitterR.light;
     }
 
     /// <summary>
@@ -66,8 +66,8 @@ public class ThrusterController : MonoBehaviour
             cState = state;
             emitterL.emit = state;
             emitterR.emit = state;
-            lL.enabled = state;
-            lR.enabled = state;
+            lightL.enabled = state;
+            lightR.enabled = state;
             // Only the owner relays the change, so remote copies don't echo it.
             if (isMine)
                 netView.RPC("PartBoost", RPCMode.Others, new object[] { state });
