@@ -209,9 +209,9 @@ public class LFORefboard : MonoBehaviour
 			orbitCam.Strafe(PlayerInfos.yaw, PlayerInfos.pitch, false);
 		// Local-space velocity is exposed for other scripts and is read in Update, not in the
 		// physics step.
-		Vector3 vector = transform.InverseTransformDirection(body.velocity);
-		yVelocity = vector.y;
-		zVelocity = vector.z;
+		Vector3 localVelocity = transform.InverseTransformDirection(body.velocity);
+		yVelocity = localVelocity.y;
+		zVelocity = localVelocity.z;
 		PlayerInfos.currentBoost = availableBoost;
 	}
 
@@ -303,69 +303,63 @@ public class LFORefboard : MonoBehaviour
 	/// </summary>
 	public virtual void InterpolateDrag()
 	{
-		Vector3 vector = transform.InverseTransformDirection(body.velocity);
-		float num = 0f;
-		if (vector.y < 0f)
+		Vector3 localVelocity = transform.InverseTransformDirection(body.velocity);
+		float ySlowness = 0f;
+		if (localVelocity.y < 0f)
 		{
-			num = vector.y;
-			vector.y /= 1.05f;
-			num -= vector.y;
-			num /= 1.05f;
-			if (vector.z > 0f)
+			ySlowness = localVelocity.y;
+			localVelocity.y /= 1.05f;
+			ySlowness -= localVelocity.y;
+			ySlowness /= 1.05f;
+			if (localVelocity.z > 0f)
 			{
-				vector.z += num * -1f;
+				localVelocity.z += ySlowness * -1f;
 				tforward = 1;
 			}
 			else
 			{
 				tforward = -1;
-				vector.z -= num * -1f;
+				localVelocity.z -= ySlowness * -1f;
 			}
-			if (vector.x > 0f && PlayerInfos.yaw > 0.2f)
-				vector.x /= 1.02f;
-			else if (vector.x < 0f && PlayerInfos.yaw < 0.2f * -1f)
-				vector.x /= 1.02f;
+			if (localVelocity.x > 0f && PlayerInfos.yaw > 0.2f)
+				localVelocity.x /= 1.02f;
+			else if (localVelocity.x < 0f && PlayerInfos.yaw < 0.2f * -1f)
+				localVelocity.x /= 1.02f;
 		}
-		body.velocity = transform.TransformDirection(vector);
-		float x = body.velocity.x / 1.015f;
+		body.velocity = transform.TransformDirection(localVelocity);
 		Vector3 velocity = body.velocity;
-		velocity.x = x;
+		velocity.x /= 1.015f;
 		body.velocity = velocity;
 		// Above 200 on x or z the vertical speed is damped by an extra 1%. Each axis check can
 		// apply once.
 		if (body.velocity.x < -200f || body.velocity.x > 200f)
 		{
-			float y = body.velocity.y / 1.01f;
-			Vector3 velocity2 = body.velocity;
-			velocity2.y = y;
-			body.velocity = velocity2;
+			velocity = body.velocity;
+			velocity.y /= 1.01f;
+			body.velocity = velocity;
 		}
-		float z = body.velocity.z / 1.015f;
-		Vector3 velocity3 = body.velocity;
-		velocity3.z = z;
-		body.velocity = velocity3;
+		velocity = body.velocity;
+		velocity.z /= 1.015f;
+		body.velocity = velocity;
 		if (body.velocity.z < -200f || body.velocity.z > 200f)
 		{
-			float y2 = body.velocity.y / 1.01f;
-			Vector3 velocity4 = body.velocity;
-			velocity4.y = y2;
-			body.velocity = velocity4;
+			velocity = body.velocity;
+			velocity.y /= 1.01f;
+			body.velocity = velocity;
 		}
 		if (body.velocity.y > 0f)
 		{
-			float y3 = body.velocity.y / 1.015f;
-			Vector3 velocity5 = body.velocity;
-			velocity5.y = y3;
-			body.velocity = velocity5;
+			velocity = body.velocity;
+			velocity.y /= 1.015f;
+			body.velocity = velocity;
 		}
 		if (!(body.velocity.y < -200f) && !(body.velocity.y > 200f))
 		{
 			return;
 		}
-		float y4 = body.velocity.y / 1.01f;
-		Vector3 velocity6 = body.velocity;
-		velocity6.y = y4;
-		body.velocity = velocity6;
+		velocity = body.velocity;
+		velocity.y /= 1.01f;
+		body.velocity = velocity;
 	}
 
 	/// <summary>
@@ -374,38 +368,26 @@ public class LFORefboard : MonoBehaviour
 	/// </summary>
 	public virtual void OffTraparDrag()
 	{
-		float x;
-		Vector3 velocity;
-		float z;
-		Vector3 velocity3;
-		float y;
-		Vector3 velocity5;
-		float y2;
-		Vector3 velocity7;
-		Vector3 vector = transform.InverseTransformDirection(body.velocity);
-		vector.x /= 1.007f;
-		body.velocity = transform.TransformDirection(vector);
-		x = body.velocity.x / 1.007f;
-		velocity = body.velocity;
-		velocity.x = x;
+		Vector3 localVelocity = transform.InverseTransformDirection(body.velocity);
+		localVelocity.x /= 1.007f;
+		body.velocity = transform.TransformDirection(localVelocity);
+		Vector3 velocity = body.velocity;
+		velocity.x /= 1.007f;
 		body.velocity = velocity;
-		z = body.velocity.z / 1.007f;
-		velocity3 = body.velocity;
-		velocity3.z = z;
-		body.velocity = velocity3;
+		velocity = body.velocity;
+		velocity.z /= 1.007f;
+		body.velocity = velocity;
 		if (body.velocity.y > 0f)
 		{
-			y = body.velocity.y / 1.01f;
-			velocity5 = body.velocity;
-			velocity5.y = y;
-			body.velocity = velocity5;
+			velocity = body.velocity;
+			velocity.y /= 1.01f;
+			body.velocity = velocity;
 		}
 		if (body.velocity.y < -200f)
 		{
-			y2 = body.velocity.y / 1.01f;
-			velocity7 = body.velocity;
-			velocity7.y = y2;
-			body.velocity = velocity7;
+			velocity = body.velocity;
+			velocity.y /= 1.01f;
+			body.velocity = velocity;
 		}
 	}
 
