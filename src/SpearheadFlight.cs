@@ -103,9 +103,9 @@ public class SpearheadFlight : LFORefboard
         {
             // On the trail, the board turns toward the fire target's yaw, covering 10% of the
             // remaining angle each step instead of using torque.
-            Quaternion quaternion = body.rotation;
-            Quaternion quaternion2 = quaternion * Quaternion.AngleAxis(aroundYaw, Vector3.up);
-            body.rotation = Quaternion.Slerp(quaternion, quaternion2, 0.1f);
+            Quaternion rotation = body.rotation;
+            Quaternion targetRotation = rotation * Quaternion.AngleAxis(aroundYaw, Vector3.up);
+            body.rotation = Quaternion.Slerp(rotation, targetRotation, 0.1f);
         }
         else
         {
@@ -160,9 +160,9 @@ public class SpearheadFlight : LFORefboard
                 uVDir = 0;
         }
 
-        Vector3 vector = transform.InverseTransformDirection(body.velocity);
-        yVelocity = vector.y;
-        zVelocity = vector.z;
+        Vector3 localVelocity = transform.InverseTransformDirection(body.velocity);
+        yVelocity = localVelocity.y;
+        zVelocity = localVelocity.z;
         PlayerInfos.currentBoost = availableBoost;
     }
 
@@ -252,103 +252,92 @@ public class SpearheadFlight : LFORefboard
 
     public override void InterpolateDrag()
     {
-        Vector3 vector = transform.InverseTransformDirection(body.velocity);
-        float num = default(float);
+        Vector3 localVelocity = transform.InverseTransformDirection(body.velocity);
+        float ySlowness = default(float);
         // Local downward speed is bled by a factor of 1/1.05 and part of it is moved into forward
         // or backward speed. For example, a y of -10.5 becomes -10 and 0.476 goes into z.
-        if (vector.y < 0 && uVDir > -1)
+        if (localVelocity.y < 0 && uVDir > -1)
         {
-            num = vector.y;
-            vector.y = vector.y / 1.05f;
-            num -= vector.y;
-            num /= 1.05f;
-            if (vector.z > 0)
+            ySlowness = localVelocity.y;
+            localVelocity.y = localVelocity.y / 1.05f;
+            ySlowness -= localVelocity.y;
+            ySlowness /= 1.05f;
+            if (localVelocity.z > 0)
             {
-                vector.z = vector.z + num * -1;
+                localVelocity.z = localVelocity.z + ySlowness * -1;
                 tforward = 1;
             }
             else
             {
                 tforward = -1;
-                vector.z = vector.z - num * -1;
+                localVelocity.z = localVelocity.z - ySlowness * -1;
             }
         }
 
-        body.velocity = transform.TransformDirection(vector);
-        float num2 = body.velocity.x / 1.015f;
+        body.velocity = transform.TransformDirection(localVelocity);
         Vector3 velocity = body.velocity;
-        Vector3 vector2;
-        velocity.x = num2;
+        velocity.x = velocity.x / 1.015f;
         body.velocity = velocity;
         // The world axes get a 1.5% bleed per step. Vertical speed loses another 1% for each axis
         // over 200 in magnitude.
         if (body.velocity.x < -200 || body.velocity.x > 200)
         {
-            float num3 = body.velocity.y / 1.01f;
-            vector2 = body.velocity;
-            vector2.y = num3;
-            body.velocity = vector2;
+            velocity = body.velocity;
+            velocity.y = velocity.y / 1.01f;
+            body.velocity = velocity;
         }
 
-        float num7 = body.velocity.z / 1.015f;
-        Vector3 vector3 = body.velocity;
-        vector3.z = num7;
-        body.velocity = vector3;
+        velocity = body.velocity;
+        velocity.z = velocity.z / 1.015f;
+        body.velocity = velocity;
         if (body.velocity.z < -200 || body.velocity.z > 200)
         {
-            float num4 = body.velocity.y / 1.01f;
-            vector2 = body.velocity;
-            vector2.y = num4;
-            body.velocity = vector2;
+            velocity = body.velocity;
+            velocity.y = velocity.y / 1.01f;
+            body.velocity = velocity;
         }
 
         if (body.velocity.y > 0)
         {
-            float num5 = body.velocity.y / 1.015f;
-            vector2 = body.velocity;
-            vector2.y = num5;
-            body.velocity = vector2;
+            velocity = body.velocity;
+            velocity.y = velocity.y / 1.015f;
+            body.velocity = velocity;
         }
 
         if (!(body.velocity.y < -200))
             if (!(body.velocity.y > 200))
                 return;
 
-        float num6 = body.velocity.y / 1.01f;
-        Vector3 velocity4 = body.velocity;
-        velocity4.y = num6;
-        body.velocity = velocity4;
+        velocity = body.velocity;
+        velocity.y = velocity.y / 1.01f;
+        body.velocity = velocity;
     }
 
     public override void OffTraparDrag()
     {
         // Off the trail, local sideways speed is damped and then world x as well. Climbing and
         // falls faster than 200 lose another 1%.
-        Vector3 vector = transform.InverseTransformDirection(body.velocity);
-        vector.x = vector.x / 1.007f;
-        body.velocity = transform.TransformDirection(vector);
-        float num = body.velocity.x / 1.007f;
+        Vector3 localVelocity = transform.InverseTransformDirection(body.velocity);
+        localVelocity.x = localVelocity.x / 1.007f;
+        body.velocity = transform.TransformDirection(localVelocity);
         Vector3 velocity = body.velocity;
-        velocity.x = num;
+        velocity.x = velocity.x / 1.007f;
         body.velocity = velocity;
-        float num2 = body.velocity.z / 1.007f;
-        Vector3 velocity3 = body.velocity;
-        velocity3.z = num2;
-        body.velocity = velocity3;
+        velocity = body.velocity;
+        velocity.z = velocity.z / 1.007f;
+        body.velocity = velocity;
         if (body.velocity.y > 0)
         {
-            float num3 = body.velocity.y / 1.01f;
-            Vector3 velocity5 = body.velocity;
-            velocity5.y = num3;
-            body.velocity = velocity5;
+            velocity = body.velocity;
+            velocity.y = velocity.y / 1.01f;
+            body.velocity = velocity;
         }
 
         if (body.velocity.y < -200)
         {
-            float num4 = body.velocity.y / 1.01f;
-            Vector3 velocity7 = body.velocity;
-            velocity7.y = num4;
-            body.velocity = velocity7;
+            velocity = body.velocity;
+            velocity.y = velocity.y / 1.01f;
+            body.velocity = velocity;
         }
     }
 
