@@ -82,7 +82,7 @@ public class LFOController : UnityEngine.MonoBehaviour
 
 	protected bool isDieing = false;
 
-	protected UnityEngine.Vector3 lastDir;
+	protected UnityEngine.Vector3 lastHitPos;
 
 	protected int lastType;
 
@@ -98,15 +98,15 @@ public class LFOController : UnityEngine.MonoBehaviour
 	public void Awake()
 	{
 		 inputScript = PlayerInfos.thisScript;
-		 lfoRefboard = ((LFORefboard)(UnityEngine.Component)this.GetComponent<LFORefboard>());
-		 lfoWeapons = ((LFOWeapons)(UnityEngine.Component)this.GetComponent<LFOWeapons>());
-		 lfoCar = ((LFOCar)(UnityEngine.Component)this.GetComponent<LFOCar>());
-		 lfoWalker = ((LFOWalker)(UnityEngine.Component)this.GetComponent<LFOWalker>());
-		 networkLFO = ((NetworkLFO)(UnityEngine.Component)this.GetComponent<NetworkLFO>());
-		 animLFO = ((AnimationLFO)(UnityEngine.Component)this.GetComponent<AnimationLFO>());
+		 lfoRefboard = this.GetComponent<LFORefboard>();
+		 lfoWeapons = this.GetComponent<LFOWeapons>();
+		 lfoCar = this.GetComponent<LFOCar>();
+		 lfoWalker = this.GetComponent<LFOWalker>();
+		 networkLFO = this.GetComponent<NetworkLFO>();
+		 animLFO = this.GetComponent<AnimationLFO>();
 		 orbitCam.SetActiveRecursively(false);
 		 levelInd.SetActiveRecursively(false);
-		 camScript = ((LFOCam)orbitCam.GetComponent<LFOCam>());
+		 camScript = orbitCam.GetComponent<LFOCam>();
 		 capCollider = ((UnityEngine.CapsuleCollider)RuntimeServices.Coerce(((UnityEngine.Collider)this.collider), typeof(UnityEngine.CapsuleCollider)));
 		 // Disable everything first, then UseLFO enables only what this copy's ownership needs.
 		 this.DisableLFOScripts();
@@ -195,7 +195,7 @@ public class LFOController : UnityEngine.MonoBehaviour
 	public void DestroyLFO()
 	{
 		PlayerInfos.DisableInput();
-		PlayerMovement userController = ((PlayerMovement)(UnityEngine.Component)this.GetComponentInChildren<PlayerMovement>());
+		PlayerMovement userController = this.GetComponentInChildren<PlayerMovement>();
 		UnityEngine.Transform userT;
 		// No player child means the player already left. The empty vehicle is blown up through the
 		// network instead.
@@ -218,7 +218,7 @@ public class LFOController : UnityEngine.MonoBehaviour
 		this.DisableLFOScripts();
 		// Spawned at the orbit camera's pose, so it must come before that camera is destroyed.
 		UnityEngine.GameObject newCam = ((UnityEngine.GameObject)(UnityEngine.Object)UnityEngine.Object.Instantiate(deathCam, orbitCam.transform.position, orbitCam.transform.rotation));
-		DeathCam dCam = ((DeathCam)newCam.GetComponent<DeathCam>());
+		DeathCam dCam = newCam.GetComponent<DeathCam>();
 		UnityEngine.Object.Destroy(orbitCam);
 		if (lastType == - 7)
 		{
@@ -265,10 +265,10 @@ public class LFOController : UnityEngine.MonoBehaviour
 			UnityEngine.Object.Destroy(lfoWeapons.meleeScript);
 		}
 		veh.parent = null;
-		var sm = ((UnityEngine.SkinnedMeshRenderer)vehObj.GetComponent<UnityEngine.SkinnedMeshRenderer>());
+		var sm = vehObj.GetComponent<UnityEngine.SkinnedMeshRenderer>();
 		// Faces the burn mark from the vehicle toward the last hit position.
-		UnityEngine.Quaternion rot = UnityEngine.Quaternion.LookRotation(lastDir - this.transform.position, this.transform.up);
-		var burnPrint = ((BurnHole)((UnityEngine.GameObject)UnityEngine.Object.Instantiate(burnHole, sm.bounds.center, rot)).GetComponent<BurnHole>());
+		UnityEngine.Quaternion rot = UnityEngine.Quaternion.LookRotation(lastHitPos - this.transform.position, this.transform.up);
+		var burnPrint = ((UnityEngine.GameObject)UnityEngine.Object.Instantiate(burnHole, sm.bounds.center, rot)).GetComponent<BurnHole>();
 		// The colour at index 1 is used only when at least two colours exist.
 		if (networkLFO.colorScript.sendingColors.Length > 1)
 		{
@@ -530,13 +530,13 @@ public class LFOController : UnityEngine.MonoBehaviour
 			// burn path.
 			lastType = msg.wId;
 			integrity -= msg.amount;
-			// Zero position means no direction: no indicator is shown and lastDir keeps the
+			// Zero position means no direction: no indicator is shown and lastHitPos keeps the
 			// previous hit.
 			if (msg.pos != UnityEngine.Vector3.zero)
 			{
 				UnityEngine.Debug.DrawLine(this.transform.position, msg.pos, UnityEngine.Color.yellow);
 				dIndicator.DamagePos(msg.pos);
-				lastDir = msg.pos;
+				lastHitPos = msg.pos;
 			}
 			if (!(integrity > 0))
 			{
@@ -588,7 +588,7 @@ public class LFOController : UnityEngine.MonoBehaviour
 
 	public void TraparDamage()
 	{
-		// A zero position, so this never moves the damage indicator or lastDir.
+		// A zero position, so this never moves the damage indicator or lastHitPos.
 		this.ApplyDamage(new Damage(1000f, - 1f, - 1, UnityEngine.Vector3.zero));
 	}
 
