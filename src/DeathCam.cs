@@ -30,12 +30,9 @@ public class DeathCam : MonoBehaviour
     {
         GameSetup.ChangeCam(transform);
         tempScript = playerscript;
-        var timeout = Time.time + extTime;
         explodeTarget = explosion;
         deathLocation = transform.position;
-        var startLocal = transform.localPosition;
         transform.parent = null;
-        var startFov = 50;
         yield return new WaitForSeconds(extTime);
         playerscript.StopVehicle();
         Object.Destroy(gameObject);
