@@ -129,7 +129,6 @@ public class AntiBody : MonoBehaviour
 
     public void Update()
     {
-        AntiBody _this = this;
         if ((this.oldTarget != this.targetId) && Network.isServer)
         {
             this.target = NetworkView.Find(this.targetId).transform;
@@ -141,31 +140,30 @@ public class AntiBody : MonoBehaviour
         }
         if (this.target == null)
         {
-            _this.Straight();
+            this.Straight();
         }
         if (this.target != null && (this.target.networkView.isMine && (!this.isWrdg && (Vector3.Distance(this.target.position, this.trans.position) < this.attackDistance))))
         {
-            base.StartCoroutine(_this.Attack());
+            base.StartCoroutine(this.Attack());
         }
     }
 
     public void FixedUpdate()
     {
-        AntiBody _this = this;
         if (this.target != null && !this.isWrdg)
         {
             if (Vector3.Distance(this.target.position, this.trans.position) < this.attackDistance)
             {
-                _this.Straight();
+                this.Straight();
             }
             else
             {
-                _this.Follow();
+                this.Follow();
             }
         }
         else if (this.isWrdg)
         {
-            _this.GoWrdDir();
+            this.GoWrdDir();
         }
     }
 
@@ -222,19 +220,18 @@ public class AntiBody : MonoBehaviour
 
     public void AcquireNewTarget()
     {
-        AntiBody _this = this;
         GameObject[] objArray = GameObject.FindGameObjectsWithTag("LFO");
         if (objArray.Length != 0)
         {
             int index;
             Transform[] transformArray = new Transform[objArray.Length];
-            for (index = 0; index < objArray.Length; index = checked(index + 1))
+            for (index = 0; index < objArray.Length; index++)
             {
                 transformArray[index] = objArray[index].transform;
             }
             float closestDist = 2500f;
             int closestIndex = -1;
-            for (index = 0; index < transformArray.Length; index = checked(index + 1))
+            for (index = 0; index < transformArray.Length; index++)
             {
                 float dist = Vector3.Distance(transformArray[index].position, base.transform.position);
                 if (dist < closestDist)
@@ -256,7 +253,7 @@ public class AntiBody : MonoBehaviour
             }
             else
             {
-                _this.Die();
+                this.Die();
             }
         }
         else
@@ -332,7 +329,6 @@ public class AntiBody : MonoBehaviour
 
     public void FinishWrdAtck()
     {
-        AntiBody _this = this;
         if (this.netView.isMine)
         {
             Quaternion quaternion;
@@ -344,7 +340,7 @@ public class AntiBody : MonoBehaviour
             {
                 quaternion = this.trans.rotation;
             }
-            _this.DrNtAtk(this.trans.position, quaternion);
+            this.DrNtAtk(this.trans.position, quaternion);
             this.netView.RPC("DrNtAtk", RPCMode.Others, new object[] { this.trans.position, quaternion });
         }
     }
@@ -396,15 +392,13 @@ public class AntiBody : MonoBehaviour
     [RPC]
     public void ApplyNetworkDamage(Vector3 msg)
     {
-        AntiBody _this = this;
-        _this.ApplyDamage(new Damage(msg));
+        this.ApplyDamage(new Damage(msg));
     }
 
     [RPC]
     public void ApplyNetworkPosDamage(Vector3 msg, Vector3 msgPos)
     {
-        AntiBody _this = this;
-        _this.ApplyDamage(new Damage(msg, msgPos));
+        this.ApplyDamage(new Damage(msg, msgPos));
     }
 
     public void OnDrawGizmosSelected()

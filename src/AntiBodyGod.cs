@@ -73,12 +73,12 @@ public class AntiBodyGod : MonoBehaviour
             else
             {
                 GameObject[] objArray = GameObject.FindGameObjectsWithTag("LFO");
-                Transform transform = null;
+                Transform targetLfo = null;
                 if (objArray.Length != 0)
                 {
-                    transform = objArray[UnityEngine.Random.Range(0, objArray.Length)].transform;
+                    targetLfo = objArray[UnityEngine.Random.Range(0, objArray.Length)].transform;
                 }
-                Vector3 position = ((bool)transform) ? transform.TransformPoint(UnityEngine.Random.onUnitSphere * 250f) : Vector3.zero;
+                Vector3 position = targetLfo ? targetLfo.TransformPoint(UnityEngine.Random.onUnitSphere * 250f) : Vector3.zero;
                 Vector3 colorVec = new Vector3(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f));
                 if (((colorVec.x + colorVec.y) + colorVec.z) < 1.5f)
                 {
@@ -91,9 +91,9 @@ public class AntiBodyGod : MonoBehaviour
                 UnityRuntimeServices.Invoke(spawned.GetComponent(typeof(ColorMesh)), "SetColorQuat", new object[] { quaternion }, typeof(MonoBehaviour));
                 AntiBody body = (AntiBody) spawned.GetComponent(typeof(AntiBody));
                 body.god = this;
-                if (transform)
+                if (targetLfo)
                 {
-                    body.targetId = transform.networkView.viewID;
+                    body.targetId = targetLfo.networkView.viewID;
                 }
                 NetworkViewID viewId = Network.AllocateViewID();
                 spawned.networkView.viewID = viewId;
@@ -111,38 +111,32 @@ public class AntiBodyGod : MonoBehaviour
     [ContextMenu("Spawn Antibody")]
     public void SpawnRandom()
     {
-        AntiBodyGod _this = this;
-        string[] strArray = this.bodyNames;
-        string bodyName = strArray[checked((int) UnityEngine.Random.Range(0f, this.bodyNames.Length - 0.1f))];
-        _this.SpawnBody(bodyName);
+        string bodyName = this.bodyNames[(int) UnityEngine.Random.Range(0f, this.bodyNames.Length - 0.1f)];
+        this.SpawnBody(bodyName);
     }
 
     [ContextMenu("Spawn Flower")]
     public void SpawnFlower()
     {
-        AntiBodyGod _this = this;
-        _this.SpawnBody("flower");
+        this.SpawnBody("flower");
     }
 
     [ContextMenu("Spawn Jelly")]
     public void SpawnJelly()
     {
-        AntiBodyGod _this = this;
-        _this.SpawnBody("jelly");
+        this.SpawnBody("jelly");
     }
 
     [ContextMenu("Spawn Shovel")]
     public void SpawnShove()
     {
-        AntiBodyGod _this = this;
-        _this.SpawnBody("shovel");
+        this.SpawnBody("shovel");
     }
 
     [ContextMenu("Spawn Tentacles")]
     public void SpawnTent()
     {
-        AntiBodyGod _this = this;
-        _this.SpawnBody("tentacles");
+        this.SpawnBody("tentacles");
     }
 
     [RPC]
@@ -165,7 +159,7 @@ public class AntiBodyGod : MonoBehaviour
     {
         if (this.bodies.length != 0)
         {
-            for (int i = 0; i < this.bodies.length; i = checked(i + 1))
+            for (int i = 0; i < this.bodies.length; i++)
             {
                 if (((Antis) this.bodies[i]).id == id)
                 {
@@ -182,8 +176,7 @@ public class AntiBodyGod : MonoBehaviour
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.bodies);
         while (enumerator.MoveNext())
         {
-            Antis antis;
-            antis = (Antis) RuntimeServices.Coerce(enumerator.Current, typeof(Antis));
+            Antis antis = (Antis) RuntimeServices.Coerce(enumerator.Current, typeof(Antis));
             antis.body.QDie();
             UnityRuntimeServices.Update(enumerator, antis);
         }
