@@ -20,16 +20,15 @@ public class CustomRefboard : MonoBehaviour
 	// Use this for initialization
 	public virtual void Start()
 	{
-		var self = this;
 		// Non-owners ask the owner for its model id and colour. Only the owner reads them from
 		// PlayerInfos.
 		if (!netView.isMine) netView.RPC("GtMsh", netView.owner);
-		else self.LoadRefboardMesh();
+		else LoadRefboardMesh();
 	}
 
 	public virtual void LoadRefboardMesh()
 	{
-		var text = string.Empty;
+		var boardName = string.Empty;
 		if (netView.isMine)
 		{
 			refId = PlayerInfos.refboardModel;
@@ -39,41 +38,41 @@ public class CustomRefboard : MonoBehaviour
 		// Unknown ids, including 0 and 1, fall back to refboard3.
 		switch (refId)
 		{
-			case 2 when true:
-				text = "refboard2";
+			case 2:
+				boardName = "refboard2";
 				break;
 
-			case 3 when true:
-				text = "refboard3";
+			case 3:
+				boardName = "refboard3";
 				break;
 
-			case 4 when true:
-				text = "refboardX";
+			case 4:
+				boardName = "refboardX";
 				break;
 
 			default:
-				text = "refboard3";
+				boardName = "refboard3";
 				break;
 		}
 
-		var transform = (Transform)Resources.Load("Player Boards/" + text, typeof(Transform));
+		var boardPrefab = (Transform)Resources.Load("Player Boards/" + boardName, typeof(Transform));
 
 		// A missing resource also falls back to refboard3, and a warning is logged.
-		if (!transform)
+		if (!boardPrefab)
 		{
-			transform = (Transform)Resources.Load("Player Boards/refboard3", typeof(Transform));
-			DebugConsole.LogWarning("Could not find " + text + " for id " + refId);
+			boardPrefab = (Transform)Resources.Load("Player Boards/refboard3", typeof(Transform));
+			DebugConsole.LogWarning("Could not find " + boardName + " for id " + refId);
 		}
 
-		netRefboard.boardModel = (Transform)Instantiate(transform, this.transform.position, this.transform.rotation);
+		netRefboard.boardModel = (Transform)Instantiate(boardPrefab, this.transform.position, this.transform.rotation);
 		X3d.QuickParent(netRefboard.boardModel, this.transform);
 		// The root collider takes the model's box size and center. The model's own collider is
 		// then destroyed, so only one box remains.
-		BoxCollider collider = (BoxCollider)GetComponent(typeof(BoxCollider));
-		BoxCollider collider1 = (BoxCollider)netRefboard.boardModel.GetComponent(typeof(BoxCollider));
-		collider.size = collider1.size;
-		collider.center = collider1.center;
-		Destroy(collider1);
+		BoxCollider rootCollider = (BoxCollider)GetComponent(typeof(BoxCollider));
+		BoxCollider modelCollider = (BoxCollider)netRefboard.boardModel.GetComponent(typeof(BoxCollider));
+		rootCollider.size = modelCollider.size;
+		rootCollider.center = modelCollider.center;
+		Destroy(modelCollider);
 		colorMesh = (ColorMesh)netRefboard.boardModel.GetComponent(typeof(ColorMesh));
 		colorMesh.newColor = refCol;
 		RuntimeServices.SetProperty(GetComponent(typeof(DontGoThroughThings)), "enabled", true);
@@ -97,11 +96,10 @@ public class CustomRefboard : MonoBehaviour
 	[RPC]
 	public virtual void NeRefVars(int nId, Quaternion nCol)
 	{
-		var self = this;
 		refId = nId;
 		// The colour travels through the RPC packed in a Quaternion and is unpacked here.
 		refCol = X3d.QuatToColor(nCol);
-		self.LoadRefboardMesh();
+		LoadRefboardMesh();
 	}
 
 	public virtual void Main() { }

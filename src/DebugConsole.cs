@@ -154,7 +154,6 @@ public class DebugConsole : MonoBehaviour{
 	}
 
 	public void HitEnter(string msg){
-		DebugConsole self = this;
 		if(msg == "help"){
 			Message(textHelp.text);
 		}
@@ -182,7 +181,7 @@ public class DebugConsole : MonoBehaviour{
 		if(msg.StartsWith("water ")){
 			try{
 				waterIndex = int.Parse(msg.Substring(6));
-				self.SetWater(waterIndex);
+				SetWater(waterIndex);
 			}catch(System.Exception){
 				Message("Invalid water index");
 			}
@@ -241,7 +240,7 @@ public class DebugConsole : MonoBehaviour{
 		
 		// Cheats are checked before the unlock phrase below, so the unlock only takes effect from
 		// the next command.
-		if(allowCheats) self.CheckCheats(msg);
+		if(allowCheats) CheckCheats(msg);
 
 		if(msg.StartsWith("say ")){
 			FPSChat.StaticMsg(msg.Substring(4));

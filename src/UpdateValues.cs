@@ -9,11 +9,9 @@ public class UpdateValues : MonoBehaviour {
 	
 	void Update()
 	{
-		UpdateValues thisScript = this;
-		
 		// The owner sends its position; other copies move 10% of the remaining distance toward the
 		// last received position each frame.
-		if(networkView.isMine) thisScript.SendUpdates();
+		if(networkView.isMine) SendUpdates();
 		else transform.position = Vector3.Lerp(transform.position, networkLoc, 0.1f);
 	}
 	
