@@ -50,7 +50,7 @@ public class GameSetup : MonoBehaviour
 
 	public string playerName = string.Empty;
 
-	public float playerId = 2 * -1;
+	public float playerId = -2;
 
 	public ambience ambienceScript;
 
@@ -137,7 +137,7 @@ public class GameSetup : MonoBehaviour
 			GameObject sunGameObject = GameObject.Find("Sun");
 			sunObject = sunGameObject ? sunGameObject.light : null;
 		}
-		if ((bool)sunObject)
+		if (sunObject)
 		{
 			sunInt = sunObject.intensity;
 		}
@@ -181,12 +181,11 @@ public class GameSetup : MonoBehaviour
 				audioListener.enabled = true;
 				AudioListener.volume = 0f;
 			}
-			UnityEngine.Object[] array = UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
-			UnityEngine.Object[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			UnityEngine.Object[] objects = UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+			for (int i = 0; i < objects.Length; i++)
 			{
-				GameObject gameObject2 = (GameObject)array2[i];
-				gameObject2.SendMessage("OnNetworkLoadedLevel", SendMessageOptions.DontRequireReceiver);
+				GameObject sceneObject = (GameObject)objects[i];
+				sceneObject.SendMessage("OnNetworkLoadedLevel", SendMessageOptions.DontRequireReceiver);
 			}
 			if (Network.maxConnections == 1)
 			{
@@ -210,12 +209,11 @@ public class GameSetup : MonoBehaviour
 			}
 			networkView.RPC("TellOurName", RPCMode.Server, playerName, VERSION);
 			chatScript.ShowChatWindow();
-			UnityEngine.Object[] array3 = UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
-			UnityEngine.Object[] array4 = array3;
-			for (int j = 0; j < array4.Length; j++)
+			UnityEngine.Object[] objects = UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+			for (int i = 0; i < objects.Length; i++)
 			{
-				GameObject gameObject3 = (GameObject)array4[j];
-				gameObject3.SendMessage("OnNetworkLoadedLevel", SendMessageOptions.DontRequireReceiver);
+				GameObject sceneObject = (GameObject)objects[i];
+				sceneObject.SendMessage("OnNetworkLoadedLevel", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		else
@@ -232,13 +230,13 @@ public class GameSetup : MonoBehaviour
 			for (int i = 1; i < playerList.Count; i++)
 			{
 				FPSPlayerNode fPSPlayerNode = (FPSPlayerNode)playerList[i];
-				int num = i;
-				while (num > 0 && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", RuntimeServices.GetProperty(playerList[num - 1], "playerTeam"), fPSPlayerNode.playerTeam)))
+				int j = i;
+				while (j > 0 && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", RuntimeServices.GetProperty(playerList[j - 1], "playerTeam"), fPSPlayerNode.playerTeam)))
 				{
-					playerList[num] = playerList[num - 1];
-					num--;
+					playerList[j] = playerList[j - 1];
+					j--;
 				}
-				playerList[num] = fPSPlayerNode;
+				playerList[j] = fPSPlayerNode;
 			}
 		}
 	}
@@ -298,12 +296,12 @@ public class GameSetup : MonoBehaviour
 	public static void DecideMap()
 	{
 		int loadedLevel = Application.loadedLevel;
-		int num = 0;
+		int mostVotes = 0;
 		for (int i = 0; i < Extensions.get_length(mapVoteList); i++)
 		{
-			if (mapVoteList[i] > num)
+			if (mapVoteList[i] > mostVotes)
 			{
-				num = mapVoteList[i];
+				mostVotes = mapVoteList[i];
 				loadedLevel = i;
 			}
 		}
@@ -337,7 +335,7 @@ public class GameSetup : MonoBehaviour
 	[RPC]
 	public virtual void RecieveTeamServer(int newTeam, NetworkPlayer info)
 	{
-		bool flag = false;
+		bool found = false;
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(playerList);
 		while (enumerator.MoveNext())
 		{
@@ -351,15 +349,15 @@ public class GameSetup : MonoBehaviour
 				teams[RuntimeServices.NormalizeArrayIndex(teams, newTeam - 1)].totalPlayers++;
 				fPSPlayerNode.playerTeam = newTeam;
 				UnityRuntimeServices.Update(enumerator, fPSPlayerNode);
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (flag)
+		if (found)
 		{
 			SortPlayerList();
 		}
-		if (!flag)
+		if (!found)
 		{
 			DebugConsole.LogError("Could not find player " + info + " to add them to team " + newTeam + " in the gamesetup playerlist!");
 		}
@@ -469,7 +467,7 @@ public class GameSetup : MonoBehaviour
 				DebugConsole.LogMessage("Attempting to add " + playerid + " to the playerlist");
 			}
 			NetworkPlayer networkPlayer = info.sender;
-			bool flag = false;
+			bool found = false;
 			if (networkPlayer + string.Empty == "-1")
 			{
 				networkPlayer = Network.player;
@@ -482,11 +480,11 @@ public class GameSetup : MonoBehaviour
 				{
 					fPSPlayerNode.playerId = playerid;
 					UnityRuntimeServices.Update(enumerator, fPSPlayerNode);
-					flag = true;
+					found = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!found)
 			{
 				DebugConsole.LogError("Could not find player " + networkPlayer + " to add " + networkPlayer + " in the gamesetup playerlist!");
 			}
@@ -501,16 +499,16 @@ public class GameSetup : MonoBehaviour
 		{
 			SetupTeams();
 		}
-		int num = 0;
+		int smallest = 0;
 		for (int i = 1; i < Extensions.get_length(teams); i++)
 		{
-			int num2 = teams[RuntimeServices.NormalizeArrayIndex(teams, i)].totalPlayers;
-			if (num2 < teams[RuntimeServices.NormalizeArrayIndex(teams, num)].totalPlayers)
+			int players = teams[RuntimeServices.NormalizeArrayIndex(teams, i)].totalPlayers;
+			if (players < teams[RuntimeServices.NormalizeArrayIndex(teams, smallest)].totalPlayers)
 			{
-				num = i;
+				smallest = i;
 			}
 		}
-		return teams[RuntimeServices.NormalizeArrayIndex(teams, num)].teamId;
+		return teams[RuntimeServices.NormalizeArrayIndex(teams, smallest)].teamId;
 	}
 
 	public virtual void SetupTeams()
@@ -553,10 +551,10 @@ public class GameSetup : MonoBehaviour
 	{
 		if (!isDedicated)
 		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Lobbyspawn");
-			DebugConsole.Message("spawns: " + Extensions.get_length(array));
-			Transform transform = array[RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(0, Extensions.get_length(array)))].transform;
-			Transform transform2 = (Transform)Network.Instantiate(playerPref, transform.position, transform.rotation, NetX.playerGroup);
+			GameObject[] spawns = GameObject.FindGameObjectsWithTag("Lobbyspawn");
+			DebugConsole.Message("spawns: " + Extensions.get_length(spawns));
+			Transform spawn = spawns[RuntimeServices.NormalizeArrayIndex(spawns, UnityEngine.Random.Range(0, Extensions.get_length(spawns)))].transform;
+			Network.Instantiate(playerPref, spawn.position, spawn.rotation, NetX.playerGroup);
 		}
 	}
 
@@ -583,7 +581,7 @@ public class GameSetup : MonoBehaviour
 
 	public static void ChangeCam(Transform newCam)
 	{
-		if ((bool)currentPlayerCam)
+		if (currentPlayerCam)
 		{
 			currentPlayerCam.gameObject.tag = "Untagged";
 		}
@@ -612,15 +610,15 @@ public class GameSetup : MonoBehaviour
 		{
 			yield return new WaitForSeconds(waitTime);
 		}
-		int num = 0;
-		while (num < missileTransforms.length)
+		int i = 0;
+		while (i < missileTransforms.length)
 		{
-			if (RuntimeServices.EqualityOperator(missileTransforms[num], oldmis))
+			if (RuntimeServices.EqualityOperator(missileTransforms[i], oldmis))
 			{
-				missileTransforms.RemoveAt(num);
+				missileTransforms.RemoveAt(i);
 				yield break;
 			}
-			num++;
+			i++;
 		}
 		DebugConsole.LogMessage("couldn't find the missile in the list. probably already removed it");
 		yield return null;
@@ -750,7 +748,7 @@ public class GameSetup : MonoBehaviour
 	public virtual void NtSpwnId(string toSpawn, Vector3 pos, Quaternion rot, NetworkViewID id)
 	{
 		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(toSpawn), pos, rot);
-		if ((bool)gameObject.networkView)
+		if (gameObject.networkView)
 		{
 			gameObject.networkView.viewID = id;
 		}
