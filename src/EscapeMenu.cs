@@ -49,16 +49,16 @@ public class EscapeMenu : MonoBehaviour
 		GUI.skin = skin;
 		
 		int height = Screen.height;
-		int width = 0;
+		int top = 0;
 		
 		// halfW is overwritten every frame, so any inspector value is replaced by half the screen
 		// width.
 		halfW = Screen.width / 2;
 
-		windowRectMenu = new Rect(0 , width , 130 , height ); 
+		windowRectMenu = new Rect(0 , top , 130 , height ); 
 		// The content window sits right of the 130-pixel menu column, half the screen wide and
 		// half as tall.
-		windowRect1 = new Rect(130, width, halfW, height / 2); 
+		windowRect1 = new Rect(130, top, halfW, height / 2); 
 		
 		Rect windowRectTopLeftText = GUILayout.Window(0, windowRectMenu, MenuGUI, "", grayBack); 
 		

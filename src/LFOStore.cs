@@ -53,7 +53,7 @@ public class LFOStore : MonoBehaviour
 
     private Rect windowRect2;
 
-    private object windowRectMenu;
+    private Rect windowRectMenu;
 
     private int currentToolMenu = 0;
 
@@ -86,18 +86,18 @@ public class LFOStore : MonoBehaviour
 
         storeActivator = (StoreActivator)GetComponent(typeof(StoreActivator));
 
-        int lfoH = Screen.height;
-        int pos = 0;
+        int height = Screen.height;
+        int top = 0;
 
         halfW = Screen.width / 2;
         
-        windowRectMenu = new Rect(0, pos, 130, lfoH);
+        windowRectMenu = new Rect(0, top, 130, height);
 
-        windowRect1 = new Rect(130, pos, halfW, lfoH);
+        windowRect1 = new Rect(130, top, halfW, height);
 
         // The stats window sits under the square preview, which is halfW-160 on each side. It
         // keeps only the screen height left over below the preview.
-        windowRect2 = new Rect(halfW+130, pos, halfW-160, lfoH-(halfW-160));
+        windowRect2 = new Rect(halfW+130, top, halfW-160, height-(halfW-160));
 
         armor = PlayerPrefs.GetInt("ArmorWeight");
 
@@ -105,7 +105,7 @@ public class LFOStore : MonoBehaviour
 
         
         // The preview camera renders into the same square that sits above the stats window.
-        previewCam.pixelRect = new Rect(halfW+130, pos, halfW-160, halfW-160);
+        previewCam.pixelRect = new Rect(halfW+130, top, halfW-160, halfW-160);
 
         previewCam.gameObject.active = false;
         
@@ -184,7 +184,7 @@ public class LFOStore : MonoBehaviour
 
             // Window ids 0, 1 and 2 must stay distinct. Unity's GUILayout tells windows apart by
             // id.
-            Rect windowRectMod = GUILayout.Window(0, (Rect)windowRectMenu, MenuGUI, string.Empty, grayBack);
+            Rect windowRectMod = GUILayout.Window(0, windowRectMenu, MenuGUI, string.Empty, grayBack);
 
             switch (currentToolMenu)
             {
@@ -260,14 +260,14 @@ public class LFOStore : MonoBehaviour
 
         GUILayout.Space(40);
         
-        currentToolMenu = GUILayout.SelectionGrid(currentToolMenu, menuString, 1, (GUIStyle)grayBackButton);
+        currentToolMenu = GUILayout.SelectionGrid(currentToolMenu, menuString, 1, grayBackButton);
 
-        if (DebugConsole.tweakMode && GUILayout.Button("Tweak weights", (GUIStyle)grayBackButton))
+        if (DebugConsole.tweakMode && GUILayout.Button("Tweak weights", grayBackButton))
         {
             currentToolMenu = 6;
         }
 
-        if (GUILayout.Button("Finished", (GUIStyle)grayBackButton))
+        if (GUILayout.Button("Finished", grayBackButton))
         {
             FinishedLFO(1);
         }
@@ -841,7 +841,7 @@ public class LFOStore : MonoBehaviour
             yield return null;
 
 
-        previewLFO = ((Component)X3d.PInstantiate(lfoList[currentLFO].pref, previewSpawn)).gameObject;
+        previewLFO = X3d.PInstantiate(lfoList[currentLFO].pref, previewSpawn).gameObject;
 
         this.lfoActive = (LFOActivator)this.previewLFO.GetComponent(typeof(LFOActivator));
 

@@ -85,18 +85,18 @@ public class RefboardStore : MonoBehaviour
         if (inUse)
         {
             GUI.skin = skin;
-            int h = Screen.height;
-            int w = 0;
+            int height = Screen.height;
+            int top = 0;
             // Recomputed each frame so the layout follows window resizes; ColorGUI also sizes its
             // sliders from this.
             halfW = Screen.width / 2;
-            windowRectMenu = new Rect(0, w, 130, h);
-            windowRect1 = new Rect(130, w, halfW, h / 2);
+            windowRectMenu = new Rect(0, top, 130, height);
+            windowRect1 = new Rect(130, top, halfW, height / 2);
             Rect r = GUILayout.Window(0, windowRectMenu, MenuGUI, string.Empty, grayBack);
             windowRect1 = GUILayout.Window(1, windowRect1, CustomRefboard, string.Empty);
             // Camera rects count from the bottom of the screen, GUI rects from the top, so the
             // preview fills the bottom half of window 1's column, under the customisation controls.
-            cam.pixelRect = new Rect(130, w, halfW, h / 2);
+            cam.pixelRect = new Rect(130, top, halfW, height / 2);
         }
     }
 
@@ -115,19 +115,19 @@ public class RefboardStore : MonoBehaviour
 
         if (GUILayout.Button("X Board"))
         {
-            PlayerInfos.refboardModel = (int) 4;
+            PlayerInfos.refboardModel = 4;
             newBoard = true;
         }
 
         if (GUILayout.Button("Board 2"))
         {
-            PlayerInfos.refboardModel = (int) 2;
+            PlayerInfos.refboardModel = 2;
             newBoard = true;
         }
 
         if (GUILayout.Button("Board 3"))
         {
-            PlayerInfos.refboardModel = (int) 3;
+            PlayerInfos.refboardModel = 3;
             newBoard = true;
         }
 
@@ -153,19 +153,19 @@ public class RefboardStore : MonoBehaviour
     {
         GUILayout.Label("Color");
         GUILayout.BeginHorizontal();
-        PlayerInfos.refboardColor.r = GUILayout.HorizontalSlider(PlayerInfos.refboardColor.r, (float) 0, (float) 1, GUILayout.Width((float) (halfW / 2)));
+        PlayerInfos.refboardColor.r = GUILayout.HorizontalSlider(PlayerInfos.refboardColor.r, 0f, 1f, GUILayout.Width(halfW / 2));
         // Shows each channel as 0 to 255; for example 0.5 displays as 128.
-        GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Red: ", Mathf.RoundToInt(PlayerInfos.refboardColor.r * (float) 255)));
+        GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Red: ", Mathf.RoundToInt(PlayerInfos.refboardColor.r * 255)));
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
-        PlayerInfos.refboardColor.g = GUILayout.HorizontalSlider(PlayerInfos.refboardColor.g, (float) 0, (float) 1, GUILayout.Width((float) (halfW / 2)));
-        GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Green: ", Mathf.RoundToInt(PlayerInfos.refboardColor.g * (float) 255)));
+        PlayerInfos.refboardColor.g = GUILayout.HorizontalSlider(PlayerInfos.refboardColor.g, 0f, 1f, GUILayout.Width(halfW / 2));
+        GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Green: ", Mathf.RoundToInt(PlayerInfos.refboardColor.g * 255)));
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();
-        PlayerInfos.refboardColor.b = GUILayout.HorizontalSlider(PlayerInfos.refboardColor.b, (float) 0, (float) 1, GUILayout.Width((float) (halfW / 2)));
-        GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Blue: ", Mathf.RoundToInt(PlayerInfos.refboardColor.b * (float) 255)));
+        PlayerInfos.refboardColor.b = GUILayout.HorizontalSlider(PlayerInfos.refboardColor.b, 0f, 1f, GUILayout.Width(halfW / 2));
+        GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Blue: ", Mathf.RoundToInt(PlayerInfos.refboardColor.b * 255)));
         GUILayout.EndHorizontal();
-        GUILayout.Space((float)20);
+        GUILayout.Space(20);
         if (GUILayout.Button("Save Colors"))
         {
             PlayerPrefs.SetString("playerRefCol", X3d.ColorToString(PlayerInfos.refboardColor));
@@ -173,7 +173,7 @@ public class RefboardStore : MonoBehaviour
             UnityScript.Lang.UnityRuntimeServices.Invoke(previewBoard.GetComponent(typeof(ColorMesh)), "ResetColor", new object[] { PlayerInfos.refboardColor }, typeof(MonoBehaviour));
         }
 
-        GUILayout.Space((float)20);
+        GUILayout.Space(20);
     }
 
     public virtual void LoadBoard()

@@ -10,28 +10,28 @@ public class Store_tech : MonoBehaviour
 
     private float useTimer = 0f;
 
-    private object windowRect1;
+    private Rect windowRect1;
 
-    private object windowRect2;
+    private Rect windowRect2;
 
-    private object windowRect3;
+    private Rect windowRect3;
 
     private int techWeight = 0;
 
     public virtual void Awake()
     {
         // Window rectangles come from the screen size at Awake, so later resizes do not move them.
-        windowRect1 = new Rect(checked(Screen.width / 2 - 310), checked(Screen.height / 2 - 90), 380, 280);
-        windowRect2 = new Rect(checked(Screen.width / 2 + 85), checked(Screen.height / 2 - 90), 220, 100);
-        windowRect3 = new Rect(checked(Screen.width / 2 + 85), checked(Screen.height / 2 + 55), 220, 100);
-        global::System.Int32 rWeight = PlayerPrefs.GetInt("ArmorWeight");
+        windowRect1 = new Rect(Screen.width / 2 - 310, Screen.height / 2 - 90, 380, 280);
+        windowRect2 = new Rect(Screen.width / 2 + 85, Screen.height / 2 - 90, 220, 100);
+        windowRect3 = new Rect(Screen.width / 2 + 85, Screen.height / 2 + 55, 220, 100);
+        int armorWeight = PlayerPrefs.GetInt("ArmorWeight");
     }
 
     public virtual void OnGUI()
     {
         // Toggles at most once per 0.1 s, because OnGUI runs several times per frame and could
         // flip the state repeatedly on one release.
-        if ((Input.GetButtonUp("Use")) && (Time.time - useTimer > (float) 0.1f))
+        if ((Input.GetButtonUp("Use")) && (Time.time - useTimer > 0.1f))
         {
             inUse = !inUse;
             Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("changing use case to: ", inUse));
@@ -43,8 +43,8 @@ public class Store_tech : MonoBehaviour
         if (inUse)
         {
             GUI.skin = skin;
-            EGUI.DrawOutline(new Rect((float) 5, checked(Screen.height - 103), (float) 70, (float) 25), "Store in use", GUIStyle.none, Color.black, Color.white);
-            windowRect1 = GUILayout.Window(0, (Rect)windowRect1, listGUI, "Tech Store");
+            EGUI.DrawOutline(new Rect(5, Screen.height - 103, 70, 25), "Store in use", GUIStyle.none, Color.black, Color.white);
+            windowRect1 = GUILayout.Window(0, windowRect1, listGUI, "Tech Store");
         }
     }
 
@@ -52,32 +52,32 @@ public class Store_tech : MonoBehaviour
     {
         string curTechItem = PlayerPrefs.GetString("techItem");
         GUILayout.BeginVertical();
-        GUILayout.Space((float) 6);
+        GUILayout.Space(6);
         GUILayout.EndVertical();
         GUILayout.BeginVertical();
         GUILayout.Label("Current Tech Item:");
-        GUILayout.Space((float) 6);
+        GUILayout.Space(6);
         GUILayout.Label(curTechItem);
-        GUILayout.Space((float) 6);
-        string t = string.Empty;
+        GUILayout.Space(6);
+        string description = string.Empty;
         // Description text depends on these exact strings, which must match those the buttons
         // below save; anything else shows no description.
         switch (curTechItem)
         {
             case "Hud Invisibility":
-                t = "Your LFO/KLF will not show up on other players\' HUD";
+                description = "Your LFO/KLF will not show up on other players\' HUD";
                 break;
             case "Super Boost":
-                t = "Boost will gain approximately 100 m/s in speed";
+                description = "Boost will gain approximately 100 m/s in speed";
                 break;
             case "Boost Charger Xtreme":
-                t = "Boost will recharge at twice the normal rate";
+                description = "Boost will recharge at twice the normal rate";
                 break;
             default:
                 break;
         }
 
-        GUILayout.Label(t);
+        GUILayout.Label(description);
         GUILayout.EndVertical();
         GUILayout.BeginHorizontal();
         if (GUILayout.Button(new GUIContent("Invisible to Hud", "Your LFO will not show up on other player\'s hud")))

@@ -6,9 +6,9 @@ public class testStore : MonoBehaviour
 	public GUISkin skin;
 	private bool inUse;
 	private float useTimer;
-	private object windowRect1;
-	private object windowRect2;
-	private object windowRect3;
+	private Rect windowRect1;
+	private Rect windowRect2;
+	private Rect windowRect3;
 	
 	public testStore()
 	{
@@ -43,7 +43,7 @@ public class testStore : MonoBehaviour
 			EGUI.DrawOutline(new Rect(5, Screen.height - 103, 70, 25), "Store in use", GUIStyle.none, Color.black, Color.white);
 			// Only window 0 is drawn; the result is stored back so that a dragged window keeps its
 			// new position.
-			windowRect1 = GUILayout.Window(0, (Rect)windowRect1, new GUI.WindowFunction(listGUI), "Weapons Store", new GUILayoutOption[0]);
+			windowRect1 = GUILayout.Window(0, windowRect1, new GUI.WindowFunction(listGUI), "Weapons Store", new GUILayoutOption[0]);
 		}
 	}
 
