@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class CoralianWaves : GameMode {
 
-	private int oldCon;
+	private int oldMaxConnections;
 	public AntiBodyGod antibodyGod;
 	
 	private float modTime;
@@ -18,7 +18,7 @@ public class CoralianWaves : GameMode {
 			GameSetup.ResetSpecialCharges();
 			modTime = NetX.time;
 			networkView.RPC("SetModTime", RPCMode.Others, modTime);
-			oldCon = Network.maxConnections;
+			oldMaxConnections = Network.maxConnections;
 			Network.maxConnections = 0;
 				manager.StartCoroutine(manager.DisplayMessage("Good luck soldier. No one else can come to back you up for now", 5f));
 			spawnTime = Time.time + Random.Range(minSpawnTime, maxSpawnTime);
@@ -73,7 +73,7 @@ public class CoralianWaves : GameMode {
 		
 		if(enabled && deadCount == GameSetup.thisScript.playerList.Count){
 			enabled = false;
-			Network.maxConnections = oldCon;
+			Network.maxConnections = oldMaxConnections;
 			manager.StartCoroutine(manager.GameFinished(10f,"Oh dear. Everyone seems to have died..."));
 		}
 	}
@@ -81,7 +81,7 @@ public class CoralianWaves : GameMode {
 	public override void WinGame (int teamId)
 	{
 		enabled = false;
-		Network.maxConnections = oldCon;
+		Network.maxConnections = oldMaxConnections;
 		manager.StartCoroutine(manager.GameFinished(10f,"You survived! Good work soldier!"));
 		antibodyGod.DestroyAllBodies();
 	}

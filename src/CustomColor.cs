@@ -120,27 +120,27 @@ public class CustomColor : MonoBehaviour
     /// comma decimals don't break the split. Two colours produce 8 fields. A null array produces an
     /// empty string.
     /// </summary>
-    public string Serialize(Color[] foo)
+    public string Serialize(Color[] colors)
     {
-        if (foo == null)
+        if (colors == null)
             return string.Empty;
-        var parts = new string[foo.Length * 4];
-        for (int i = 0; i < foo.Length; i++)
+        var parts = new string[colors.Length * 4];
+        for (int i = 0; i < colors.Length; i++)
         {
-            parts[i * 4] = foo[i].r.ToString("R", CultureInfo.InvariantCulture);
-            parts[i * 4 + 1] = foo[i].g.ToString("R", CultureInfo.InvariantCulture);
-            parts[i * 4 + 2] = foo[i].b.ToString("R", CultureInfo.InvariantCulture);
-            parts[i * 4 + 3] = foo[i].a.ToString("R", CultureInfo.InvariantCulture);
+            parts[i * 4] = colors[i].r.ToString("R", CultureInfo.InvariantCulture);
+            parts[i * 4 + 1] = colors[i].g.ToString("R", CultureInfo.InvariantCulture);
+            parts[i * 4 + 2] = colors[i].b.ToString("R", CultureInfo.InvariantCulture);
+            parts[i * 4 + 3] = colors[i].a.ToString("R", CultureInfo.InvariantCulture);
         }
         return string.Join(",", parts);
     }
-    public Color[] Deserialize(string foo)
+    public Color[] Deserialize(string text)
     {
         // An empty or null string produces an empty array, which the Length checks elsewhere treat
         // as "not yet received".
-        if (string.IsNullOrEmpty(foo))
+        if (string.IsNullOrEmpty(text))
             return new Color[0];
-        var parts = foo.Split(',');
+        var parts = text.Split(',');
         // Each colour needs exactly four fields. Any other count throws instead of building a
         // partial array.
         if (parts.Length % 4 != 0)

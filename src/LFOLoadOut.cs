@@ -49,11 +49,11 @@ public class LFOLoadOut {
 	{
 		XStream xs = new XStream();
 		
-		var hotpotato = xs.ToXml(lastColor);
+		var xml = xs.ToXml(lastColor);
 		
 		// Keys are suffixed with the vehicle name, so each vehicle keeps its own loadout. Renaming
 		// one loses its saved data.
-		PlayerPrefs.SetString("loadoutColor" + lfoName, hotpotato);	
+		PlayerPrefs.SetString("loadoutColor" + lfoName, xml);	
 			
 		
 	}

@@ -127,8 +127,8 @@ public class NetworkLFO : MonoBehaviour
 		}	
 		int storeLayer = gameObject.layer;
 		playerModel.GetComponentInChildren<Renderer>().gameObject.layer		= storeLayer;
-		MeshFilter newMeraFilter = playerModel.GetComponentInChildren<Renderer>().gameObject.AddComponent<MeshFilter>();
-		newMeraFilter.mesh			= playerModel.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh;
+		MeshFilter meshFilter = playerModel.GetComponentInChildren<Renderer>().gameObject.AddComponent<MeshFilter>();
+		meshFilter.mesh			= playerModel.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh;
 		colorScript.SetMesh(playerModel.GetComponentInChildren<Renderer>());
 		shadowScript.SpecifiedMesh(playerModel.GetComponentInChildren<Renderer>());		
 		SendMessage("SetVehicleModel", playerModel.transform);
@@ -179,7 +179,7 @@ public class NetworkLFO : MonoBehaviour
 		if (!usesBoard)return;
 		if (boardCollider)return;
 		boardCollider 							= boardModel.gameObject.AddComponent<BoxCollider>();
-		boardCollider.center 					= new Vector3(0,0, 0.1448528f*-1);
+		boardCollider.center 					= new Vector3(0,0, -0.1448528f);
 		boardCollider.size						= boardColliderSize;
 		if (boardMesh)boardMesh.enabled			= true;
 		

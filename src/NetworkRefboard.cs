@@ -127,15 +127,15 @@ public class NetworkRefboard : MonoBehaviour
 			return;
 		else if (keepUpdating)
 		{
-			int playerCount = 0;
+			int newest = 0;
 			// With no state received yet there is nothing to move toward.
 			if (playerStateArray.Count > 0)
-				playerCount = playerStateArray.Count - 1;
+				newest = playerStateArray.Count - 1;
 			else return;
 			
 			// Eases 5% per physics tick toward the newest received state.
-			transform.position = Vector3.Lerp(transform.position, ((PlayerState)playerStateArray[playerCount]).statePos, 0.05f);
-			transform.rotation = Quaternion.Lerp(transform.rotation, ((PlayerState)playerStateArray[playerCount]).stateRot, 0.05f);
+			transform.position = Vector3.Lerp(transform.position, ((PlayerState)playerStateArray[newest]).statePos, 0.05f);
+			transform.rotation = Quaternion.Lerp(transform.rotation, ((PlayerState)playerStateArray[newest]).stateRot, 0.05f);
 			
 			//take care of this array
 			if (playerStateArray.Count > 16)

@@ -91,14 +91,14 @@ public class Networkplayer : MonoBehaviour
 			return;
 		else
 		{
-			int playerCount = 0;
+			int newest = 0;
 			if (playerStateArray.Count > 0)
-				playerCount = playerStateArray.Count - 1;
+				newest = playerStateArray.Count - 1;
 			else return;
 			
 			// A Lerp factor of deltaTime*5 at a 0.02 s step closes 10% of the gap per tick.
-			trans.position = Vector3.Lerp(trans.position, ((PlayerState)playerStateArray[playerCount]).statePos, Time.deltaTime * 5);
-			trans.rotation = Quaternion.Lerp(trans.rotation, ((PlayerState)playerStateArray[playerCount]).stateRot, Time.deltaTime * 5);
+			trans.position = Vector3.Lerp(trans.position, ((PlayerState)playerStateArray[newest]).statePos, Time.deltaTime * 5);
+			trans.rotation = Quaternion.Lerp(trans.rotation, ((PlayerState)playerStateArray[newest]).stateRot, Time.deltaTime * 5);
 			
 			//take care of this array
 			if (playerStateArray.Count > 16)

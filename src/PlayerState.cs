@@ -11,10 +11,10 @@ public class PlayerState
 	public float timeStamp;
 
 	/// <summary>
-	/// Gives the time gap in seconds between two states. It is positive when foo is the later one.
+	/// Gives the time gap in seconds between two states. It is positive when a is the later one.
 	/// </summary>
-	public static float operator -(PlayerState foo, PlayerState bar)
+	public static float operator -(PlayerState a, PlayerState b)
 	{
-		return foo.timeStamp - bar.timeStamp;
+		return a.timeStamp - b.timeStamp;
 	}
 }
