@@ -27,9 +27,9 @@ public class AntiBody : MonoBehaviour
     public AntiBodyGod god;
     public bool isAcquiring = false;
     private float lastAttack;
-    private bool isWtg = false;
-    private bool isWrdg = false;
-    private Vector3 wrdDir;
+    private bool isWaiting = false;
+    private bool isWeirding = false;
+    private Vector3 weirdDir;
     public float health = 50f;
     private bool isDieing = false;
     private bool isInvincible = false;
@@ -81,15 +81,15 @@ public class AntiBody : MonoBehaviour
     {
         if (!(base.IsInvoking("FinishWrdAtck") || base.IsInvoking("FinishWait")))
         {
-            this.isWrdg = true;
-            this.wrdDir = this.trans.position - pos;
+            this.isWeirding = true;
+            this.weirdDir = this.trans.position - pos;
             base.Invoke("StopFleeing", this.fleeTime);
         }
     }
 
     public void StopFleeing()
     {
-        this.isWrdg = false;
+        this.isWeirding = false;
     }
 
     public void QDie()
@@ -142,7 +142,7 @@ public class AntiBody : MonoBehaviour
         {
             this.Straight();
         }
-        if (this.target != null && (this.target.networkView.isMine && (!this.isWrdg && (Vector3.Distance(this.target.position, this.trans.position) < this.attackDistance))))
+        if (this.target != null && (this.target.networkView.isMine && (!this.isWeirding && (Vector3.Distance(this.target.position, this.trans.position) < this.attackDistance))))
         {
             base.StartCoroutine(this.Attack());
         }
@@ -150,7 +150,7 @@ public class AntiBody : MonoBehaviour
 
     public void FixedUpdate()
     {
-        if (this.target != null && !this.isWrdg)
+        if (this.target != null && !this.isWeirding)
         {
             if (Vector3.Distance(this.target.position, this.trans.position) < this.attackDistance)
             {
@@ -161,7 +161,7 @@ public class AntiBody : MonoBehaviour
                 this.Follow();
             }
         }
-        else if (this.isWrdg)
+        else if (this.isWeirding)
         {
             this.GoWrdDir();
         }
@@ -170,7 +170,7 @@ public class AntiBody : MonoBehaviour
     public void GoWrdDir()
     {
         Quaternion quaternion;
-        if (this.isWtg)
+        if (this.isWaiting)
         {
             if (this.target != null)
             {
@@ -185,7 +185,7 @@ public class AntiBody : MonoBehaviour
         }
         else
         {
-            quaternion = Quaternion.LookRotation(this.wrdDir, this.trans.up);
+            quaternion = Quaternion.LookRotation(this.weirdDir, this.trans.up);
             this.trans.rotation = Quaternion.Lerp(this.trans.rotation, quaternion, Time.fixedDeltaTime * this.rotSpeed);
             this.trans.position += (this.trans.forward * Time.fixedDeltaTime) * this.moveSpeed;
         }
@@ -322,8 +322,8 @@ public class AntiBody : MonoBehaviour
     [RPC]
     public void WrdAtck(Vector3 dir)
     {
-        this.wrdDir = dir;
-        this.isWrdg = true;
+        this.weirdDir = dir;
+        this.isWeirding = true;
         base.Invoke("FinishWrdAtck", this.weirdTime);
     }
 
@@ -350,14 +350,14 @@ public class AntiBody : MonoBehaviour
     {
         UnityEngine.Object.Instantiate(this.voidObj, pos, rot);
         this.lastAttack = Time.time;
-        this.isWtg = true;
+        this.isWaiting = true;
         base.Invoke("FinishWait", this.waitTime);
     }
 
     public void FinishWait()
     {
-        this.isWtg = false;
-        this.isWrdg = false;
+        this.isWaiting = false;
+        this.isWeirding = false;
     }
 
     public void ApplyDamage(Damage msg)
@@ -405,6 +405,6 @@ public class AntiBody : MonoBehaviour
     {
         Gizmos.color = Color.blue;
         Gizmos.DrawWireSphere(base.transform.position, 2500f);
-        Gizmos.DrawRay(base.transform.position, this.wrdDir);
+        Gizmos.DrawRay(base.transform.position, this.weirdDir);
     }
 }

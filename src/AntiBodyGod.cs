@@ -85,10 +85,10 @@ public class AntiBodyGod : MonoBehaviour
                     colorVec.Normalize();
                     colorVec *= 1.5f;
                 }
-                Quaternion quaternion = new Quaternion(colorVec.x, colorVec.y, colorVec.z, 1f);
+                Quaternion colorQuat = new Quaternion(colorVec.x, colorVec.y, colorVec.z, 1f);
                 GameObject original = (GameObject) Resources.Load("AntiBodies/" + bodyName);
                 GameObject spawned = (GameObject) UnityEngine.Object.Instantiate(original, position, Quaternion.identity);
-                UnityRuntimeServices.Invoke(spawned.GetComponent(typeof(ColorMesh)), "SetColorQuat", new object[] { quaternion }, typeof(MonoBehaviour));
+                UnityRuntimeServices.Invoke(spawned.GetComponent(typeof(ColorMesh)), "SetColorQuat", new object[] { colorQuat }, typeof(MonoBehaviour));
                 AntiBody body = (AntiBody) spawned.GetComponent(typeof(AntiBody));
                 body.god = this;
                 if (targetLfo)
@@ -98,12 +98,12 @@ public class AntiBodyGod : MonoBehaviour
                 NetworkViewID viewId = Network.AllocateViewID();
                 spawned.networkView.viewID = viewId;
                 Antis antis = new Antis(body, viewId, bodyName) {
-                    col = quaternion,
+                    col = colorQuat,
                     size = UnityEngine.Random.Range(0.8f, 1.5f)
                 };
                 spawned.transform.localScale = Vector3.one * antis.size;
                 this.bodies.Add(antis);
-                this.netView.RPC("NetSpawnBody", RPCMode.Others, new object[] { viewId, position, antis.spawnString, quaternion, antis.size });
+                this.netView.RPC("NetSpawnBody", RPCMode.Others, new object[] { viewId, position, antis.spawnString, colorQuat, antis.size });
             }
         }
     }
@@ -148,10 +148,10 @@ public class AntiBodyGod : MonoBehaviour
         }
         else
         {
-            GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(Resources.Load("AntiBodies/" + str, typeof(GameObject)), newpos, Quaternion.identity);
-            UnityRuntimeServices.Invoke(gameObject.GetComponent(typeof(ColorMesh)), "SetColorQuat", new object[] { ncol }, typeof(MonoBehaviour));
-            gameObject.networkView.viewID = newid;
-            gameObject.transform.localScale = Vector3.one * nsize;
+            GameObject spawned = (GameObject) UnityEngine.Object.Instantiate(Resources.Load("AntiBodies/" + str, typeof(GameObject)), newpos, Quaternion.identity);
+            UnityRuntimeServices.Invoke(spawned.GetComponent(typeof(ColorMesh)), "SetColorQuat", new object[] { ncol }, typeof(MonoBehaviour));
+            spawned.networkView.viewID = newid;
+            spawned.transform.localScale = Vector3.one * nsize;
         }
     }
 
