@@ -17,7 +17,7 @@ public class EscapeMenu : MonoBehaviour
 	private bool clearVoteMenu = true;
 	public float volumeSlider = 0.5f;
 	private bool displayVoteMenu = false;
-	private int cMenu;
+	private int currentMenu;
 	private bool hasVoteMap = false;
 	
 	
@@ -62,7 +62,7 @@ public class EscapeMenu : MonoBehaviour
 		
 		Rect windowRectTopLeftText = GUILayout.Window(0, windowRectMenu, MenuGUI, "", grayBack); 
 		
-		switch (cMenu)
+		switch (currentMenu)
 		{ 
 			case 0:
 				windowRect1 = GUILayout.Window(1,windowRect1,ModeVote,"", new GUILayoutOption[0]);
@@ -80,7 +80,7 @@ public class EscapeMenu : MonoBehaviour
 	{
 		// The selected index drives the switch below, so the order of menuString must stay mode
 		// vote, map vote, volume.
-		cMenu = GUILayout.SelectionGrid(cMenu, menuString, 1, grayBackButton, new GUILayoutOption[0]);
+		currentMenu = GUILayout.SelectionGrid(currentMenu, menuString, 1, grayBackButton, new GUILayoutOption[0]);
 		
 		if (GUILayout.Button("Switch Teams", grayBackButton)) {
 			// Any team other than 1 is moved to team 1.

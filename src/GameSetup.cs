@@ -143,8 +143,8 @@ public class GameSetup : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject = new GameObject("Sun");
-			sunObject = (Light)gameObject.AddComponent(typeof(Light));
+			GameObject newSun = new GameObject("Sun");
+			sunObject = (Light)newSun.AddComponent(typeof(Light));
 			sunObject.intensity = 0;
 			sunObject.enabled = false;
 		}
@@ -747,10 +747,10 @@ public class GameSetup : MonoBehaviour
 	[RPC]
 	public virtual void NtSpwnId(string toSpawn, Vector3 pos, Quaternion rot, NetworkViewID id)
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(toSpawn), pos, rot);
-		if (gameObject.networkView)
+		GameObject spawned = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(toSpawn), pos, rot);
+		if (spawned.networkView)
 		{
-			gameObject.networkView.viewID = id;
+			spawned.networkView.viewID = id;
 		}
 	}
 

@@ -318,11 +318,11 @@ public class NetworkLFO : MonoBehaviour
 		}
 		else 
 		{
-			for (int numCount = playerStateArray.Count-1; numCount > 0; numCount--)
+			for (int i = playerStateArray.Count-1; i > 0; i--)
 			{
-				if (((PlayerState)playerStateArray[numCount-1]).timeStamp <= newState.timeStamp)
+				if (((PlayerState)playerStateArray[i-1]).timeStamp <= newState.timeStamp)
 				{
-					playerStateArray.Insert (numCount , newState);
+					playerStateArray.Insert (i , newState);
 					return;
 				}
 			}

@@ -103,13 +103,13 @@ public class NetworkRefboard : MonoBehaviour
 	[RPC]
 	public void RecieveUpdate (Vector3 statePos, Quaternion stateRot, Vector3 stateVeloc, NetworkMessageInfo info)
 	{
-		PlayerState artifPlayerState = new PlayerState();
-		artifPlayerState.statePos = statePos;
-		artifPlayerState.stateRot = stateRot;
-		artifPlayerState.stateVeloc = stateVeloc;
-		artifPlayerState.timeStamp = (float)info.timestamp;
+		PlayerState newState = new PlayerState();
+		newState.statePos = statePos;
+		newState.stateRot = stateRot;
+		newState.stateVeloc = stateVeloc;
+		newState.timeStamp = (float)info.timestamp;
 		
-		if (playerStateArray.Count < 1) playerStateArray.Add(artifPlayerState);
+		if (playerStateArray.Count < 1) playerStateArray.Add(newState);
 		else
 		{
 			// Drops any state older than the newest one kept, so out-of-order packets can't move
@@ -117,7 +117,7 @@ public class NetworkRefboard : MonoBehaviour
 			if (((PlayerState)playerStateArray[playerStateArray.Count - 1]).timeStamp > info.timestamp)
 				return;
 			
-			playerStateArray.Add(artifPlayerState);
+			playerStateArray.Add(newState);
 		}
 	}
 

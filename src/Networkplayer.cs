@@ -67,13 +67,13 @@ public class Networkplayer : MonoBehaviour
 		if (!enabled)
 			return;
 		
-		PlayerState artifPlayerState = new PlayerState();
-		artifPlayerState.statePos = statePos;
-		artifPlayerState.stateRot = stateRot;
-		artifPlayerState.stateVeloc = stateVeloc;
-		artifPlayerState.timeStamp = (float)info.timestamp;
+		PlayerState newState = new PlayerState();
+		newState.statePos = statePos;
+		newState.stateRot = stateRot;
+		newState.stateVeloc = stateVeloc;
+		newState.timeStamp = (float)info.timestamp;
 		
-		if (playerStateArray.Count < 1) playerStateArray.Add(artifPlayerState);
+		if (playerStateArray.Count < 1) playerStateArray.Add(newState);
 		else
 		{
 			// Stale timestamps are discarded, so the newest entry is never replaced by an older
@@ -81,7 +81,7 @@ public class Networkplayer : MonoBehaviour
 			if (((PlayerState)playerStateArray[playerStateArray.Count - 1]).timeStamp > info.timestamp)
 				return;
 			
-			playerStateArray.Add(artifPlayerState);
+			playerStateArray.Add(newState);
 		}
 	}
 
