@@ -4,7 +4,7 @@ using UnityEngine;
 public static class NetX
 {
 	// Groups keep each kind of instantiate and its buffered RPCs apart, so one kind can be removed
-	// alone (Network.RemoveRPCsInGroup). 0 is the default group and 31 is out of use.
+	// alone (Network.RemoveRPCsInGroup). 0 is the default group and 31 is NetworkLoadLevel's own.
 	public static int playerGroup = 1;
 
 	public static int lfoGroup = 2;
