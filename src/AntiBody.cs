@@ -27,9 +27,9 @@ public class AntiBody : MonoBehaviour
     public AntiBodyGod god;
     public bool isAcquiring = false;
     private float lastAttack;
-    private bool isWtg = false;
-    private bool isWrdg = false;
-    private Vector3 wrdDir;
+    private bool isWaiting = false;
+    private bool isWeirding = false;
+    private Vector3 weirdDir;
     public float health = 50f;
     private bool isDieing = false;
     private bool isInvincible = false;
@@ -81,15 +81,15 @@ public class AntiBody : MonoBehaviour
     {
         if (!(base.IsInvoking("FinishWrdAtck") || base.IsInvoking("FinishWait")))
         {
-            this.isWrdg = true;
-            this.wrdDir = this.trans.position - pos;
+            this.isWeirding = true;
+            this.weirdDir = this.trans.position - pos;
             base.Invoke("StopFleeing", this.fleeTime);
         }
     }
 
     public void StopFleeing()
     {
-        this.isWrdg = false;
+        this.isWeirding = false;
     }
 
     public void QDie()
@@ -129,7 +129,6 @@ public class AntiBody : MonoBehaviour
 
     public void Update()
     {
-        AntiBody _this = this;
         if ((this.oldTarget != this.targetId) && Network.isServer)
         {
             this.target = NetworkView.Find(this.targetId).transform;
@@ -141,38 +140,37 @@ public class AntiBody : MonoBehaviour
         }
         if (this.target == null)
         {
-            _this.Straight();
+            this.Straight();
         }
-        if (this.target != null && (this.target.networkView.isMine && (!this.isWrdg && (Vector3.Distance(this.target.position, this.trans.position) < this.attackDistance))))
+        if (this.target != null && (this.target.networkView.isMine && (!this.isWeirding && (Vector3.Distance(this.target.position, this.trans.position) < this.attackDistance))))
         {
-            base.StartCoroutine(_this.Attack());
+            base.StartCoroutine(this.Attack());
         }
     }
 
     public void FixedUpdate()
     {
-        AntiBody _this = this;
-        if (this.target != null && !this.isWrdg)
+        if (this.target != null && !this.isWeirding)
         {
             if (Vector3.Distance(this.target.position, this.trans.position) < this.attackDistance)
             {
-                _this.Straight();
+                this.Straight();
             }
             else
             {
-                _this.Follow();
+                this.Follow();
             }
         }
-        else if (this.isWrdg)
+        else if (this.isWeirding)
         {
-            _this.GoWrdDir();
+            this.GoWrdDir();
         }
     }
 
     public void GoWrdDir()
     {
         Quaternion quaternion;
-        if (this.isWtg)
+        if (this.isWaiting)
         {
             if (this.target != null)
             {
@@ -187,7 +185,7 @@ public class AntiBody : MonoBehaviour
         }
         else
         {
-            quaternion = Quaternion.LookRotation(this.wrdDir, this.trans.up);
+            quaternion = Quaternion.LookRotation(this.weirdDir, this.trans.up);
             this.trans.rotation = Quaternion.Lerp(this.trans.rotation, quaternion, Time.fixedDeltaTime * this.rotSpeed);
             this.trans.position += (this.trans.forward * Time.fixedDeltaTime) * this.moveSpeed;
         }
@@ -222,19 +220,18 @@ public class AntiBody : MonoBehaviour
 
     public void AcquireNewTarget()
     {
-        AntiBody _this = this;
         GameObject[] objArray = GameObject.FindGameObjectsWithTag("LFO");
         if (objArray.Length != 0)
         {
             int index;
             Transform[] transformArray = new Transform[objArray.Length];
-            for (index = 0; index < objArray.Length; index = checked(index + 1))
+            for (index = 0; index < objArray.Length; index++)
             {
                 transformArray[index] = objArray[index].transform;
             }
             float closestDist = 2500f;
             int closestIndex = -1;
-            for (index = 0; index < transformArray.Length; index = checked(index + 1))
+            for (index = 0; index < transformArray.Length; index++)
             {
                 float dist = Vector3.Distance(transformArray[index].position, base.transform.position);
                 if (dist < closestDist)
@@ -256,7 +253,7 @@ public class AntiBody : MonoBehaviour
             }
             else
             {
-                _this.Die();
+                this.Die();
             }
         }
         else
@@ -325,14 +322,13 @@ public class AntiBody : MonoBehaviour
     [RPC]
     public void WrdAtck(Vector3 dir)
     {
-        this.wrdDir = dir;
-        this.isWrdg = true;
+        this.weirdDir = dir;
+        this.isWeirding = true;
         base.Invoke("FinishWrdAtck", this.weirdTime);
     }
 
     public void FinishWrdAtck()
     {
-        AntiBody _this = this;
         if (this.netView.isMine)
         {
             Quaternion quaternion;
@@ -344,7 +340,7 @@ public class AntiBody : MonoBehaviour
             {
                 quaternion = this.trans.rotation;
             }
-            _this.DrNtAtk(this.trans.position, quaternion);
+            this.DrNtAtk(this.trans.position, quaternion);
             this.netView.RPC("DrNtAtk", RPCMode.Others, new object[] { this.trans.position, quaternion });
         }
     }
@@ -354,14 +350,14 @@ public class AntiBody : MonoBehaviour
     {
         UnityEngine.Object.Instantiate(this.voidObj, pos, rot);
         this.lastAttack = Time.time;
-        this.isWtg = true;
+        this.isWaiting = true;
         base.Invoke("FinishWait", this.waitTime);
     }
 
     public void FinishWait()
     {
-        this.isWtg = false;
-        this.isWrdg = false;
+        this.isWaiting = false;
+        this.isWeirding = false;
     }
 
     public void ApplyDamage(Damage msg)
@@ -396,21 +392,19 @@ public class AntiBody : MonoBehaviour
     [RPC]
     public void ApplyNetworkDamage(Vector3 msg)
     {
-        AntiBody _this = this;
-        _this.ApplyDamage(new Damage(msg));
+        this.ApplyDamage(new Damage(msg));
     }
 
     [RPC]
     public void ApplyNetworkPosDamage(Vector3 msg, Vector3 msgPos)
     {
-        AntiBody _this = this;
-        _this.ApplyDamage(new Damage(msg, msgPos));
+        this.ApplyDamage(new Damage(msg, msgPos));
     }
 
     public void OnDrawGizmosSelected()
     {
         Gizmos.color = Color.blue;
         Gizmos.DrawWireSphere(base.transform.position, 2500f);
-        Gizmos.DrawRay(base.transform.position, this.wrdDir);
+        Gizmos.DrawRay(base.transform.position, this.weirdDir);
     }
 }

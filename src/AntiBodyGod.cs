@@ -73,37 +73,37 @@ public class AntiBodyGod : MonoBehaviour
             else
             {
                 GameObject[] objArray = GameObject.FindGameObjectsWithTag("LFO");
-                Transform transform = null;
+                Transform targetLfo = null;
                 if (objArray.Length != 0)
                 {
-                    transform = objArray[UnityEngine.Random.Range(0, objArray.Length)].transform;
+                    targetLfo = objArray[UnityEngine.Random.Range(0, objArray.Length)].transform;
                 }
-                Vector3 position = ((bool)transform) ? transform.TransformPoint(UnityEngine.Random.onUnitSphere * 250f) : Vector3.zero;
+                Vector3 position = targetLfo ? targetLfo.TransformPoint(UnityEngine.Random.onUnitSphere * 250f) : Vector3.zero;
                 Vector3 colorVec = new Vector3(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f));
                 if (((colorVec.x + colorVec.y) + colorVec.z) < 1.5f)
                 {
                     colorVec.Normalize();
                     colorVec *= 1.5f;
                 }
-                Quaternion quaternion = new Quaternion(colorVec.x, colorVec.y, colorVec.z, 1f);
+                Quaternion colorQuat = new Quaternion(colorVec.x, colorVec.y, colorVec.z, 1f);
                 GameObject original = (GameObject) Resources.Load("AntiBodies/" + bodyName);
                 GameObject spawned = (GameObject) UnityEngine.Object.Instantiate(original, position, Quaternion.identity);
-                UnityRuntimeServices.Invoke(spawned.GetComponent(typeof(ColorMesh)), "SetColorQuat", new object[] { quaternion }, typeof(MonoBehaviour));
+                UnityRuntimeServices.Invoke(spawned.GetComponent(typeof(ColorMesh)), "SetColorQuat", new object[] { colorQuat }, typeof(MonoBehaviour));
                 AntiBody body = (AntiBody) spawned.GetComponent(typeof(AntiBody));
                 body.god = this;
-                if (transform)
+                if (targetLfo)
                 {
-                    body.targetId = transform.networkView.viewID;
+                    body.targetId = targetLfo.networkView.viewID;
                 }
                 NetworkViewID viewId = Network.AllocateViewID();
                 spawned.networkView.viewID = viewId;
                 Antis antis = new Antis(body, viewId, bodyName) {
-                    col = quaternion,
+                    col = colorQuat,
                     size = UnityEngine.Random.Range(0.8f, 1.5f)
                 };
                 spawned.transform.localScale = Vector3.one * antis.size;
                 this.bodies.Add(antis);
-                this.netView.RPC("NetSpawnBody", RPCMode.Others, new object[] { viewId, position, antis.spawnString, quaternion, antis.size });
+                this.netView.RPC("NetSpawnBody", RPCMode.Others, new object[] { viewId, position, antis.spawnString, colorQuat, antis.size });
             }
         }
     }
@@ -111,38 +111,32 @@ public class AntiBodyGod : MonoBehaviour
     [ContextMenu("Spawn Antibody")]
     public void SpawnRandom()
     {
-        AntiBodyGod _this = this;
-        string[] strArray = this.bodyNames;
-        string bodyName = strArray[checked((int) UnityEngine.Random.Range(0f, this.bodyNames.Length - 0.1f))];
-        _this.SpawnBody(bodyName);
+        string bodyName = this.bodyNames[(int) UnityEngine.Random.Range(0f, this.bodyNames.Length - 0.1f)];
+        this.SpawnBody(bodyName);
     }
 
     [ContextMenu("Spawn Flower")]
     public void SpawnFlower()
     {
-        AntiBodyGod _this = this;
-        _this.SpawnBody("flower");
+        this.SpawnBody("flower");
     }
 
     [ContextMenu("Spawn Jelly")]
     public void SpawnJelly()
     {
-        AntiBodyGod _this = this;
-        _this.SpawnBody("jelly");
+        this.SpawnBody("jelly");
     }
 
     [ContextMenu("Spawn Shovel")]
     public void SpawnShove()
     {
-        AntiBodyGod _this = this;
-        _this.SpawnBody("shovel");
+        this.SpawnBody("shovel");
     }
 
     [ContextMenu("Spawn Tentacles")]
     public void SpawnTent()
     {
-        AntiBodyGod _this = this;
-        _this.SpawnBody("tentacles");
+        this.SpawnBody("tentacles");
     }
 
     [RPC]
@@ -154,10 +148,10 @@ public class AntiBodyGod : MonoBehaviour
         }
         else
         {
-            GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(Resources.Load("AntiBodies/" + str, typeof(GameObject)), newpos, Quaternion.identity);
-            UnityRuntimeServices.Invoke(gameObject.GetComponent(typeof(ColorMesh)), "SetColorQuat", new object[] { ncol }, typeof(MonoBehaviour));
-            gameObject.networkView.viewID = newid;
-            gameObject.transform.localScale = Vector3.one * nsize;
+            GameObject spawned = (GameObject) UnityEngine.Object.Instantiate(Resources.Load("AntiBodies/" + str, typeof(GameObject)), newpos, Quaternion.identity);
+            UnityRuntimeServices.Invoke(spawned.GetComponent(typeof(ColorMesh)), "SetColorQuat", new object[] { ncol }, typeof(MonoBehaviour));
+            spawned.networkView.viewID = newid;
+            spawned.transform.localScale = Vector3.one * nsize;
         }
     }
 
@@ -165,7 +159,7 @@ public class AntiBodyGod : MonoBehaviour
     {
         if (this.bodies.length != 0)
         {
-            for (int i = 0; i < this.bodies.length; i = checked(i + 1))
+            for (int i = 0; i < this.bodies.length; i++)
             {
                 if (((Antis) this.bodies[i]).id == id)
                 {
@@ -182,8 +176,7 @@ public class AntiBodyGod : MonoBehaviour
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.bodies);
         while (enumerator.MoveNext())
         {
-            Antis antis;
-            antis = (Antis) RuntimeServices.Coerce(enumerator.Current, typeof(Antis));
+            Antis antis = (Antis) RuntimeServices.Coerce(enumerator.Current, typeof(Antis));
             antis.body.QDie();
             UnityRuntimeServices.Update(enumerator, antis);
         }

@@ -17,7 +17,7 @@ public class EscapeMenu : MonoBehaviour
 	private bool clearVoteMenu = true;
 	public float volumeSlider = 0.5f;
 	private bool displayVoteMenu = false;
-	private int cMenu;
+	private int currentMenu;
 	private bool hasVoteMap = false;
 	
 	
@@ -49,20 +49,20 @@ public class EscapeMenu : MonoBehaviour
 		GUI.skin = skin;
 		
 		int height = Screen.height;
-		int width = 0;
+		int top = 0;
 		
 		// halfW is overwritten every frame, so any inspector value is replaced by half the screen
 		// width.
 		halfW = Screen.width / 2;
 
-		windowRectMenu = new Rect(0 , width , 130 , height ); 
+		windowRectMenu = new Rect(0 , top , 130 , height ); 
 		// The content window sits right of the 130-pixel menu column, half the screen wide and
 		// half as tall.
-		windowRect1 = new Rect(130, width, halfW, height / 2); 
+		windowRect1 = new Rect(130, top, halfW, height / 2); 
 		
 		Rect windowRectTopLeftText = GUILayout.Window(0, windowRectMenu, MenuGUI, "", grayBack); 
 		
-		switch (cMenu)
+		switch (currentMenu)
 		{ 
 			case 0:
 				windowRect1 = GUILayout.Window(1,windowRect1,ModeVote,"", new GUILayoutOption[0]);
@@ -80,7 +80,7 @@ public class EscapeMenu : MonoBehaviour
 	{
 		// The selected index drives the switch below, so the order of menuString must stay mode
 		// vote, map vote, volume.
-		cMenu = GUILayout.SelectionGrid(cMenu, menuString, 1, grayBackButton, new GUILayoutOption[0]);
+		currentMenu = GUILayout.SelectionGrid(currentMenu, menuString, 1, grayBackButton, new GUILayoutOption[0]);
 		
 		if (GUILayout.Button("Switch Teams", grayBackButton)) {
 			// Any team other than 1 is moved to team 1.

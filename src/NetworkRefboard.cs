@@ -103,13 +103,13 @@ public class NetworkRefboard : MonoBehaviour
 	[RPC]
 	public void RecieveUpdate (Vector3 statePos, Quaternion stateRot, Vector3 stateVeloc, NetworkMessageInfo info)
 	{
-		PlayerState artifPlayerState = new PlayerState();
-		artifPlayerState.statePos = statePos;
-		artifPlayerState.stateRot = stateRot;
-		artifPlayerState.stateVeloc = stateVeloc;
-		artifPlayerState.timeStamp = (float)info.timestamp;
+		PlayerState newState = new PlayerState();
+		newState.statePos = statePos;
+		newState.stateRot = stateRot;
+		newState.stateVeloc = stateVeloc;
+		newState.timeStamp = (float)info.timestamp;
 		
-		if (playerStateArray.Count < 1) playerStateArray.Add(artifPlayerState);
+		if (playerStateArray.Count < 1) playerStateArray.Add(newState);
 		else
 		{
 			// Drops any state older than the newest one kept, so out-of-order packets can't move
@@ -117,7 +117,7 @@ public class NetworkRefboard : MonoBehaviour
 			if (((PlayerState)playerStateArray[playerStateArray.Count - 1]).timeStamp > info.timestamp)
 				return;
 			
-			playerStateArray.Add(artifPlayerState);
+			playerStateArray.Add(newState);
 		}
 	}
 
@@ -127,15 +127,15 @@ public class NetworkRefboard : MonoBehaviour
 			return;
 		else if (keepUpdating)
 		{
-			int playerCount = 0;
+			int newest = 0;
 			// With no state received yet there is nothing to move toward.
 			if (playerStateArray.Count > 0)
-				playerCount = playerStateArray.Count - 1;
+				newest = playerStateArray.Count - 1;
 			else return;
 			
 			// Eases 5% per physics tick toward the newest received state.
-			transform.position = Vector3.Lerp(transform.position, ((PlayerState)playerStateArray[playerCount]).statePos, 0.05f);
-			transform.rotation = Quaternion.Lerp(transform.rotation, ((PlayerState)playerStateArray[playerCount]).stateRot, 0.05f);
+			transform.position = Vector3.Lerp(transform.position, ((PlayerState)playerStateArray[newest]).statePos, 0.05f);
+			transform.rotation = Quaternion.Lerp(transform.rotation, ((PlayerState)playerStateArray[newest]).stateRot, 0.05f);
 			
 			//take care of this array
 			if (playerStateArray.Count > 16)
