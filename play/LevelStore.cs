@@ -14,7 +14,7 @@ public static partial class Level
 		"aa_upLeft", "aa_up", "aa_upRight", "aa_left", "aa_right", "aa_downLeft", "aa_down", "aa_downRight",
 		"on_trapar", "on_trapar_handheld", "on_trapar_akimbo", "melee_attack", "melee_ready",
 		"fly_idle", "fly_handheld", "fly_akimbo", "switchMelee", "switchHandheld", "switchAkimbo" };
-	// The mounts, hands, board and thrusters the scripts find by name (deepSearch.lz, DeepSearch).
+	// The mounts, hands, board and thrusters the scripts find by name (deepSearch.Find, DeepSearch).
 	static readonly string[] lfoBones = { "uMount_L", "uMount_R", "L_Hand", "R_Hand", "board", "thruster_L", "thruster_R", "L_bladef", "R_bladef" };
 
 	// The LFOs offered: name, vehicle prefab, preview prefab, and the store's lists for it.

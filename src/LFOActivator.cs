@@ -103,7 +103,7 @@ public class LFOActivator : MonoBehaviour {
 			return;
 		}
 
-		leftShoulderWeapon = X3d.PInstantiate(newWeapon, deepSearch.lz(transform, "uMount_L"));
+		leftShoulderWeapon = X3d.PInstantiate(newWeapon, deepSearch.Find(transform, "uMount_L"));
 		X3d.SetLayerRecursively (leftShoulderWeapon.gameObject, 17);
 		
 		// Shoulder weapons are scaled by 10 and hand weapons by 3.5 to fit this preview model.
@@ -129,7 +129,7 @@ public class LFOActivator : MonoBehaviour {
 		}
 	
 
-		rightShoulderWeapon = X3d.PInstantiate(newWeapon, deepSearch.lz(transform, "uMount_R"));
+		rightShoulderWeapon = X3d.PInstantiate(newWeapon, deepSearch.Find(transform, "uMount_R"));
 		X3d.SetLayerRecursively (rightShoulderWeapon.gameObject, 17);
 		
 		rightShoulderWeapon.localScale = Vector3.one*10;
@@ -154,7 +154,7 @@ public class LFOActivator : MonoBehaviour {
 			return;
 		}
 	
-		handheldWeapon = X3d.PInstantiate (newWeapon, deepSearch.lz(transform, "L_Hand"));
+		handheldWeapon = X3d.PInstantiate (newWeapon, deepSearch.Find(transform, "L_Hand"));
 		X3d.SetLayerRecursively (handheldWeapon.gameObject, 17);
 		
 		handheldWeapon.localScale = Vector3.one*3.5f;

@@ -109,7 +109,7 @@ public class LFOWeaponSetup : MonoBehaviour {
 	}
 
 	private void AttachHand() {
-		handTrans.parent=deepSearch.lz(vehicleModel,"L_Hand");
+		handTrans.parent=deepSearch.Find(vehicleModel,"L_Hand");
 		handTrans.localScale=Vector3.one*3.5f;
 		handScript.modelTransform=vehicleModel;
 		X3d.ResetLocalTransform(handTrans);
@@ -117,14 +117,14 @@ public class LFOWeaponSetup : MonoBehaviour {
 	}
 
 	private void AttachLeft() {
-		leftShoulderTrans.parent=deepSearch.lz(vehicleModel,"uMount_L");
+		leftShoulderTrans.parent=deepSearch.Find(vehicleModel,"uMount_L");
 		leftShoulderTrans.localScale=Vector3.one*10;
 		leftScript.modelTransform=vehicleModel;
 		X3d.ResetLocalTransform(leftShoulderTrans);
 	}
 
 	private void AttachRight() {
-		rightShoulderTrans.parent=deepSearch.lz(vehicleModel,"uMount_R");
+		rightShoulderTrans.parent=deepSearch.Find(vehicleModel,"uMount_R");
 		rightShoulderTrans.localScale=Vector3.one*10;
 		rightScript.modelTransform=vehicleModel;
 		X3d.ResetLocalTransform(rightShoulderTrans);

@@ -31,7 +31,7 @@ public class NetworkRefboard : MonoBehaviour
 	public void OnBoard ()
 	{
 		networkPlayerTrans = boardScript.playerScript.transform;
-		boardModel.parent = deepSearch.lz(networkPlayerTrans, "board");
+		boardModel.parent = deepSearch.Find(networkPlayerTrans, "board");
 		X3d.ResetLocalTransform(boardModel);
 		boardModel.Rotate(Vector3.right * 90);
 		
@@ -59,7 +59,7 @@ public class NetworkRefboard : MonoBehaviour
 		networkPlayerTrans.localPosition = Vector3.zero;
 		networkPlayerTrans.localRotation = Quaternion.identity;
 		
-		boardModel.parent = deepSearch.lz(networkPlayerTrans, "board");
+		boardModel.parent = deepSearch.Find(networkPlayerTrans, "board");
 		X3d.ResetLocalTransform(boardModel);
 		boardModel.Rotate(Vector3.right * 90);
 	}

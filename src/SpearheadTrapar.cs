@@ -44,12 +44,12 @@ public class SpearheadTrapar : MonoBehaviour
     public void SetVehicleModel(Transform newVeh)
     {
         // Each anchor is parented to the node tAtch1..6 on the vehicle model.
-        X3d.QuickParent(t1, deepSearch.lz(newVeh, "tAtch1"));
-        X3d.QuickParent(t2, deepSearch.lz(newVeh, "tAtch2"));
-        X3d.QuickParent(t3, deepSearch.lz(newVeh, "tAtch3"));
-        X3d.QuickParent(t4, deepSearch.lz(newVeh, "tAtch4"));
-        X3d.QuickParent(t5, deepSearch.lz(newVeh, "tAtch5"));
-        X3d.QuickParent(t6, deepSearch.lz(newVeh, "tAtch6"));
+        X3d.QuickParent(t1, deepSearch.Find(newVeh, "tAtch1"));
+        X3d.QuickParent(t2, deepSearch.Find(newVeh, "tAtch2"));
+        X3d.QuickParent(t3, deepSearch.Find(newVeh, "tAtch3"));
+        X3d.QuickParent(t4, deepSearch.Find(newVeh, "tAtch4"));
+        X3d.QuickParent(t5, deepSearch.Find(newVeh, "tAtch5"));
+        X3d.QuickParent(t6, deepSearch.Find(newVeh, "tAtch6"));
     }
 
     public void Update()

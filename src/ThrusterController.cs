@@ -41,8 +41,8 @@ public class ThrusterController : MonoBehaviour
 
     public void SetVehicleModel(Transform newVeh)
     {
-        emitterL = X3d.PInstantiate(boostFlame.gameObject, deepSearch.lz(newVeh, "thruster_L")).particleEmitter;
-        emitterR = X3d.PInstantiate(boostFlame.gameObject, deepSearch.lz(newVeh, "thruster_R")).particleEmitter;
+        emitterL = X3d.PInstantiate(boostFlame.gameObject, deepSearch.Find(newVeh, "thruster_L")).particleEmitter;
+        emitterR = X3d.PInstantiate(boostFlame.gameObject, deepSearch.Find(newVeh, "thruster_R")).particleEmitter;
         lL = emitterL.light;
         lR = emitterR.light;
     }

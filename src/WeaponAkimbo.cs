@@ -175,7 +175,7 @@ public class WeaponAkimbo : Weapons {
 		// attached to that hand.
 		if (rightHand) {
 		} else if (modelTransform) {
-			rightHand = deepSearch.lz(modelTransform, "R_Hand");
+			rightHand = deepSearch.Find(modelTransform, "R_Hand");
 			model2.parent = rightHand;
 			model2.ResetLocalTransform();
 

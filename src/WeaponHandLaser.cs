@@ -64,7 +64,7 @@ public class WeaponHandLaser : Weapons {
 		// stops.
 		if (rightHand) {
 		} else if (modelTransform) {			
-			rightHand = deepSearch.lz(modelTransform, "R_Hand");
+			rightHand = deepSearch.Find(modelTransform, "R_Hand");
 			// Reparenting and resetting the local transform puts the weapon exactly at the hand.
 			this.transform.parent = rightHand;
 			transform.ResetLocalTransform();

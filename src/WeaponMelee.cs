@@ -119,7 +119,7 @@ public class WeaponMelee : Weapons
         {
             // The hand is found only once, after the model exists; the empty branch skips the
             // search on later frames.
-            rightHand = deepSearch.lz(modelTransform, "R_Hand");
+            rightHand = deepSearch.Find(modelTransform, "R_Hand");
             wModel.parent = rightHand;
             X3d.ResetLocalTransform(wModel);
         }

@@ -306,7 +306,7 @@ public class WeaponShotgun : Weapons {
 	{
 		if(rightHand){
 		}else if(modelTransform){
-			rightHand = deepSearch.lz(modelTransform,"R_Hand");
+			rightHand = deepSearch.Find(modelTransform,"R_Hand");
 			transform.parent = rightHand;
 			X3d.ResetLocalTransform(transform);
 		}

@@ -131,9 +131,9 @@ public class WeaponSpearheadMelee : Weapons
 
 		if (modelTransform) 
 		{
-			rightHand = deepSearch.lz(modelTransform, "R_bladef");
+			rightHand = deepSearch.Find(modelTransform, "R_bladef");
 
-			Transform leftHand = deepSearch.lz(modelTransform, "L_bladef");
+			Transform leftHand = deepSearch.Find(modelTransform, "L_bladef");
 			
 			rModel.parent = rightHand;
 			lModel.parent = leftHand;

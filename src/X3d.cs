@@ -119,7 +119,7 @@ public static class X3d
 
 	public static Transform DeepSearch(this Transform root, string name)
 	{
-		return deepSearch.lz(root, name);
+		return deepSearch.Find(root, name);
 	}
 
 	private static float ParseFloat(string text)

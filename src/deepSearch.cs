@@ -4,7 +4,7 @@ using UnityEngine;
 public static class deepSearch
 {
 	// Depth first, children in order; null when no descendant has the name.
-	public static Transform lz(Transform root, string name)
+	public static Transform Find(Transform root, string name)
 	{
 		foreach (Transform child in root)
 		{
@@ -12,7 +12,7 @@ public static class deepSearch
 			{
 				return child;
 			}
-			Transform found = lz(child, name);
+			Transform found = Find(child, name);
 			if (found != null)
 			{
 				return found;
