@@ -20,7 +20,6 @@ public class ab : MonoBehaviour
 
     public void Start()
     { 
-        ab _this = this;
         // Create boids
         this.boids = new Array(flockSize);
         for (int i = 0; i < flockSize; i = checked(i + 1))
@@ -34,69 +33,61 @@ public class ab : MonoBehaviour
             ((Array) this.boids)[i] = boid;
         }
          
-        _this.SetChasee();
+        SetChasee();
     }
 
     public void Update()
     {
-        ab _this = this;
-
         // Find flock center and velocity
-        Vector3 vector = Vector3.zero;
+        Vector3 positionSum = Vector3.zero;
 
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.boids);
         while (enumerator.MoveNext())
         {
-            GameObject current;
-            current = (GameObject) RuntimeServices.Coerce(enumerator.Current, typeof(GameObject));
-            vector += current.transform.localPosition;
-            UnityRuntimeServices.Update(enumerator, current);
+            GameObject boid = (GameObject) RuntimeServices.Coerce(enumerator.Current, typeof(GameObject));
+            positionSum += boid.transform.localPosition;
+            UnityRuntimeServices.Update(enumerator, boid);
         }
-        this.flockCenter = vector / ((float) this.flockSize);
+        this.flockCenter = positionSum / this.flockSize;
 
-        Vector3 vector2 = Vector3.zero;
+        Vector3 velocitySum = Vector3.zero;
 
         IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(this.boids);
         while (enumerator2.MoveNext())
         {
-            GameObject current2;
-            current2 = (GameObject) RuntimeServices.Coerce(enumerator2.Current, typeof(GameObject));
-            vector2 += current2.rigidbody.velocity;
-            UnityRuntimeServices.Update(enumerator2, current2);
+            GameObject boid = (GameObject) RuntimeServices.Coerce(enumerator2.Current, typeof(GameObject));
+            velocitySum += boid.rigidbody.velocity;
+            UnityRuntimeServices.Update(enumerator2, boid);
         }
-        this.flockVelocity = vector2 / ((float) this.flockSize);
+        this.flockVelocity = velocitySum / this.flockSize;
         if (this.chasee == null)
         {
-            _this.SetChasee();
+            SetChasee();
         }
     }
 
     public void OnPlayerConnected(NetworkPlayer player)
     {
-        ab _this = this;
-        _this.SetChasee();
+        SetChasee();
     }
 
     public void OnPlayerDisconnected(NetworkPlayer player)
     {
-        ab _this = this;
-        _this.SetChasee();
+        SetChasee();
     }
 
     public void SetChasee()
     {
-        GameObject[] objArray = GameObject.FindGameObjectsWithTag("Player");
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
         // Other players only (ours is "MyPlayer"): alone, the flock has no chasee.
-        if (objArray.Length == 0) return;
-        Transform transform = objArray[UnityEngine.Random.Range(0, objArray.Length)].transform;
-        this.chasee = transform;
+        if (players.Length == 0) return;
+        this.chasee = players[UnityEngine.Random.Range(0, players.Length)].transform;
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.boids);
         while (enumerator.MoveNext())
         {
-            object current;
-            current = enumerator.Current;
-            UnityRuntimeServices.Invoke(RuntimeServices.Invoke(current, "GetComponent", new object[] { "BoidFlocking" }), "setController", new object[] { this.gameObject }, typeof(MonoBehaviour));
-            UnityRuntimeServices.Update(enumerator, current);
+            object boid = enumerator.Current;
+            UnityRuntimeServices.Invoke(RuntimeServices.Invoke(boid, "GetComponent", new object[] { "BoidFlocking" }), "setController", new object[] { this.gameObject }, typeof(MonoBehaviour));
+            UnityRuntimeServices.Update(enumerator, boid);
         }
     }
 }
