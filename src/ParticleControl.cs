@@ -80,7 +80,6 @@ public class ParticleControl : MonoBehaviour
 
     public void Awake()
     {
-        ParticleControl particleControl = this;
         // The side emitters' starting velocities are cached so Update can restore them after a
         // splash has bent them.
         rightVeloc = particlesRight.localVelocity;
@@ -90,7 +89,7 @@ public class ParticleControl : MonoBehaviour
         bowShockTrans = bowShock.transform;
         trailCharacter.height = 0.5f;
         trailCharacter.renderer.enabled = false;
-        particleControl.EmitState(2);
+        EmitState(2);
         trailCenter.fromCenter = true;
         // A remote copy asks the owner for its current state, because it missed any EmitState
         // broadcast sent before it existed.
@@ -125,42 +124,37 @@ public class ParticleControl : MonoBehaviour
         if (Time.time * scrollSpeed - scrollTimer > TexArrayLoader.traparSide.Length - 1)
             scrollTimer = Time.time * scrollSpeed;
 
-        float num = Mathf.Round(Time.time * scrollSpeed - scrollTimer);
-        trailLeft.renderer.material.mainTexture = TexArrayLoader.traparSide[RuntimeServices.NormalizeArrayIndex(TexArrayLoader.traparSide, (int)num)];
-        trailRight.renderer.material.mainTexture = TexArrayLoader.traparSide[RuntimeServices.NormalizeArrayIndex(TexArrayLoader.traparSide, (int)num)];
+        float frame = Mathf.Round(Time.time * scrollSpeed - scrollTimer);
+        trailLeft.renderer.material.mainTexture = TexArrayLoader.traparSide[RuntimeServices.NormalizeArrayIndex(TexArrayLoader.traparSide, (int)frame)];
+        trailRight.renderer.material.mainTexture = TexArrayLoader.traparSide[RuntimeServices.NormalizeArrayIndex(TexArrayLoader.traparSide, (int)frame)];
         if (Time.time * mainSpeed - mainTimer > TexArrayLoader.traparCenter.Length - 1)
             mainTimer = Time.time * mainSpeed;
 
-        num = Mathf.Round(Time.time * mainSpeed - mainTimer);
-        trailCenter.renderer.material.mainTexture = TexArrayLoader.traparCenter[RuntimeServices.NormalizeArrayIndex(TexArrayLoader.traparCenter, (int)num)];
+        frame = Mathf.Round(Time.time * mainSpeed - mainTimer);
+        trailCenter.renderer.material.mainTexture = TexArrayLoader.traparCenter[RuntimeServices.NormalizeArrayIndex(TexArrayLoader.traparCenter, (int)frame)];
         // The texture animation runs even without a rigidbody. Everything below needs one.
         if (!body)
             return;
 
         angVeloc = transform.InverseTransformDirection(body.angularVelocity);
-        Vector3 vector2;
         // The centre trail leans into turns: 1 rad/s of local yaw rate gives -45° of yaw and -25°
         // of roll on top of its -90° base.
-        float num11 = angVeloc.y * -45;
         Vector3 localEulerAngles = trailCenter.transform.localEulerAngles;
-        localEulerAngles.y = num11;
+        localEulerAngles.y = angVeloc.y * -45;
         trailCenter.transform.localEulerAngles = localEulerAngles;
-        float num12 = angVeloc.y * -25 - 90;
-        Vector3 vector4 = trailCenter.transform.localEulerAngles;
-        vector4.z = num12;
-        trailCenter.transform.localEulerAngles = vector4;
-        int num13 = 0;
-        Vector3 vector6 = trailCenter.transform.localPosition;
-        vector6.x = num13;
-        trailCenter.transform.localPosition = vector6;
-        vector2 = -body.velocity.normalized;
+        Vector3 rollAngles = trailCenter.transform.localEulerAngles;
+        rollAngles.z = angVeloc.y * -25 - 90;
+        trailCenter.transform.localEulerAngles = rollAngles;
+        Vector3 centerPos = trailCenter.transform.localPosition;
+        centerPos.x = 0;
+        trailCenter.transform.localPosition = centerPos;
+        Vector3 backward = -body.velocity.normalized;
         // At rest the normalized velocity is zero, and LookRotation of a zero vector is undefined,
         // so an arbitrary direction stands in.
-        if (vector2 == Vector3.zero)
-            vector2 = Vector3.one;
+        if (backward == Vector3.zero)
+            backward = Vector3.one;
 
-        Quaternion quaternion = Quaternion.LookRotation(vector2);
-        bowShockTrans.rotation = Quaternion.Lerp(bowShockTrans.rotation, quaternion, 0.25f);
+        bowShockTrans.rotation = Quaternion.Lerp(bowShockTrans.rotation, Quaternion.LookRotation(backward), 0.25f);
         // The swell's state reaches every peer through GameSetup.ActivateSwell.
         isSwelling = GameSetup.isSwelling;
         if (isSwelling)
@@ -170,8 +164,7 @@ public class ParticleControl : MonoBehaviour
         // Below that it fades out.
         if (zVeloc > 200)
         {
-            float num2 = UnityEngine.Random.value;
-            bowShock.material.color = Color.Lerp(bowShock.material.color, new Color(1f, 1f, 1f, num2), Time.deltaTime * 10);
+            bowShock.material.color = Color.Lerp(bowShock.material.color, new Color(1f, 1f, 1f, UnityEngine.Random.value), Time.deltaTime * 10);
             bowShock.enabled = true;
         }
         else
@@ -181,7 +174,6 @@ public class ParticleControl : MonoBehaviour
     [RPC]
     public void EmitState(int state)
     {
-        ParticleControl particleControl = this;
         switch (state)
         {
             case 1:
@@ -195,7 +187,7 @@ public class ParticleControl : MonoBehaviour
                 trailRight.generateNewSection = true;
                 trailCharacter.generateNewSection = false;
                 trapAudio.PlayTrapar();
-                particleControl.OnSplash();
+                OnSplash();
                 break;
             case 2:
                 particles2.emit = false;
@@ -244,9 +236,8 @@ public class ParticleControl : MonoBehaviour
         if (!splashed)
         {
             particlesRight.maxSize = 5f;
-            int num = 2;
             Vector3 localVelocity = particlesRight.localVelocity;
-            localVelocity.y = num;
+            localVelocity.y = 2;
             particlesRight.localVelocity = localVelocity;
             splashTimer = Time.time;
             splashed = true;
@@ -258,9 +249,8 @@ public class ParticleControl : MonoBehaviour
         if (!splashed)
         {
             particlesLeft.maxSize = 5f;
-            int num = 2;
             Vector3 localVelocity = particlesLeft.localVelocity;
-            localVelocity.y = num;
+            localVelocity.y = 2;
             particlesLeft.localVelocity = localVelocity;
             splashTimer = Time.time;
             splashed = true;
@@ -272,23 +262,21 @@ public class ParticleControl : MonoBehaviour
         if (!splashed)
         {
             particlesLeft.maxSize = 5f;
-            int num = -5;
             Vector3 localVelocity = particlesLeft.localVelocity;
-            localVelocity.y = num;
+            localVelocity.y = -5;
             particlesLeft.localVelocity = localVelocity;
             particlesRight.maxSize = 5f;
-            int num2 = -5;
-            Vector3 localVelocity3 = particlesRight.localVelocity;
-            localVelocity3.y = num2;
-            particlesRight.localVelocity = localVelocity3;
+            Vector3 rightVelocity = particlesRight.localVelocity;
+            rightVelocity.y = -5;
+            particlesRight.localVelocity = rightVelocity;
             splashTimer = Time.time;
             splashed = true;
         }
     }
 
-    public void SetYVelocity(float state)
+    public void SetYVelocity(float velocity)
     {
-        zVeloc = state;
+        zVeloc = velocity;
     }
 
     /// <summary>
@@ -299,19 +287,16 @@ public class ParticleControl : MonoBehaviour
     {
         transform.parent = newTrans;
         transform.localRotation = Quaternion.identity;
-        int num = 90;
-        Vector3 vector = transform.localEulerAngles;
-        vector.x = num;
-        transform.localEulerAngles = vector;
+        Vector3 localEulerAngles = transform.localEulerAngles;
+        localEulerAngles.x = 90;
+        transform.localEulerAngles = localEulerAngles;
         transform.localPosition = Vector3.zero;
-        float num21 = 0.9f * -1;
-        Vector3 vector2 = transform.localPosition;
-        vector2.z = num21;
-        transform.localPosition = vector2;
-        int num23 = 3;
-        Vector3 vector4 = transform.localPosition;
-        vector4.y = num23;
-        transform.localPosition = vector4;
+        Vector3 posZ = transform.localPosition;
+        posZ.z = -0.9f;
+        transform.localPosition = posZ;
+        Vector3 posY = transform.localPosition;
+        posY.y = 3;
+        transform.localPosition = posY;
     }
 
     public void Main()
