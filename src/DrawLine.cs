@@ -15,8 +15,8 @@ public class DrawLine : MonoBehaviour{
 	* @param	Rect	rect 	Rect box for line. Line will be drawn from left-center, to right-center
 	* @version 1.0
 	*/
-	public static void kj(Rect rect){
-		kj(rect, GUI.contentColor, 1.0f);
+	public static void Draw(Rect rect){
+		Draw(rect, GUI.contentColor, 1.0f);
 	}
 
 	/**
@@ -26,8 +26,8 @@ public class DrawLine : MonoBehaviour{
 	* @param	Color	color	The color of the line
 	* @version 1.0
 	*/
-	public static void kj(Rect rect, Color color){
-		kj(rect, color, 1.0f);
+	public static void Draw(Rect rect, Color color){
+		Draw(rect, color, 1.0f);
 	}
 
 	/**
@@ -37,8 +37,8 @@ public class DrawLine : MonoBehaviour{
 	* @param	Float	width	The width of the line, in pixels
 	* @version 1.0
 	*/
-	public static void kj(Rect rect, float width){
-		kj(rect, GUI.contentColor, width);
+	public static void Draw(Rect rect, float width){
+		Draw(rect, GUI.contentColor, width);
 	}
 
 	/**
@@ -49,9 +49,9 @@ public class DrawLine : MonoBehaviour{
 	* @param	Float	width	The width of the line, in pixels
 	* @version 1.0
 	*/
-	public static void kj(Rect rect, Color color, float width){
+	public static void Draw(Rect rect, Color color, float width){
 		// The line goes corner to corner across the rect, from (x,y) to (x+width, y+height).
-		kj(new Vector2(rect.x, rect.y), new Vector2(rect.x + rect.width, rect.y + rect.height), color, width);
+		Draw(new Vector2(rect.x, rect.y), new Vector2(rect.x + rect.width, rect.y + rect.height), color, width);
 	}
 
 	/**
@@ -61,8 +61,8 @@ public class DrawLine : MonoBehaviour{
 	* @param	Vector2	pointB 	The second point of the line
 	* @version 1.0
 	*/
-	public static void kj(Vector2 pointA, Vector2 pointB){
-		kj(pointA, pointB, GUI.contentColor, 1.0f);
+	public static void Draw(Vector2 pointA, Vector2 pointB){
+		Draw(pointA, pointB, GUI.contentColor, 1.0f);
 	}
 
 	/**
@@ -73,8 +73,8 @@ public class DrawLine : MonoBehaviour{
 	* @param	Color	color	The color of the line
 	* @version 1.0
 	*/
-	public static void kj(Vector2 pointA, Vector2 pointB, Color color){
-		kj(pointA, pointB, color, 1.0f);
+	public static void Draw(Vector2 pointA, Vector2 pointB, Color color){
+		Draw(pointA, pointB, color, 1.0f);
 	}
 
 	/**
@@ -85,8 +85,8 @@ public class DrawLine : MonoBehaviour{
 	* @param	Float	width	The width of the line, in pixels
 	* @version 1.0
 	*/
-	public static void kj(Vector2 pointA, Vector2 pointB, float width){
-		kj(pointA, pointB, GUI.contentColor, width);
+	public static void Draw(Vector2 pointA, Vector2 pointB, float width){
+		Draw(pointA, pointB, GUI.contentColor, width);
 	}
 
 	/**
@@ -98,7 +98,7 @@ public class DrawLine : MonoBehaviour{
 	* @param	Float	width	The width of the line, in pixels
 	* @version 1.0
 	*/
-	public static void kj(Vector2 pointA, Vector2 pointB, Color color, float width){
+	public static void Draw(Vector2 pointA, Vector2 pointB, Color color, float width){
 		var matrix = GUI.matrix;
 
 		if (!lineTex)

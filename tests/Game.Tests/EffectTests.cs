@@ -210,7 +210,7 @@ public class EffectTests
 
 		// A drawn line leaves the GUI's colour and matrix as they were.
 		GUI.color = Color.green;
-		DrawLine.kj(new Vector2(10, 10), new Vector2(40, 50), Color.red, 2);
+		DrawLine.Draw(new Vector2(10, 10), new Vector2(40, 50), Color.red, 2);
 		Assert.Equal(Color.green, GUI.color);
 		Assert.Equal(Matrix4x4.identity, GUI.matrix);
 		Assert.Equal(1, DrawLine.lineTex.width);
