@@ -54,7 +54,7 @@ public class LFOHud : MonoBehaviour
 	private Vector2 mainpos;
 	private Matrix4x4 matrixBackup;
 	
-	private int isi = 258;
+	private int panelSize = 258;
 	
 	public GUIStyle backupStyle;
 	public GUIStyle medStyle;
@@ -141,7 +141,6 @@ public class LFOHud : MonoBehaviour
 	
 	public void OnGUI()
 	{
-		var hud = this;
 		GUI.skin = skin;
 		audio.pitch = Time.timeScale;
 		
@@ -163,12 +162,12 @@ public class LFOHud : MonoBehaviour
 		// OnGUI still runs and draws once.
 		if(!PlayerInfos.IsLFO()) Destroy(transform.parent.gameObject);
 		
-		hud.DrawLeft();
-		hud.DrawRight();
-		hud.DrawHand();
-		hud.DrawHealth();
-		hud.DrawLock();
-		hud.DrawWidgets();
+		DrawLeft();
+		DrawRight();
+		DrawHand();
+		DrawHealth();
+		DrawLock();
+		DrawWidgets();
 	}
 	
 	public void DrawLock()
@@ -210,9 +209,9 @@ public class LFOHud : MonoBehaviour
 		
 		// Height above altTrans, doubled to match the metre scale used for speed and distance.
 		var Alt = Mathf.Round((lfoTrans.position.y - GameSetup.altTrans.position.y) * 2);
-		string er = "Altitude: " + Alt + " m";
-		GUIContent content = new GUIContent(er);
-		EGUI.DrawOutline(new Rect(scrWdth - medStyle.CalcSize(content).x + 25, mainpos.y-25, 50,25), er, medStyle, Color.black, Color.white);
+		string altitudeText = "Altitude: " + Alt + " m";
+		GUIContent content = new GUIContent(altitudeText);
+		EGUI.DrawOutline(new Rect(scrWdth - medStyle.CalcSize(content).x + 25, mainpos.y-25, 50,25), altitudeText, medStyle, Color.black, Color.white);
 		// The bar fills the screen at an Alt of 25000; a negative Alt gives a negative height.
 		size = Alt / 25000 * scrHght;
 		EGUI.DrawRepeatUp(new Rect(scrWdth - 15, mainpos.y - 25 - size, 10, size), barTex);
@@ -336,10 +335,10 @@ public class LFOHud : MonoBehaviour
 		// HUD still draws that frame.
 		try
 		{
-			GUI.DrawTexture(new Rect(scrWdth - isi, mainpos.y - isi, isi, isi), quarterCircleValues[largeNorm]);
-			GUI.DrawTexture(new Rect(scrWdth - isi, mainpos.y - isi, isi, isi), boostCircleValues[boostNorm]);
-			GUI.DrawTexture(new Rect(scrWdth - isi, mainpos.y - isi, isi, isi), quarterCircle_Background);
-			GUI.DrawTexture(new Rect(scrWdth - isi, mainpos.y - isi, isi, isi), radar_Background);
+			GUI.DrawTexture(new Rect(scrWdth - panelSize, mainpos.y - panelSize, panelSize, panelSize), quarterCircleValues[largeNorm]);
+			GUI.DrawTexture(new Rect(scrWdth - panelSize, mainpos.y - panelSize, panelSize, panelSize), boostCircleValues[boostNorm]);
+			GUI.DrawTexture(new Rect(scrWdth - panelSize, mainpos.y - panelSize, panelSize, panelSize), quarterCircle_Background);
+			GUI.DrawTexture(new Rect(scrWdth - panelSize, mainpos.y - panelSize, panelSize, panelSize), radar_Background);
 		}
 		
 		catch (System.Exception)
@@ -353,23 +352,23 @@ public class LFOHud : MonoBehaviour
 				
 		if(lfoWeapons.currentHand)
 		{
-			if(lfoWeapons.handScript) EGUI.DrawOutline(new Rect(isi / 2 + 7, mainpos.y - 78, 50, 25), lfoWeapons.handScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
+			if(lfoWeapons.handScript) EGUI.DrawOutline(new Rect(panelSize / 2 + 7, mainpos.y - 78, 50, 25), lfoWeapons.handScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
 		}
 		
 		else
 		{
-			if(lfoWeapons.meleeScript) EGUI.DrawOutline(new Rect(isi / 2 + 7, mainpos.y - 78, 50, 25), lfoWeapons.meleeScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
+			if(lfoWeapons.meleeScript) EGUI.DrawOutline(new Rect(panelSize / 2 + 7, mainpos.y - 78, 50, 25), lfoWeapons.meleeScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
 		}
 		
 		if(leftScript)
 		{
 			shoulder shoulder = lfoWeapons.currentShould;
 			
-			if(shoulder == shoulder.right) EGUI.DrawOutline(new Rect(isi / 2 + 3, mainpos.y - 45, 50, 25), leftScript.Name(), medStyle, Color.black, Color.white);
-			else if(shoulder == shoulder.left) EGUI.DrawOutline(new Rect(isi / 2 + 3, mainpos.y - 45, 50, 25), leftScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
+			if(shoulder == shoulder.right) EGUI.DrawOutline(new Rect(panelSize / 2 + 3, mainpos.y - 45, 50, 25), leftScript.Name(), medStyle, Color.black, Color.white);
+			else if(shoulder == shoulder.left) EGUI.DrawOutline(new Rect(panelSize / 2 + 3, mainpos.y - 45, 50, 25), leftScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
 		}
 		
-		if(specScript && lfoWeapons.currentShould == shoulder.special) EGUI.DrawOutline(new Rect(isi / 2 - 5, mainpos.y - 45, 50, 25), specScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
+		if(specScript && lfoWeapons.currentShould == shoulder.special) EGUI.DrawOutline(new Rect(panelSize / 2 - 5, mainpos.y - 45, 50, 25), specScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
 	}
 	
 	public void DrawRight()
@@ -387,9 +386,9 @@ public class LFOHud : MonoBehaviour
 		
 		try
 		{	
-			GUI.DrawTexture(new Rect(scrWdth - isi, mainpos.y - isi, isi, isi), quarterCircleValues[largeNorm]);
-			GUI.DrawTexture(new Rect(scrWdth - isi, mainpos.y - isi, isi, isi), boostCircleValues[boostNorm]);
-			GUI.DrawTexture(new Rect(scrWdth - isi, mainpos.y - isi, isi, isi), quarterCircle_Background);
+			GUI.DrawTexture(new Rect(scrWdth - panelSize, mainpos.y - panelSize, panelSize, panelSize), quarterCircleValues[largeNorm]);
+			GUI.DrawTexture(new Rect(scrWdth - panelSize, mainpos.y - panelSize, panelSize, panelSize), boostCircleValues[boostNorm]);
+			GUI.DrawTexture(new Rect(scrWdth - panelSize, mainpos.y - panelSize, panelSize, panelSize), quarterCircle_Background);
 		}
 		
 		catch (System.Exception)
@@ -399,15 +398,15 @@ public class LFOHud : MonoBehaviour
 		
 		// Drawn outside the try, so the radar background still appears when a gauge index is out
 		// of range.
-		GUI.DrawTexture(new Rect(scrWdth - isi, mainpos.y - isi, isi, isi), radar_Background);
+		GUI.DrawTexture(new Rect(scrWdth - panelSize, mainpos.y - panelSize, panelSize, panelSize), radar_Background);
 		
 		if(rightScript)
 		{
 			shoulder shoulder = lfoWeapons.currentShould;
 			
-			if(shoulder == shoulder.left) EGUI.DrawOutline(new Rect(scrWdth - isi / 2 - 58, mainpos.y - 45, 50, 25), rightScript.Name(), medStyle, Color.black, Color.white);
-			else if(shoulder == shoulder.right) EGUI.DrawOutline(new Rect(scrWdth - isi / 2 - 58, mainpos.y - 45, 50, 25), rightScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
-			else EGUI.DrawOutline(new Rect(scrWdth - isi / 2 - 58, mainpos.y - 45, 50, 25), rightScript.Name(), medStyle, Color.black, Color.white);
+			if(shoulder == shoulder.left) EGUI.DrawOutline(new Rect(scrWdth - panelSize / 2 - 58, mainpos.y - 45, 50, 25), rightScript.Name(), medStyle, Color.black, Color.white);
+			else if(shoulder == shoulder.right) EGUI.DrawOutline(new Rect(scrWdth - panelSize / 2 - 58, mainpos.y - 45, 50, 25), rightScript.Name(), medStyle, Color.black, new Color(.937f, .584f, .059f));
+			else EGUI.DrawOutline(new Rect(scrWdth - panelSize / 2 - 58, mainpos.y - 45, 50, 25), rightScript.Name(), medStyle, Color.black, Color.white);
 		}
 	}
 	

@@ -14,10 +14,9 @@ public class RadarManager:MonoBehaviour
     public Transform rightDisplay;
 
     /// <summary>
-    /// Radar panel size in pixels; half of 258 is 129, matching the right radar's hard-coded
-    /// offset.
+    /// Radar panel size in pixels.
     /// </summary>
-    private int isi=258;
+    private int panelSize=258;
     public void Awake()
     {
     }
@@ -26,12 +25,12 @@ public class RadarManager:MonoBehaviour
     {
     	if (DebugConsole.noHud==true){return;}
         // Recomputed every OnGUI so the radars stay anchored to bottom corners after a resize.
-        radar.mapCenter.x =(isi)/2;
-        radar.mapCenter.y=Screen.height-(isi)/2;
+        radar.mapCenter.x =(panelSize)/2;
+        radar.mapCenter.y=Screen.height-(panelSize)/2;
         radar.DrawBlipsForEnemies(GameSetup.lfoTransforms,playerBlip);
 
-        radarRight.mapCenter.x =Screen.width-129;
-        radarRight.mapCenter.y=Screen.height-((isi)/2);
+        radarRight.mapCenter.x =Screen.width-(panelSize)/2;
+        radarRight.mapCenter.y=Screen.height-((panelSize)/2);
         radarRight.DrawBlipsForEnemies(GameSetup.MissileTransforms(),missileBlip);
         radarRight.DrawBlipsForEnemies(GameSetup.CorTransforms(),neutralBlip);
     }
