@@ -42,16 +42,15 @@ public class ExplosionManager : MonoBehaviour
 
     public void Awake()
     {
-        ExplosionManager ExplosionManager = this;
         // Every burst particle uses the emitter's minEnergy as its lifetime.
         this.pLife = this.particleEmitter.minEnergy;
         for (int i = 0; i < this.turtleCount; i = checked(i + 1))
         {
             // Each root gets turtleCount * turtleCountMulti children, truncated (5 * 0.5 = 2),
             // starts at depth 1, and lives 2 ± 0.25 s; turtleLifeMulti is not applied to roots.
-            ExplosionManager.SpawnTurtle(this.transform.position, this.turtleDirection, this.tutleDirectionRndAngle, checked((int)((float)this.turtleCount * this.turtleCountMulti)), this.turtleForce, 1, this.turtleLife + UnityEngine.Random.Range(this.turtleLifeRndPct * -1f, this.turtleLifeRndPct));
+            SpawnTurtle(this.transform.position, this.turtleDirection, this.tutleDirectionRndAngle, checked((int)(this.turtleCount * this.turtleCountMulti)), this.turtleForce, 1, this.turtleLife + UnityEngine.Random.Range(this.turtleLifeRndPct * -1f, this.turtleLifeRndPct));
         }
-        this.StartCoroutine_Auto(ExplosionManager.CheckParticles());
+        this.StartCoroutine_Auto(CheckParticles());
     }
 
     public void Update()
@@ -81,24 +80,23 @@ public class ExplosionManager : MonoBehaviour
         UnityEngine.Object.Destroy(this.gameObject);
     }
 
-    public void SpawnTurtle(Vector3 _pos, Vector3 _dir, float _dirRnd, int _childCount, float _force, int _ri, float _life)
+    public void SpawnTurtle(Vector3 _pos, Vector3 _dir, float _dirRnd, int _childCount, float _force, int _depth, float _life)
     {
-        ExplosionManager ExplosionManager = this;
         GameObject gameObject = new GameObject(RuntimeServices.op_Addition("turtle", (object)this.turtleIndex));
         gameObject.transform.position = _pos;
         gameObject.AddComponent(typeof(Rigidbody));
         gameObject.rigidbody.drag = 0.5f;
         // Gravity is applied by TurtleManager from turtleGravity instead.
         gameObject.rigidbody.useGravity = false;
-        this.StartCoroutine_Auto(ExplosionManager.InitTurtle(gameObject, _dir, _dirRnd, _childCount, _force, _ri, _life));
+        this.StartCoroutine_Auto(InitTurtle(gameObject, _dir, _dirRnd, _childCount, _force, _depth, _life));
         this.turtleIndex = checked(this.turtleIndex + 1);
     }
 
-    public IEnumerator InitTurtle(GameObject _turtle, Vector3 _dir, float _dirRnd, int _childCount, float _force, int _ri, float _life)
+    public IEnumerator InitTurtle(GameObject _turtle, Vector3 _dir, float _dirRnd, int _childCount, float _force, int _depth, float _life)
     {
         // TurtleManager is added a frame after the object is created.
         yield return null;
         TurtleManager turtleManager = (TurtleManager)_turtle.AddComponent("TurtleManager");
-        turtleManager.Init((ExplosionManager)this.transform.GetComponent("ExplosionManager"), _childCount, _life, _dir, _dirRnd, _force, _ri);
+        turtleManager.Init((ExplosionManager)this.transform.GetComponent("ExplosionManager"), _childCount, _life, _dir, _dirRnd, _force, _depth);
     }
 }

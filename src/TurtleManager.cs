@@ -20,14 +20,14 @@ public class TurtleManager : MonoBehaviour
 
     private float dirRnd;
 
-    private int ri;
+    private int depth;
 
     public TurtleManager()
     {
         this.init = false;
     }
 
-    public void Init(ExplosionManager _expMgr, int _childCount, float _life, Vector3 _dir, float _dirRnd, float _force, int _ri)
+    public void Init(ExplosionManager _expMgr, int _childCount, float _life, Vector3 _dir, float _dirRnd, float _force, int _depth)
     {
         // A count of 1 or less becomes 0, so the turtle has no children and its bursts fade with
         // its remaining life.
@@ -37,7 +37,7 @@ public class TurtleManager : MonoBehaviour
         this.force = _force;
         this.dirRnd = _dirRnd;
         this.startPos = this.transform.position;
-        this.ri = _ri;
+        this.depth = _depth;
         this.transform.forward = _dir;
         this.transform.Rotate(0f, 0f, UnityEngine.Random.value * 360f);
         // A random roll and then a pitch of up to dirRnd degrees spread turtles in a cone around
@@ -54,7 +54,6 @@ public class TurtleManager : MonoBehaviour
 
     public void Update()
     {
-        TurtleManager TurtleManager = this;
         if (!this.init)
         {
             return;
@@ -63,7 +62,7 @@ public class TurtleManager : MonoBehaviour
         // Destroy is deferred, so the burst below still runs on the frame the turtle dies.
         if (!(this.life > 0f))
         {
-            TurtleManager.KillMe();
+            KillMe();
         }
         // Turtles with children burst at full strength; a leaf with 0.5 s left of 2 s gives 0.25.
         float region = (this.cCount <= 0) ? (this.life / this.lifeMax) : 1f;
@@ -74,14 +73,14 @@ public class TurtleManager : MonoBehaviour
     {
         // Roots are depth 1, so with maxRecursions 3, depths 1 and 2 spawn children and depth 3
         // does not.
-        if (this.ri < this.expMgr.maxRecursions)
+        if (this.depth < this.expMgr.maxRecursions)
         {
             for (int i = 0; i < this.cCount; i = checked(i + 1))
             {
                 float turtleLife = (this.expMgr.turtleLife + UnityEngine.Random.Range(this.expMgr.turtleLifeRndPct * -1f, this.expMgr.turtleLifeRndPct)) * this.expMgr.turtleLifeMulti;
                 // A child inherits momentum as force and gets cCount * turtleCountMulti children:
                 // 2 * 0.5 = 1, which Init turns into 0.
-                this.expMgr.SpawnTurtle(this.transform.position, this.rigidbody.velocity.normalized, this.expMgr.turtleDirRndMulti * this.dirRnd, checked((int)((float)this.cCount * this.expMgr.turtleCountMulti)), this.rigidbody.velocity.magnitude * this.rigidbody.mass, checked(this.ri + 1), turtleLife);
+                this.expMgr.SpawnTurtle(this.transform.position, this.rigidbody.velocity.normalized, this.expMgr.turtleDirRndMulti * this.dirRnd, checked((int)(this.cCount * this.expMgr.turtleCountMulti)), this.rigidbody.velocity.magnitude * this.rigidbody.mass, checked(this.depth + 1), turtleLife);
             }
         }
         UnityEngine.Object.Destroy(this.gameObject);
