@@ -21,7 +21,7 @@ public class VolumeSettings : MonoBehaviour {
 	/// <summary>
 	/// Set by the last Start to run; the static methods below use it and need Start to have run.
 	/// </summary>
-	private static object self;
+	private static VolumeSettings self;
 	public UnityScript.Lang.Array volumes = new UnityScript.Lang.Array();
 	public Volume[] fastVolumes;
 	
@@ -51,9 +51,9 @@ public class VolumeSettings : MonoBehaviour {
 	public static void SetQuality(float qual)
 	{
 		// With no clouds there is nothing to scale.
-		if(((VolumeSettings)self).fastVolumes.Length < 1) return; //checks to see if loaded or if lag is occuring
+		if(self.fastVolumes.Length < 1) return; //checks to see if loaded or if lag is occuring
 		
-		foreach(Volume v in ((VolumeSettings)self).fastVolumes)
+		foreach(Volume v in self.fastVolumes)
 		{
 			v.part.minEmission = v.minEmission * qual;
 			v.part.maxEmission = v.maxEmission * qual;
@@ -71,6 +71,6 @@ public class VolumeSettings : MonoBehaviour {
 	/// </summary>
 	public static void VolumeMode(bool state)
 	{
-		foreach(Volume v in ((VolumeSettings)self).fastVolumes) v.volumeScript.VolumeMode(state);
+		foreach(Volume v in self.fastVolumes) v.volumeScript.VolumeMode(state);
 	}
 }
