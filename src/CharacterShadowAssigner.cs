@@ -4,7 +4,6 @@ using UnityEngine;
 [System.Serializable]
 public class CharacterShadowAssigner : MonoBehaviour
 {
-    // Fields.
     public GameObject sunObject;
     public Texture fadeTexture;
     public float castDistance;
@@ -15,7 +14,6 @@ public class CharacterShadowAssigner : MonoBehaviour
     private CharacterShadow charShadow;
     private ClosestLightFinder closestLights;
     
-    // Methods.
     public CharacterShadowAssigner() {
         this.castDistance = 10f;
         this.lightness = 0.3f;
@@ -28,39 +26,39 @@ public class CharacterShadowAssigner : MonoBehaviour
             this.enabled = false;
         }
         else {
-            int num = PlayerPrefs.GetInt("shadowQuality");
-            if (num == 0) {
+            int quality = PlayerPrefs.GetInt("shadowQuality");
+            if (quality == 0) {
                 this.enabled = false;
             }
             else {
                 // Quality levels scale the base size: with the default 128, levels 1, 2, 4 and 5
                 // give 32, 64, 256 and 512, while 3 and any other value keep 128.
-                if (num == 1) {
+                if (quality == 1) {
                     this.textureSize = this.textureSize / 4;
                 }
-                else if (num == 2) {
+                else if (quality == 2) {
                     this.textureSize = this.textureSize / 2;
                 }
-                else if (num != 3) {
-					if (num == 4) {
+                else if (quality != 3) {
+					if (quality == 4) {
 						// A checked multiply throws on int overflow instead of wrapping to a
 						// negative texture size.
 						this.textureSize = checked(this.textureSize * 2);
 					}
-					else if (num == 5) {
+					else if (quality == 5) {
 						this.textureSize = checked(this.textureSize * 4);
 					}
 				}
                 // Every exit before this point leaves the component disabled, so no shadow is
                 // built and no retry is scheduled on a dedicated server or at quality 0.
-                this.sunObject = (GameObject)GameObject.Find("Sun");
-                if (!(bool)this.sunObject) {
+                this.sunObject = GameObject.Find("Sun");
+                if (!this.sunObject) {
                     DebugConsole.LogMessage("Could not find sun object");
                     this.enabled = false;
                 }
                 else {
                     this.playerMesh = (Renderer)this.GetComponentInChildren(typeof(Renderer));
-                    if (!(bool)this.playerMesh) {
+                    if (!this.playerMesh) {
                         this.Invoke("WaitForMesh", 0.25f);
                     }
                     else {
@@ -77,7 +75,7 @@ public class CharacterShadowAssigner : MonoBehaviour
     /// </summary>
     public void WaitForMesh() {
         this.playerMesh = (Renderer)this.GetComponentInChildren(typeof(Renderer));
-        if (!(bool)this.playerMesh) {
+        if (!this.playerMesh) {
             this.Invoke("WaitForMesh", 0.25f);
             DebugConsole.Message("Couldn\'t get a mesh for shadows, rechecking in .25 seconds");
         }
@@ -120,7 +118,7 @@ public class CharacterShadowAssigner : MonoBehaviour
     /// </summary>
     public void SpecifiedMesh(Renderer newMesh) {
         this.playerMesh = newMesh;
-        this.sunObject = (GameObject)GameObject.Find("Sun");
+        this.sunObject = GameObject.Find("Sun");
         this.SetupShadow();
     }
     
@@ -128,13 +126,13 @@ public class CharacterShadowAssigner : MonoBehaviour
     /// Does nothing until SetupShadow has created the shadow component.
     /// </summary>
     public void EnableShadow() {
-        if ((bool)this.charShadow) {
+        if (this.charShadow) {
             this.charShadow.EnableShadows();
         }
     }
     
     public void DisableShadow() {
-        if ((bool)this.charShadow) {
+        if (this.charShadow) {
             this.charShadow.DisableShadows();
         }
     }
