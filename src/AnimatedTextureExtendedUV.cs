@@ -25,16 +25,16 @@ public class AnimatedTextureExtendedUV : MonoBehaviour
 
     public virtual void SetSpriteAnimation(int colCount, int rowCount, int rowNumber, int colNumber, int totalCells, int fps)
     {
-        int index = checked((int) (Time.time * (float) fps));
+        int index = checked((int) (Time.time * fps));
         // Frame number wraps over totalCells; for 10 fps at 1.25 s the frame is 12, which becomes
         // 0 with 4 cells.
         index %= totalCells;
-        Vector2 size = new Vector2((float) 1 / (float) colCount, (float) 1 / (float) rowCount);
+        Vector2 size = new Vector2(1f / colCount, 1f / rowCount);
         int uIndex = index % colCount;
         int vIndex = index / colCount;
         // V is flipped because texture rows start at the bottom; for a 4x4 grid, row 0 has offset
         // y 0.75.
-        offset = new Vector2(checked(uIndex + colNumber) * size.x, checked((float) 1 - size.y - checked(vIndex + rowNumber) * size.y));
+        offset = new Vector2(checked(uIndex + colNumber) * size.x, 1 - size.y - checked(vIndex + rowNumber) * size.y);
         renderer.material.SetTextureOffset("_MainTex", offset);
         renderer.material.SetTextureScale("_MainTex", size);
     }

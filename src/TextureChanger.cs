@@ -7,8 +7,8 @@ public class TextureChanger : MonoBehaviour {
 	
 	public void Start () {
 		// Integer Range excludes its max, so any index is valid. An empty array throws.
-		int prevFab = UnityEngine.Random.Range(0, textures.Length);
-		renderer.material.mainTexture = textures[prevFab];
+		int index = UnityEngine.Random.Range(0, textures.Length);
+		renderer.material.mainTexture = textures[index];
 	}
 
 }
