@@ -53,7 +53,7 @@ public class SkinParenter : MonoBehaviour
 
     public virtual void DeParentChild(global::SkinChild dChild)
     {
-        bool flag = false;
+        bool isListed = false;
         global::SkinChild vchild;
         int i;
         int num = 0;
@@ -69,14 +69,14 @@ public class SkinParenter : MonoBehaviour
             vchild = array[num];
             if (dChild == vchild)
             {
-                flag = true;
+                isListed = true;
                 break;
             }
 
             num++;
         }
 
-        if (!flag)
+        if (!isListed)
         {
             return;
         }
@@ -95,13 +95,13 @@ public class SkinParenter : MonoBehaviour
 
         // The new array is one shorter; a child listed twice would overflow it.
         SkinChild[] newChildArray = new SkinChild[checked(children.Length - 1)];
-        int num3 = 0;
+        int kept = 0;
         for (i = 0; i < children.Length; i = checked(i + 1))
         {
             if (children[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(children, i)] != dChild)
             {
-                newChildArray[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(newChildArray, num3)] = children[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(children, i)];
-                num3 = checked(num3 + 1);
+                newChildArray[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(newChildArray, kept)] = children[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(children, i)];
+                kept = checked(kept + 1);
             }
         }
 
