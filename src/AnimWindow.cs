@@ -8,9 +8,9 @@ public class AnimWindow : MonoBehaviour
 
     public float outTime = 0.5f;
 
-    public Vector2 position = new Vector2((float) 0, (float) 0);
+    public Vector2 position = new Vector2(0, 0);
 
-    public Vector2 size = new Vector2((float) 10, (float) 10);
+    public Vector2 size = new Vector2(10, 10);
 
     public GUISkin skin;
 
@@ -65,7 +65,7 @@ public class AnimWindow : MonoBehaviour
 
         // Below 12 pixels on either side the panel fades toward clear instead of showing a
         // squashed skin.
-        if ((currentSize.x < (float) 12) || (currentSize.y < (float) 12))
+        if ((currentSize.x < 12) || (currentSize.y < 12))
         {
             currentColor = MathS.ColorLerp(currentColor, Color.clear, 0.1f);
         }

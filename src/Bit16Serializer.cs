@@ -12,7 +12,7 @@ public class Bit16Serializer : MonoBehaviour
         for (int i = 0; i < UnityScript.Lang.Extensions.get_length(intArray); i = checked(i + 1))
         {
             // Values above 65535 are clamped in the caller's array itself.
-            if (intArray[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(intArray, i)] > (int) 65535)
+            if (intArray[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(intArray, i)] > 65535)
             {
                 intArray[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(intArray, i)] = 65535;
             }

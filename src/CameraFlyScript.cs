@@ -9,6 +9,6 @@ public class CameraFlyScript : MonoBehaviour
     public void Update()
     {
         // Scaling by deltaTime makes Speed units per second, independent of frame rate.
-        this.transform.Translate(Vector3.forward * Time.deltaTime * (float)this.Speed);
+        this.transform.Translate(Vector3.forward * Time.deltaTime * this.Speed);
     }
 }

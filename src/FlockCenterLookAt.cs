@@ -11,7 +11,7 @@ public class FlockCenterLookAt : MonoBehaviour
 	{
 		if (boidController != null)
 		{
-			var flockCenter = RuntimeServices.GetProperty(((Component)boidController).GetComponent("ab"), "flockCenter");
+			var flockCenter = RuntimeServices.GetProperty(boidController.GetComponent("ab"), "flockCenter");
 			// flockCenter is added to the controller's position, so it is read as an offset from
 			// the controller.
 			transform.LookAt((Vector3)flockCenter + boidController.transform.position);

@@ -36,7 +36,7 @@ public class HUDLFOName : MonoBehaviour
         worldPos += trans.up * 1.75f;
         var pos = GameSetup.currentPlayerCamera.WorldToScreenPoint(worldPos);
         // The marker is hidden when anything on the mask lies between this player and the camera.
-        var isClear = !Physics.Linecast(trans.position, GameSetup.currentPlayerCam.position, (int)notificationLayerMask);
+        var isClear = !Physics.Linecast(trans.position, GameSetup.currentPlayerCam.position, notificationLayerMask);
         // Drawn only between 50 and 5000 units in front of the camera. A negative z means the
         // point is behind the camera, so it is skipped too.
         if (!(pos.z < minDraw) && !(pos.z > 5000))

@@ -53,7 +53,7 @@ public class PlayerName : MonoBehaviour
 			yield return new WaitForSeconds(0.25f);
 			// Re-runs itself every 0.25s until the server knows the name, so a request arriving
 			// before the owner's name is held is answered later instead of dropped.
-			StartCoroutine("FdPlayName", (object)info);
+			StartCoroutine("FdPlayName", info);
 		}
 		else
 		{
