@@ -82,13 +82,13 @@ public class ExplosionManager : MonoBehaviour
 
     public void SpawnTurtle(Vector3 _pos, Vector3 _dir, float _dirRnd, int _childCount, float _force, int _depth, float _life)
     {
-        GameObject gameObject = new GameObject(RuntimeServices.op_Addition("turtle", (object)this.turtleIndex));
-        gameObject.transform.position = _pos;
-        gameObject.AddComponent(typeof(Rigidbody));
-        gameObject.rigidbody.drag = 0.5f;
+        GameObject turtle = new GameObject(RuntimeServices.op_Addition("turtle", (object)this.turtleIndex));
+        turtle.transform.position = _pos;
+        turtle.AddComponent(typeof(Rigidbody));
+        turtle.rigidbody.drag = 0.5f;
         // Gravity is applied by TurtleManager from turtleGravity instead.
-        gameObject.rigidbody.useGravity = false;
-        this.StartCoroutine_Auto(InitTurtle(gameObject, _dir, _dirRnd, _childCount, _force, _depth, _life));
+        turtle.rigidbody.useGravity = false;
+        this.StartCoroutine_Auto(InitTurtle(turtle, _dir, _dirRnd, _childCount, _force, _depth, _life));
         this.turtleIndex = checked(this.turtleIndex + 1);
     }
 
