@@ -1,6 +1,6 @@
 // Stores and LFO vehicles: the hangar store (LFOStore) with its trigger, preview and launch ramps,
 // the LFO loadouts, their vehicle, preview, model and board prefabs, the weapon and tech prefabs
-// the stores offer, the older stores and the refboard store with its board models (jobs 11-14).
+// the stores offer, the older stores and the refboard store with its board models.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
 // Vehicles and movement: what the player on foot, the refboard, the spectator, the gekko and the
-// gekko ramp need (jobs 15-23).
+// gekko ramp need.
 using UnityEngine;
 
 public static partial class Level
