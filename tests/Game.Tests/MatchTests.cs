@@ -23,7 +23,7 @@ public class MatchTests : System.IDisposable
 		Tap("Return");
 	}
 
-	static FPSPlayerNode Host0()
+	static FPSPlayerNode HostAsAnn()
 	{
 		Play.Start("Ann", false);
 		Host.Run(0.5f);
@@ -41,7 +41,7 @@ public class MatchTests : System.IDisposable
 	[Fact]
 	public void ChatSendsTypedLinesAndConsoleSayButNotBlankOnes()
 	{
-		Host0();
+		HostAsAnn();
 		Enter("hello all");
 		Enter("   ");
 		Tap("BackQuote");
@@ -55,7 +55,7 @@ public class MatchTests : System.IDisposable
 	[Fact]
 	public void SwitchTeamsMovesThePlayerAndTheTeamCounts()
 	{
-		FPSPlayerNode node = Host0();
+		FPSPlayerNode node = HostAsAnn();
 		Assert.Equal(new[] { 1, 0 }, GameSetup.teams.Select(t => t.totalPlayers));
 		Tap("Escape");
 		Click("Switch Teams");
@@ -73,7 +73,7 @@ public class MatchTests : System.IDisposable
 	[Fact]
 	public void KillsAndDeathsScoreChargeAndShowOnTheBoardWhileTabIsHeld()
 	{
-		FPSPlayerNode node = Host0();
+		FPSPlayerNode node = HostAsAnn();
 		int charge = PlayerInfos.specialCharge;
 		for (int i = 0; i < 4; i++) scoreBoard.SendKill(node.playerId, -4);
 		scoreBoard.SendKill(-3, node.playerId);
@@ -100,7 +100,7 @@ public class MatchTests : System.IDisposable
 	[Fact]
 	public void DeathmatchVoteRunsToTheLimitOnceThenTheMapIsDecided()
 	{
-		FPSPlayerNode node = Host0();
+		FPSPlayerNode node = HostAsAnn();
 		Tap("Escape");
 		Click("Team Deathmatch");
 		Host.Step();
@@ -126,7 +126,7 @@ public class MatchTests : System.IDisposable
 	[Fact]
 	public void SurvivalSpawnsWavesWinsOnceWhenTimeIsUpAndIsLostWhenAllDie()
 	{
-		Host0();
+		HostAsAnn();
 		GameSetup.gameModeManager.gameModes[1].scoreLimit = 30;
 		Vote("Survival");
 		Assert.Equal("Survival", GameModeManager.currentModeName);
@@ -151,7 +151,7 @@ public class MatchTests : System.IDisposable
 	[Fact]
 	public void AJoiningClientIsSentEveryBodyThatLivesThoughSomeDieDuringTheSync()
 	{
-		Host0();
+		HostAsAnn();
 		AntiBodyGod god = (AntiBodyGod)Object.FindObjectOfType(typeof(AntiBodyGod));
 		for (int i = 0; i < 4; i++) god.SpawnBody("flower");
 		Antis[] bodies = Enumerable.Range(0, 4).Select(i => (Antis)god.bodies[i]).ToArray();
@@ -172,7 +172,7 @@ public class MatchTests : System.IDisposable
 	[Fact]
 	public void MapVoteLoadsTheChosenLevelOnTheServerAndAClientVotesOnce()
 	{
-		Host0();
+		HostAsAnn();
 		Tap("Escape");
 		Click("Map Vote");
 		Click("Test Tunnels");
@@ -194,7 +194,7 @@ public class MatchTests : System.IDisposable
 	[Fact]
 	public void EscapeMenuUnlocksSetsTheVolumeAndQuitsToTheMainMenu()
 	{
-		Host0();
+		HostAsAnn();
 		Assert.True(Screen.lockCursor);
 		Tap("Escape");
 		Assert.False(Screen.lockCursor);
@@ -211,7 +211,7 @@ public class MatchTests : System.IDisposable
 	[Fact]
 	public void ConsoleRunsCommandsCheatsOnlyAfterThePhraseAndIgnoresUnknownOnes()
 	{
-		Host0();
+		HostAsAnn();
 		Tap("BackQuote");
 		Enter("help");
 		Enter("hud 0");
