@@ -14,7 +14,7 @@ public class EffectTests
 	public void ScenePropsMoveSpinAnimateFollowAndHide()
 	{
 		Play.Start("Ann", false);
-		Transform mill = GameObject.Find("Blade").transform, drift = GameObject.Find("Drifting Lamp").transform;
+		Transform blade = GameObject.Find("Blade").transform, drift = GameObject.Find("Drifting Lamp").transform;
 		Vector3 driftStart = drift.position;
 		Transform dome = GameObject.Find("Sky Dome").transform;
 		dome.GetComponent<CopyPlayerPos>().offset = new Vector3(1, 2, 3);
@@ -29,7 +29,7 @@ public class EffectTests
 		Assert.False(GameObject.Find("Melee Sheen"));
 		Assert.Equal(new Vector2(0.25f, 0.75f), Find<AnimatedTextureExtendedUV>("Sign").offset);
 		Assert.NotNull(Find<Renderer>("Poster").material.mainTexture);
-		Assert.InRange(mill.position.y, -10.01f, -9.5f);
+		Assert.InRange(blade.position.y, -10.01f, -9.5f);
 		// The offset shifts the axes copied from the camera; the one not copied stays put.
 		Assert.Equal(GameSetup.currentPlayerCam.position.x + 1, dome.position.x);
 		Assert.Equal(0f, dome.position.y);
