@@ -217,7 +217,7 @@ namespace UnityEngine
 		public Color GetColor(string propertyName)
 		{
 			Color c;
-			return colors.TryGetValue(propertyName, out c) ? c : new Color(0f, 0f, 0f, 0f);
+			return colors.TryGetValue(propertyName, out c) ? c : Color.clear;
 		}
 
 		public void SetFloat(string propertyName, float value)
