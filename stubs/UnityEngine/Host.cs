@@ -312,22 +312,22 @@ namespace UnityEngine
 					r.stack.Pop();
 					continue;
 				}
-				object y = top.Current;
-				if (y is WaitForSeconds)
+				object yielded = top.Current;
+				if (yielded is WaitForSeconds)
 				{
-					r.waitUntil = clock + ((WaitForSeconds)y).seconds;
+					r.waitUntil = clock + ((WaitForSeconds)yielded).seconds;
 					r.waitFrame = 0;
 					return;
 				}
-				if (y is Coroutine)
+				if (yielded is Coroutine)
 				{
-					r.waitFor = ((Coroutine)y).routine;
+					r.waitFor = ((Coroutine)yielded).routine;
 					r.waitFrame = Time.frameCount + 1;
 					return;
 				}
-				if (y is IEnumerator)
+				if (yielded is IEnumerator)
 				{
-					r.stack.Push((IEnumerator)y);
+					r.stack.Push((IEnumerator)yielded);
 					continue;
 				}
 				r.waitFrame = Time.frameCount + 1;
