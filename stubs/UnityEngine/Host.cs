@@ -186,7 +186,7 @@ namespace UnityEngine
 
 		public static void Step()
 		{
-			float dt = 0.02f * Time.timeScale;
+			float dt = Time.fixedDeltaTime * Time.timeScale;
 			clock += dt;
 			Time.frameCount++;
 			Time.deltaTime = dt;
