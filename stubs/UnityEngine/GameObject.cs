@@ -15,12 +15,7 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject(string name) : this(name, Host.buildingPrefabs)
-		{
-		}
-
-		// A tree that is being built (by Instantiate, or a prefab by the host) wakes up only when done.
-		internal GameObject(string name, bool quiet)
+		public GameObject(string name)
 		{
 			this.name = name;
 			isPrefab = Host.buildingPrefabs;

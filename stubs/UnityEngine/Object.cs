@@ -170,7 +170,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject source, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
-			GameObject copy = new GameObject(source.name, true);
+			GameObject copy = new GameObject(source.name);
 			copy.layer = source.layer;
 			copy.tag = source.tag;
 			copy.selfActive = source.selfActive;
